@@ -1,0 +1,33 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using pseudoSinCos;
+using DG.Tweening;
+
+public class A1_S2_questionHint : MonoBehaviour
+{
+    public GameObject questionHint;
+    public PuzzleNoteGrabberScript noteGrabber;
+    
+    public Interactable farInteractable;
+    // Start is called before the first frame update
+    void Start()
+    {
+        GameCore.instance.OnLevelStarted.AddListener(() =>
+        {
+           
+            
+        });
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        // Runs every frame: the hint shows until the note is taken.
+        questionHint.SetActive(!noteGrabber.TakenBoolean.Value);
+        // The cursor is only ever set to Check here and never set back to Grab.
+        if (noteGrabber.TakenBoolean.Value)
+        {
+            farInteractable.cursorType = CursorManager.CursorType.Check;
+        }
+    }
+}

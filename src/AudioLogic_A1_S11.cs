@@ -1,0 +1,20 @@
+using UnityEngine;
+
+/// <summary>
+/// Scene controller that only runs the shared initialisation.
+/// </summary>
+public class AudioLogic_A1_S11 : AudioLogic
+{
+
+    void Start()
+    {
+        InitializeAudioLogic();
+    }
+
+
+    // Update is called once per frame
+    void Update()
+    {
+
+    }
+}

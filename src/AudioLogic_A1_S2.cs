@@ -1,0 +1,14 @@
+using UnityEngine;
+
+/// <summary>
+/// Scene controller that only runs the shared initialisation.
+/// </summary>
+public class AudioLogic_A1_S2 : AudioLogic {
+	
+	void Start()
+	{
+        InitializeAudioLogic();
+	}
+	
+
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+/// <summary>
+/// Scene controller that only runs the shared initialisation.
+/// </summary>
+public class AudioLogic_A1_S7 : AudioLogic {
+
+	void Start()
+	{
+        InitializeAudioLogic();
+	}
+	
+}
