@@ -107,7 +107,7 @@ public class A1_S1_drainBloodLogic : MonoBehaviour
             }
         };
         GameCore.instance.OnLevelStarted.AddListener(delegate {
-            slitInteractable.onItemInteraction+=delegate(ItemInterface item){
+            slitInteractable.OnItemInteraction+=delegate(ItemInterface item){
                 if(item == razorItem)
                 {
                     // The razor is used up and exiting is blocked until the cut is finished in
@@ -132,13 +132,13 @@ public class A1_S1_drainBloodLogic : MonoBehaviour
                     });
                 }
             };
-            neckInteractable.onItemInteraction+=delegate(ItemInterface item){
+            neckInteractable.OnItemInteraction+=delegate(ItemInterface item){
                 GameStateManager.CurrentState = GameStateManager.GameState.PuzzleDialogue;
                 trueLiHeuiController.PlayListForPuzzle(NotUseLikeThis,()=>{
                     GameStateManager.CurrentState = GameStateManager.GameState.Puzzle;
                 });
             };
-            fillBloodInteractable.interaction+=delegate {
+            fillBloodInteractable.OnClickInteraction+=delegate {
                 // With the throat cut but no bowl yet, this gives a hint; once the bowl is filled,
                 // the first and later remarks differ.
                 if(!savable.bloodBowlGot.Value && savable.throatSlitted.Value)
@@ -168,7 +168,7 @@ public class A1_S1_drainBloodLogic : MonoBehaviour
                     }                    
                 }
             };
-            fillBloodInteractable.onItemInteraction+=delegate(ItemInterface item){
+            fillBloodInteractable.OnItemInteraction+=delegate(ItemInterface item){
                 // Filling the bowl closes the puzzle once the item has been added, and it marks
                 // bloodBowlGot so the hint above changes.
                 if(emptyBowlItem == item)

@@ -69,6 +69,6 @@ public class AudioLogic_S13 : AudioSceneLogic
     /// </summary>
     public void startGhostReachAmb(float delay)
     {
-        GameCore.instance.GameAudio.playAmb("Music",amb_GhostReaching,delay,loop:true,transTime:2f);
+        GameCore.instance.GameAudio.playAmb("Music",amb_GhostReaching,delay,fadeIn:true,fadeTime:2f);
     }
 }

@@ -37,6 +37,9 @@ public class CursorManager : MonoBehaviour
         get {
             return _hintstate;
         }
+        set {
+            _hintstate = value;
+        }
     }
 
 
@@ -56,7 +59,9 @@ public class CursorManager : MonoBehaviour
         OutArrow,
         Grab,
         RightWalk,
-        LeftWalk
+        LeftWalk,
+        Lamp,
+        Default = Normal
     }
     [Serializable]
     public class CursorState

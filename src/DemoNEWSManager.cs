@@ -34,6 +34,8 @@ public class DemoNEWSManager : MonoBehaviour
     /// </summary>
     public static DemoState demoState;
 
+    public const DemoState demoInPlaying = DemoState.Normal;
+
     public NEWSHint hint;
 
     public SavableString NameText;

@@ -137,13 +137,13 @@ public class DialoguerManager : MonoBehaviour
                     // custom method callback
                     if (currentnode.advance.endEvent != null)
                     {
-                        currentnode.advance.endEvent();
+                        currentnode.advance.endEvent.Invoke();
                     }
 
                     // default method callback
                     if (currentnode.advance.result != null)
                     {
-                        currentnode.advance.result();
+                        currentnode.advance.result.Invoke();
                     }
 
                 };
@@ -174,7 +174,7 @@ public class DialoguerManager : MonoBehaviour
         BubbleDialogueList.Node currentnode = dialogue.nodes[bubbleIndex];
         if (currentnode.advance.endEvent != null)
         {
-            currentnode.advance.endEvent();
+            currentnode.advance.endEvent.Invoke();
         }
         bubbleIndex++;
         BubblePrompt();

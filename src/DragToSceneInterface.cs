@@ -17,7 +17,8 @@ public class DragToSceneInterface : MonoBehaviour
     {
         OnGround,
         OnEnemy,
-        Normal
+        Normal,
+        lily
     }
 
     public DragType dragType;

@@ -22,7 +22,7 @@ public class ExitManager : MonoBehaviour
 
         // The language is read once here, so a change of layout later in the level keeps the panel
         // chosen now.
-        if (TranslationManager.Instance.Layout == TranslationManager.CurLayout.Mandarin)
+        if (TranslationManager.Instance.Layout == TranslationManager.LayoutType.vertical)
             currentGroup = chGroup;
         else
             currentGroup = enGroup;

@@ -20,6 +20,8 @@ public class GameCore : MonoBehaviour
     public static GameCore instance = null;
     public bool ShowSceneInstance;
     public bool ShowEvents;
+    // The sprite x scale the walk and run speeds are set for; path walking divides by the same 0.35.
+    public float MAGIC_NUMBER = 0.35f;
 
     [Inspector(group = "Scene Instance")]
     [Comment("Dont Assign Scene Instance in Editor, it will automatically load on the run time.")]
@@ -92,6 +94,8 @@ public class GameCore : MonoBehaviour
     public BlackCoverManager blackCoverManager { get { return GameCoreInstance.blackCoverManager; } }
 
     public TouchController touchController { get { return GameCoreInstance.touchController; } }
+
+    public TouchController interactableManager { get { return GameCoreInstance.touchController; } }
 
     public DialoguerManager dialogueManager { get { return GameCoreInstance.dialogueManager; } }
 
@@ -375,7 +379,7 @@ public class GameCore : MonoBehaviour
                         OnLevelStarted.RemoveAllListeners();
                     }
                 }
-            }, delayTime: blackDelay);
+            }, delay: blackDelay);
     }
 
 

@@ -23,6 +23,7 @@ public class GameStateManager : MonoBehaviour
         FileSelect,
         DialogueError,
         SystemExit,
+        Prelude,
     }
     [Header("This is for test")]
     public GameState SetDefaultState = GameState.LevelChanging;

@@ -1,4 +1,5 @@
 using UnityEngine;
+using DG.Tweening;
 
 [RequireComponent(typeof(Collider2D))]
 public class Interactable : MonoBehaviour
@@ -8,13 +9,15 @@ public class Interactable : MonoBehaviour
         ToMousePosition,
         ClickAndInteract,
         ToObjectPosition,
-        ChaseObjectRange
+        ChaseObjectRange,
+        ToPosition = ToMousePosition
     }
 
     public enum HintType
     {
         ColorChange,
         TextLabel,
+        Outline = ColorChange,
     }
 
     public const float HintFadeTime = 0.5f;
@@ -75,6 +78,11 @@ public class Interactable : MonoBehaviour
 
     public MeshRenderer targetMesh;
 
+    /// <summary>
+    /// The puzzle that checks drag-to-scene items dropped while this object is hovered.
+    /// </summary>
+    public PuzzleInterface puzzle;
+
     private GameStateManager.GameState lastState;
 
     /// <summary>
@@ -103,6 +111,32 @@ public class Interactable : MonoBehaviour
             }
         }
 	}
+
+    /// <summary>
+    /// Hover hint: the hint targets fade to hoverColor, and back to originColor on UnHinted.
+    /// </summary>
+    public void Hinted()
+    {
+        FadeHintTargets(hoverColor);
+    }
+
+    public void UnHinted()
+    {
+        FadeHintTargets(originColor);
+    }
+
+    void FadeHintTargets(Color color)
+    {
+        if (targetRenederer != null)
+        {
+            targetRenederer.DOColor(color, HintFadeTime);
+        }
+
+        for (int i = 0; i < multiTargetRender.Count; i++)
+        {
+            multiTargetRender[i].DOColor(color, HintFadeTime);
+        }
+    }
 
 
     /// <summary>

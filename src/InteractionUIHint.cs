@@ -15,7 +15,10 @@ public class InteractionUIHint : MonoBehaviour
     
     public void ShowHintAtWorldPosition(Interactable interactable)
     {
-
+        currentInteractable = interactable;
+        gameCamera = GameCore.instance.mainCameraControl.camera;
+        gameObject.SetActive(true);
+        Update();
     }
 
     void UpdateUIPos()
@@ -49,7 +52,8 @@ public class InteractionUIHint : MonoBehaviour
 
     public void HideHint()
     {
-        
+        currentInteractable = null;
+        gameObject.SetActive(false);
     }
 
 	

@@ -125,6 +125,33 @@ public class ItemManager : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// Uses a dropped item on what is under the pointer. In a puzzle, done(true) means the element
+    /// takes items and the caller hands the item over. In play, an object with an item handler runs
+    /// it and done(false) sends the icon back; done(true) means the object takes no items, and the
+    /// caller says the default line. Both callers pass canMove false: the player stays in place.
+    /// </summary>
+    public void PuzzleItemCheckAction(ItemInterface item, bool canMove, Action<bool> done)
+    {
+        if (GameStateManager.CurrentState == GameStateManager.GameState.Puzzle)
+        {
+            PuzzleInteractable target = GameCore.instance.puzzleManager.MouseInteractable;
+            done(target != null && target.OnItemInteraction != null);
+            return;
+        }
+
+        Interactable interact = GameCore.instance.touchController.MouseInteractable;
+        if (interact != null && interact.onItemInteraction != null)
+        {
+            interact.onItemInteraction(item);
+            done(false);
+        }
+        else
+        {
+            done(interact != null);
+        }
+    }
+
     public void ShowDefaultNoUSEDialogueBubble(Action callback = null)
     {
         var pre = GameStateManager.CurrentState;

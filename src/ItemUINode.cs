@@ -153,7 +153,7 @@ public class ItemUINode : MonoBehaviour
             // drag type; other types leave the previous value unchanged.
             if (itemInterface.dragToScene != null)
             {
-                if (itemInterface.dragToScene.dragType == ItemDragType.lily)
+                if (itemInterface.dragToScene.dragType == DragToSceneInterface.DragType.lily)
                 {
                     OnInteractable = true;
                 }

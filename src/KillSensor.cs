@@ -1,4 +1,3 @@
-using GameCore;
 using UnityEngine;
 using UnityEngine.Events;
 
@@ -8,7 +7,7 @@ using UnityEngine.Events;
 /// </summary>
 public class KillSensor : MonoBehaviour
 {
-    public ChangeSceneDataStruct changeSceneData;
+    public GameCore.ChangeSceneDataStruct changeSceneData;
     public UnityEvent killEvent;
     public bool playAnimation = true;
     public string animationNameRight = "wei_die_right";
@@ -16,7 +15,7 @@ public class KillSensor : MonoBehaviour
 
     private void OnTriggerEnter2D(Collider2D other)
     {
-        if (other.gameObject == GameCore.GameCore.instance.mainCharacterController.gameObject)
+        if (other.gameObject == GameCore.instance.mainCharacterController.gameObject)
         {
             // Contacts in any state other than Playing or Dialogue are ignored.
             if (GameStateManager.CurrentState == GameStateManager.GameState.Playing ||
@@ -24,24 +23,24 @@ public class KillSensor : MonoBehaviour
             {
                 // The mission flag is cleared and dialogue closed before killEvent runs, so
                 // listeners already see no dialogue open.
-                GameCore.GameCore.instance.mainCharacterController.GetComponent<BubbleDialogueController>().SetOnMission(false);
-                GameCore.GameCore.instance.dialogueManager.KillObservableDialogue();
+                GameCore.instance.mainCharacterController.GetComponent<BubbleDialogueController>().SetOnMission(false);
+                GameCore.instance.dialogueManager.KillObservableDialogue();
 
                 if (killEvent != null)
                 {
                     killEvent.Invoke();
                 }
 
-                if (GameCore.GameCore.instance.mainCharacterController.isFaceRight())
+                if (GameCore.instance.mainCharacterController.isFaceRight())
                 {
-                    GameCore.GameCore.instance.playerCommander.KillPlayer(
+                    GameCore.instance.playerCommander.KillPlayer(
                         changeSceneData,
                         playAnimation,
                         animationNameRight);
                 }
                 else
                 {
-                    GameCore.GameCore.instance.playerCommander.KillPlayer(
+                    GameCore.instance.playerCommander.KillPlayer(
                         changeSceneData,
                         playAnimation,
                         animationNameLeft);

@@ -53,7 +53,7 @@ public class LetsPlayLogic : MonoBehaviour {
     void Start () {
         // Runs at every level start. It only ever activates guests, so guest objects must start
         // inactive for a collected note to keep them hidden.
-        GameCore.GameCore.instance.OnLevelStarted.AddListener(() => {
+        GameCore.instance.OnLevelStarted.AddListener(() => {
             // Read once per level start, which logs the player each time.
             switch (whoIsPlaying) {
                 case LetPlayer.Ashin: {

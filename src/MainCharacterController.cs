@@ -103,7 +103,7 @@ public class MainCharacterController : MonoBehaviour
         }
         else if (GameStateManager.CurrentState == GameStateManager.GameState.ItemDescription)
         {
-            if (TranslationManager.Instance.Layout == VerticalLayout.Vertical)
+            if (TranslationManager.Instance.Layout == TranslationManager.LayoutType.vertical)
             {
                 GameCore.instance.itemManager.itemDescription.CloseDescription();
             }
@@ -472,7 +472,8 @@ public class MainCharacterController : MonoBehaviour
         FaceIn,
         FaceRay,
         NotFaceRay,
-        NoControl
+        NoControl,
+        Still = Idle
     }
 
     /// <summary>

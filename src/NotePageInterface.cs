@@ -59,6 +59,11 @@ public class NotePageInterface : MonoBehaviour {
 	
 	public bool Showed{get{
 		return _showed;
+	}set{
+		// Only a real change fades; the tween runs SetAlpha, which keeps _showed in step.
+		if(_showed != value){
+			DOTween.To(()=> value ? 0f : 1f, SetAlpha, value ? 1f : 0f, 0.5f);
+		}
 	}}
 	
 	

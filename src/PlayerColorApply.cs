@@ -4,9 +4,6 @@ using DG.Tweening;
 
 public class PlayerColorApply : MonoBehaviour
 {		
-	/// <summary>
-	/// This constant is not used in the code shown.
-	/// </summary>
 	private const float colorDif = 0.2f;
 	public SpriteRenderer OriginColor;
 	public List<Renderer> Meshes;
@@ -20,6 +17,22 @@ public class PlayerColorApply : MonoBehaviour
 	public TintState CurrentTint
 	{
 		get { return _currentTint; }
+		set
+		{
+			// Dark takes colorDif off each colour channel of OriginColor; normal restores it.
+			_currentTint = value;
+			float dif = _currentTint == TintState.dark ? colorDif : 0f;
+			Color color = new Color(OriginColor.color.r - dif, OriginColor.color.g - dif, OriginColor.color.b - dif, OriginColor.color.a);
+			foreach (var mesh in Meshes)
+			{
+				mesh.material.color = color;
+			}
+
+			foreach (var sprite in sprites)
+			{
+				sprite.color = color;
+			}
+		}
 	}
 
 

@@ -35,7 +35,7 @@ public class RayItemInteractionManager : MonoBehaviour {
 			currentNode = defaultInteraction.raytalk;
 		}
 
-		if (currentNode.talkType == GenericRayTalkLogic.RayTalkType.LiHeiDialogue) {
+		if (currentNode.talkType == GenericRayTalkLogic.RayTalkType.LihueiDialogue) {
 			currentNode.ligeuiData.dialogues.CheckDic ();
 			// When auto positioning is on, the state stays Animating until the player and
 			// companion reach 0.7 apart, and only then does dialogue begin.
@@ -70,6 +70,10 @@ public class RayItemInteractionManager : MonoBehaviour {
 				done();
 			
 		}
+	}
+
+	public void closeDialogue(){
+		GameCore.instance.rayControl.GetComponent<BubbleDialogueController>().SetOnMission(false);
 	}
 		
 }

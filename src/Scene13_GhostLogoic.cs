@@ -118,7 +118,7 @@ public class Scene13_GhostLogoic : MonoBehaviour
             {
                 GameCore.instance.playerCommander.PlayerPlayAnimation("wei_touchSwitch_left", () =>
                 {
-                }, playerForceStopControl: true, xSpeed: 0);
+                });
 
                 // Turned off while the lamps come back on; grandMomShock turns it back on.
                 healthCenterCollider.enabled = false;
@@ -199,7 +199,7 @@ public class Scene13_GhostLogoic : MonoBehaviour
                 GameStateManager.CurrentState = GameStateManager.GameState.Playing;
                 GameCore.instance.mainCharacterController.run = true;
             });
-        }, playerForceStopControl: true);
+        });
     }
 
     public void PlayerFall()

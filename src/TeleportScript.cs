@@ -12,7 +12,7 @@ public class TeleportScript : MonoBehaviour {
     /// Percentage puts a value from 0 to 100 in x, PositionX sets only x, and PositionXY sets both.
     /// positionType tells the receiver how to read the value.
     /// </summary>
-    public enum PositionType { Percentage, PositionX, PositionXY}
+    public enum PositionType { Percentage, PositionX, PositionXY, ProgressOnly = Percentage }
 
     private Interactable interactable;
 

@@ -100,6 +100,30 @@ public class TextDialogueInterface : MonoBehaviour {
 		sprite.color=new Color(1, 1, 1, 0);
 	}
 
+	/// <summary>
+	/// ShowMissionDialogue calls this every frame, so only a bubble not yet on its mission fades
+	/// in. Hide frees the bubble for GetIdleDialogue.
+	/// </summary>
+	public void Show()
+	{
+		if (OnMission)
+			return;
+		OnMission=true;
+		FadeTo(1f);
+	}
+
+	public void Hide()
+	{
+		OnMission=false;
+		FadeTo(0f);
+	}
+
+	void FadeTo(float alpha)
+	{
+		DOTween.To(()=> textMesh.color, x=> textMesh.color = x, new Color(textMesh.color.r, textMesh.color.g, textMesh.color.b, alpha), FadeTime);
+		sprite.DOFade(alpha, FadeTime);
+	}
+
 
 	void SetText(string text)
 	{

@@ -276,6 +276,11 @@ public class TouchController : MonoBehaviour
 	Interactable _mouseInteractable;
 
 	/// <summary>
+	/// The hovered object, whose puzzle checks items dropped on the scene.
+	/// </summary>
+	public Interactable CurrentPuzzleInteract { get { return MouseInteractable; } }
+
+	/// <summary>
 	/// The old target is released before the new one is shown, so a TextLabel hint shared by both
 	/// is hidden before the next appears. The cursor is left alone while an item is being dragged.
 	/// Assigning the current value does nothing.

@@ -1,0 +1,16 @@
+using UnityEngine;
+using DG.Tweening;
+
+/// <summary>
+/// Screen feedback when the player is hit: the cover flashes in and fades out again.
+/// </summary>
+public class HitNotification : MonoBehaviour
+{
+    public SpriteRenderer hitCover;
+    public float flashTime = 0.2f;
+
+    public void Hit()
+    {
+        hitCover.DOFade(1f, flashTime).SetLoops(2, LoopType.Yoyo);
+    }
+}

@@ -1,0 +1,38 @@
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[Collection("engine")]
+public class TranslationTests
+{
+    [Fact]
+    public void AutoFormatBreaksAtTheSpaceBeforeAnOverflowingWord()
+    {
+        Assert.Equal("one two\nthree", TranslationManager.AutoFormat("one two three", 9));
+        Assert.Equal("abcd\nefgh", TranslationManager.AutoFormat("abcdefgh", 4));
+        Assert.Equal("a^b\nc", TranslationManager.AutoFormat("a^b\nc", 2));
+    }
+
+    [Fact]
+    public void SentencesWrittenToTheTableAreReadBack()
+    {
+        string data = Directory.CreateTempSubdirectory().FullName;
+        Directory.CreateDirectory(data + "/8_Translations");
+        File.Copy(System.AppContext.BaseDirectory + "Assets/8_Translations/config.json", data + "/8_Translations/config.json");
+        Application.dataPath = data;
+        TranslationManager manager = new TranslationManager();
+        manager.LoadingTranslationFiles();
+        Assert.Equal(TranslationManager.LayoutType.horizontal, manager.Layout);
+
+        string id = manager.AddSentences("Hall", "door", "It is locked.");
+        string seq = manager.AddSequenceSentence("Hall", "talk", new List<string> { "Hello.", "Who is there?" });
+
+        TranslationManager reread = new TranslationManager();
+        reread.LoadingTranslationFiles();
+        Assert.Equal("#Hall_door_1", id);
+        Assert.Equal("It is locked.", reread.Translate(id));
+        Assert.Equal(new List<string> { "Hello.", "Who is there?" }, reread.TranslateSequence(seq));
+        Assert.Equal(new List<string> { "#unknown" }, reread.TranslateSequence("#unknown"));
+    }
+}
