@@ -142,6 +142,9 @@ namespace UnityEngine
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
         public Component AddComponent(Type type)
         {
+            foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
+                foreach (Type t in r.types)
+                    if (GetComponent(t) == null) AddComponent(t == typeof(Collider2D) ? typeof(BoxCollider2D) : t);
             Component c = (Component)Activator.CreateInstance(type, true);
             c.gameObject = this;
             components.Add(c);

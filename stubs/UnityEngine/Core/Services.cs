@@ -95,7 +95,11 @@ namespace UnityEngine
         public static void LogWarning(object message, Object context) { LogWarning(message); }
         public static void LogError(object message) { EngineHost.Log("Debug.LogError: " + message); }
         public static void LogError(object message, Object context) { LogError(message); }
-        public static void LogException(Exception e) { EngineHost.Log("Debug.LogException: " + e); }
+        public static void LogException(Exception e)
+        {
+            string at = e.StackTrace == null ? "" : e.StackTrace.Split('\n')[0].Trim();
+            EngineHost.Log("Debug.LogException: " + e.GetType().Name + ": " + e.Message + " " + at);
+        }
         public static void DrawLine(Vector3 a, Vector3 b, Color c = default(Color)) { }
         public static void DrawRay(Vector3 a, Vector3 d, Color c = default(Color)) { }
     }
@@ -161,7 +165,12 @@ namespace UnityEngine
     public partial class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int minLines, int maxLines) { } }
     public partial class MultilineAttribute : Attribute { public MultilineAttribute() { } public MultilineAttribute(int lines) { } }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-    public partial class RequireComponent : Attribute { public RequireComponent(Type type) { } public RequireComponent(Type a, Type b) { } }
+    public partial class RequireComponent : Attribute
+    {
+        public readonly Type[] types;
+        public RequireComponent(Type type) { types = new[] { type }; }
+        public RequireComponent(Type a, Type b) { types = new[] { a, b }; }
+    }
     public partial class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
     public partial class ExecuteInEditMode : Attribute { }
     public partial class DisallowMultipleComponent : Attribute { }

@@ -1,0 +1,170 @@
+// The scene files' part: one generic builder makes a scene's objects from the catalogue (Scenes.cs) and gives
+// every field the catalogue leaves unset what a scene file would hold.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.Events;
+using Object = UnityEngine.Object;
+
+public class SceneBuilder
+{
+    static readonly Assembly game = typeof(GameCore).Assembly;
+    static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
+    readonly List<GameObject> made = new List<GameObject>();
+    readonly GameObject root;
+
+    SceneBuilder(GameObject root) { this.root = root; }
+
+    // Builds a scene (called by the engine stand-in between its BeginLoad and EndLoad).
+    public static void Build(string scene)
+    {
+        Action<SceneBuilder> content;
+        if (!Scenes.All.TryGetValue(scene, out content)) { Debug.LogError("no scene named " + scene); return; }
+        SceneBuilder b = new SceneBuilder(null);
+        content(b);
+        b.Fill();
+    }
+
+    // A prefab: built once as an asset, outside every scene, for Instantiate to copy.
+    public static GameObject Prefab(string name, Action<SceneBuilder> content)
+    {
+        GameObject prefab;
+        if (prefabs.TryGetValue(name, out prefab)) return prefab;
+        EngineHost.AssetMode = true;
+        try
+        {
+            prefab = new GameObject(name);
+            SceneBuilder b = new SceneBuilder(prefab);
+            b.made.Add(prefab);
+            content(b);
+            b.Fill();
+        }
+        finally { EngineHost.AssetMode = false; }
+        return prefabs[name] = prefab;
+    }
+
+    public GameObject Root { get { return root; } }
+
+    public GameObject Obj(string name, Transform parent = null, float x = 0, float y = 0)
+    {
+        GameObject go = made.FirstOrDefault(g => g.name == name);
+        if (go != null) return go;
+        go = new GameObject(name);
+        go.transform.SetParent(parent ?? (root == null ? null : root.transform), false);
+        go.transform.localPosition = new Vector3(x, y, 0);
+        made.Add(go);
+        return go;
+    }
+
+    public T Add<T>(string name, Action<T> set = null) where T : Component
+    {
+        GameObject go = Obj(name);
+        T c = go.GetComponent<T>() ?? go.AddComponent<T>();
+        if (set != null) set(c);
+        return c;
+    }
+
+    // The scene's (or prefab's) one instance of a game script, made when there is none.
+    public T Get<T>() where T : Component { return (T)Get(typeof(T)); }
+    public Component Get(Type type)
+    {
+        foreach (GameObject go in made.ToList())
+        {
+            Component c = go.GetComponent(type);
+            if (c != null) return c;
+        }
+        return Obj(type.Name).AddComponent(type);
+    }
+
+    // What a scene file holds for every field the catalogue left unset.
+    void Fill()
+    {
+        HashSet<Component> done = new HashSet<Component>();
+        for (bool more = true; more;)
+        {
+            more = false;
+            foreach (Component c in made.ToList().SelectMany(g => g.GetComponents<Component>()))
+            {
+                if (!done.Add(c) || c.GetType().Assembly != game) continue;
+                more = true;
+                Scenes.Prepare(this, c);
+                foreach (FieldInfo f in Serialized(c.GetType())) FillField(c, f, c.GetType().Name);
+            }
+        }
+    }
+
+    static IEnumerable<FieldInfo> Serialized(Type type)
+    {
+        for (Type t = type; t != null && t != typeof(object) && t != typeof(MonoBehaviour); t = t.BaseType)
+            foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                if (!f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.GetCustomAttribute<SerializeField>() != null)) yield return f;
+    }
+
+    void FillField(object owner, FieldInfo f, string ownerName)
+    {
+        object value = f.GetValue(owner);
+        Type type = f.FieldType;
+        if (value is Savable)
+        {
+            Savable s = (Savable)value;
+            if (string.IsNullOrEmpty(s.id)) s.id = ownerName + "." + f.Name;
+            foreach (FieldInfo inner in Serialized(value.GetType())) FillField(value, inner, ownerName + "." + f.Name);
+            return;
+        }
+        if (value != null && !(value is Object && (Object)value == null))
+        {
+            if (!type.IsValueType && type != typeof(string) && !(value is Object) && !(value is IEnumerable) && type.GetCustomAttribute<SerializableAttribute>() != null)
+                foreach (FieldInfo inner in Serialized(type)) FillField(value, inner, ownerName + "." + f.Name);
+            return;
+        }
+        object made = Make(type, f.Name, owner as Component);
+        if (made == null) return;
+        f.SetValue(owner, made);
+        if (made is Savable) FillField(owner, f, ownerName);
+        else if (!(made is Object) && !(made is IEnumerable) && !(made is UnityEventBase))
+            foreach (FieldInfo inner in Serialized(type)) FillField(made, inner, ownerName + "." + f.Name);
+    }
+
+    object Make(Type type, string name, Component owner)
+    {
+        if (type == typeof(string)) return "";
+        if (type == typeof(GameObject)) return Obj(name, owner == null ? null : owner.transform);
+        if (typeof(Component).IsAssignableFrom(type))
+        {
+            if (type.Assembly == game && !type.IsAbstract) return Get(type);
+            Type concrete = type == typeof(Transform) ? null : type.IsAbstract ? Concrete(type) : type;
+            GameObject go = Obj(owner == null ? name : owner.name + "." + name, owner == null ? null : owner.transform);
+            if (concrete == null) return go.transform;
+            Component c = go.GetComponent(concrete) ?? go.AddComponent(concrete);
+            AudioSource audio = c as AudioSource;
+            if (audio != null) { audio.playOnAwake = false; audio.clip = (AudioClip)Make(typeof(AudioClip), name, null); }
+            SpriteRenderer sprite = c as SpriteRenderer;
+            if (sprite != null) sprite.sprite = (Sprite)Make(typeof(Sprite), name, null);
+            return c;
+        }
+        if (typeof(Object).IsAssignableFrom(type))
+        {
+            if (type.IsAbstract) return null;
+            Object asset = (Object)Activator.CreateInstance(type, true);
+            asset.name = name;
+            return asset;
+        }
+        if (type.IsArray) return type.GetArrayRank() == 1 ? Array.CreateInstance(type.GetElementType(), 0) : null;
+        if (typeof(IList).IsAssignableFrom(type) && type.IsGenericType) return Activator.CreateInstance(type);
+        if (type.GetCustomAttribute<SerializableAttribute>() != null && !type.IsAbstract && type.GetConstructor(Type.EmptyTypes) != null)
+            return Activator.CreateInstance(type);
+        if (typeof(UnityEventBase).IsAssignableFrom(type) && !type.IsAbstract) return Activator.CreateInstance(type);
+        return null;
+    }
+
+    static Type Concrete(Type type)
+    {
+        if (type == typeof(Collider2D)) return typeof(BoxCollider2D);
+        if (type == typeof(Renderer)) return typeof(SpriteRenderer);
+        return typeof(Object).Assembly.GetTypes().Concat(game.GetTypes())
+            .FirstOrDefault(t => type.IsAssignableFrom(t) && !t.IsAbstract);
+    }
+}
