@@ -106,26 +106,29 @@ public class SceneBuilder
     void FillField(object owner, FieldInfo f, string ownerName)
     {
         object value = f.GetValue(owner);
-        Type type = f.FieldType;
-        if (value is Savable)
+        if (value == null || (value is Object && (Object)value == null))
         {
-            Savable s = (Savable)value;
-            if (string.IsNullOrEmpty(s.id)) s.id = ownerName + "." + f.Name;
-            foreach (FieldInfo inner in Serialized(value.GetType())) FillField(value, inner, ownerName + "." + f.Name);
+            value = Make(f.FieldType, f.Name, owner as Component);
+            if (value == null) return;
+            f.SetValue(owner, value);
+        }
+        FillInner(value, ownerName + "." + f.Name);
+    }
+
+    // Savables get an id; the fields of [Serializable] classes, alone or in lists, are filled the same way.
+    void FillInner(object value, string name)
+    {
+        Savable s = value as Savable;
+        if (s != null && string.IsNullOrEmpty(s.id)) s.id = name;
+        if (value is IList && !(value is Array && value.GetType().GetElementType().IsValueType))
+        {
+            int i = 0;
+            foreach (object e in (IList)value) if (e != null) FillInner(e, name + "." + i++);
             return;
         }
-        if (value != null && !(value is Object && (Object)value == null))
-        {
-            if (!type.IsValueType && type != typeof(string) && !(value is Object) && !(value is IEnumerable) && type.GetCustomAttribute<SerializableAttribute>() != null)
-                foreach (FieldInfo inner in Serialized(type)) FillField(value, inner, ownerName + "." + f.Name);
-            return;
-        }
-        object made = Make(type, f.Name, owner as Component);
-        if (made == null) return;
-        f.SetValue(owner, made);
-        if (made is Savable) FillField(owner, f, ownerName);
-        else if (!(made is Object) && !(made is IEnumerable) && !(made is UnityEventBase))
-            foreach (FieldInfo inner in Serialized(type)) FillField(made, inner, ownerName + "." + f.Name);
+        Type type = value.GetType();
+        if (value is Object || value is string || type.IsValueType || value is UnityEventBase || type.GetCustomAttribute<SerializableAttribute>() == null) return;
+        foreach (FieldInfo inner in Serialized(type)) FillField(value, inner, name);
     }
 
     object Make(Type type, string name, Component owner)

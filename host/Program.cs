@@ -48,7 +48,7 @@ public class GameHost
     }
 
     void Print(string line) { output.WriteLine(line); }
-    void Shown(GameObject go, string text) { if (!string.IsNullOrEmpty(text) && go.activeInHierarchy) Print("text: " + text.Replace("\n", " ")); }
+    void Shown(GameObject go, string text) { if (!string.IsNullOrWhiteSpace(text) && go.activeInHierarchy) Print("text: " + text.Replace("\n", " ")); }
 
     public void Run(TextReader input, string scene)
     {

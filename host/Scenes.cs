@@ -3,6 +3,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Com.LuisPedroFonseca.ProCamera2D;
+using SWS;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -82,14 +84,73 @@ public static partial class Scenes
         return new T { id = id, IsGlobal = true };
     }
 
+    // Scene 1, Wei's classroom: the wake-up intro, then an autosave.
     static void Scene1(SceneBuilder b)
     {
+        GameScene(b, -6f, 6f);
+        b.Add<Scene1_IntroLogic>("Scene1Intro", s =>
+        {
+            s.player = b.Obj("Player");
+            s.mainCamera = b.Obj("Main Camera");
+            s.fakeWei = b.Obj("FakeWei");
+            s.fakeWei.AddComponent<Animator>();
+        });
+        b.Add<JaltaVan.USSequencer>("WakeUpSequence", s => s.Duration = 8f);
+    }
+
+    // What every game scene holds: the persistent core, a walk path, the player, the camera and the companion.
+    static void GameScene(SceneBuilder b, float pathFrom, float pathTo, float floor = -2f)
+    {
+        b.Add<GameCore>("GameCore", g => g.GameCoreInstance = SceneBuilder.Prefab("GameCoreInstance", Core).GetComponent<GameCoreInstance>());
+        PathManager path = b.Add<PathManager>("Path", p => p.waypoints = new[]
+        {
+            b.Obj("Path.Start", p.transform, pathFrom, floor).transform, b.Obj("Path.End", p.transform, pathTo, floor).transform,
+        });
+        b.Add<MainCharacterController>("Player", p =>
+        {
+            p.splinePathMove = Walker(p.gameObject, path);
+            p.gameObject.AddComponent<ColliderList>();
+            p.gameObject.AddComponent<BoxCollider2D>().isTrigger = true;
+            p.BlockcolliderList = b.Add<ColliderList>("Player.Block");
+            p.BlockcolliderList.transform.SetParent(p.transform, false);
+            p.talkedHeadController = b.Add<TalkedHead>("Player.Head", h => h.isMainCharacter = true);
+            p.talkedHeadController.transform.SetParent(p.transform, false);
+            p.CurrentProgress = 50;
+            p.WalkSpeed = 2;
+            p.RunSpeed = 4;
+        });
+        b.Add<RayController>("Ray", r => r.splinePathMove = Walker(r.gameObject, path));
+        Camera cam = MainCamera(b);
+        b.Add<ProCamera2D>("Main Camera");
+        b.Add<MainCameraScript>("Main Camera", m => m.camera = cam);
+    }
+
+    // A walker's path tween lasts 100, as the characters' progress expects.
+    static splineMove Walker(GameObject go, PathManager path)
+    {
+        splineMove move = go.AddComponent<splineMove>();
+        move.pathContainer = path;
+        move.timeValue = TimeValue.time;
+        move.speed = 100;
+        return move;
+    }
+
+    // The GameCoreInstance prefab: every manager of the core.
+    static void Core(SceneBuilder b)
+    {
+        b.Add<GameCoreInstance>(b.Root.name);
     }
 
     // What a scene file gives every instance of a script: the parts it keeps beside it, its data lists.
     public static void Prepare(SceneBuilder b, Component c)
     {
         if (c is NotePageInterface && c.GetComponent<SpriteRenderer>() == null) c.gameObject.AddComponent<SpriteRenderer>();
+        if (c is LiHeuiController && c.GetComponent<Camera>() == null) c.gameObject.AddComponent<Camera>();
+        if (c is ColliderList && c.GetComponent<BoxCollider2D>() == null) c.gameObject.AddComponent<BoxCollider2D>().isTrigger = true;
+        NotebookManager notebook = c as NotebookManager;
+        if (notebook != null && notebook.labels.Count == 0)
+            foreach (NotebookManager.NotebookMode mode in new[] { NotebookManager.NotebookMode.note, NotebookManager.NotebookMode.clue, NotebookManager.NotebookMode.setting })
+                notebook.labels.Add(new NotebookManager.LabelStruct { mode = mode, notebookManager = notebook });
         CursorManager cursor = c as CursorManager;
         if (cursor != null && cursor.cursorStates == null)
             cursor.cursorStates = Enum.GetValues(typeof(CursorManager.CursorType)).Cast<CursorManager.CursorType>().Distinct()

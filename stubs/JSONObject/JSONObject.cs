@@ -11,7 +11,7 @@ public class JSONObject
     public enum Type { NULL, STRING, NUMBER, OBJECT, ARRAY, BOOL }
 
     public Type type = Type.NULL;
-    public List<JSONObject> list;
+    public List<JSONObject> list = new List<JSONObject>();
     public List<string> keys;
     public string str;
     public float n;
@@ -24,7 +24,7 @@ public class JSONObject
 
     public int Count
     {
-        get { return list == null ? -1 : list.Count; }
+        get { return list.Count; }
     }
 
     public JSONObject()
@@ -79,7 +79,7 @@ public class JSONObject
         catch (JsonException)
         {
             type = Type.NULL;
-            list = null;
+            list = new List<JSONObject>();
             keys = null;
         }
     }

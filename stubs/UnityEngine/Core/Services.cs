@@ -97,7 +97,7 @@ namespace UnityEngine
         public static void LogError(object message, Object context) { LogError(message); }
         public static void LogException(Exception e)
         {
-            string at = e.StackTrace == null ? "" : e.StackTrace.Split('\n')[0].Trim();
+            string at = e.StackTrace == null ? "" : (e.StackTrace.Split('\n').FirstOrDefault(l => l.Contains(" in /")) ?? e.StackTrace.Split('\n')[0]).Trim();
             EngineHost.Log("Debug.LogException: " + e.GetType().Name + ": " + e.Message + " " + at);
         }
         public static void DrawLine(Vector3 a, Vector3 b, Color c = default(Color)) { }

@@ -132,6 +132,7 @@ namespace UnityEngine
     {
     }
 
+    [RequireComponent(typeof(MeshRenderer))]
     public class TextMesh : Component
     {
         // The host listens here to report text as it is shown.
