@@ -22,7 +22,7 @@ public class GameHost
 {
     public const float Step = 1f / 30f;
     readonly TextWriter output;
-    string lastState, lastItems, lastPages;
+    string lastState, lastItems = "", lastPages = "";
 
     public GameHost(TextWriter output, string saveFolder = null)
     {

@@ -1,0 +1,30 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[CollectionDefinition("engine", DisableParallelization = true)]
+public class EngineCollection { }
+
+// Runs the host as a player would: a scene, then typed commands; collects what it prints.
+public class HostRun
+{
+    public readonly StringWriter Output = new StringWriter();
+    public readonly GameHost Host;
+    public readonly string SaveFolder;
+
+    public HostRun(string scene, string saveFolder = null)
+    {
+        SaveFolder = saveFolder ?? Directory.CreateTempSubdirectory().FullName;
+        Host = new GameHost(Output, SaveFolder);
+        Host.Load(scene);
+    }
+
+    public string Run(params string[] commands)
+    {
+        int from = Output.ToString().Length;
+        foreach (string c in commands) Host.Command(c);
+        return Output.ToString().Substring(from);
+    }
+
+    public static T Find<T>() where T : Object { return Object.FindObjectOfType<T>(); }
+}
