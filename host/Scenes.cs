@@ -17,7 +17,27 @@ public static partial class Scenes
         { Boot, Logo },
         { "MainMenu", MainMenu },
         { "Scene1_WeiClassroom", Scene1 },
+        { "Scene12_ClassroomBuildingConnect", b => PlayScene(b, "Scene12_ClassroomBuildingConnect", -8f, 8f) },
+        { "Scene13_ClassroomBuildingB", b => PlayScene(b, "Scene13_ClassroomBuildingB", -12f, 12f) },
+        { "Scene14_HealthCenter", b => PlayScene(b, "Scene14_HealthCenter", -6f, 6f) },
     };
+
+    // A scene of the school buildings: the game scene's parts, then each area's pieces of it.
+    static void PlayScene(SceneBuilder b, string scene, float pathFrom, float pathTo)
+    {
+        GameScene(b, pathFrom, pathTo);
+        WalkPieces(b, scene);
+        DoorPieces(b, scene);
+        HazardPieces(b, scene);
+    }
+
+    // Each area's part of the catalogue is in its own file (Scenes.Walk.cs, Scenes.Doors.cs, Scenes.Hazards.cs).
+    static partial void WalkPieces(SceneBuilder b, string scene);
+    static partial void DoorPieces(SceneBuilder b, string scene);
+    static partial void HazardPieces(SceneBuilder b, string scene);
+    static partial void PrepareWalk(SceneBuilder b, Component c);
+    static partial void PrepareDoors(SceneBuilder b, Component c);
+    static partial void PrepareHazards(SceneBuilder b, Component c);
 
     static Camera MainCamera(SceneBuilder b)
     {
@@ -144,6 +164,9 @@ public static partial class Scenes
     // What a scene file gives every instance of a script: the parts it keeps beside it, its data lists.
     public static void Prepare(SceneBuilder b, Component c)
     {
+        PrepareWalk(b, c);
+        PrepareDoors(b, c);
+        PrepareHazards(b, c);
         if (c is NotePageInterface && c.GetComponent<SpriteRenderer>() == null) c.gameObject.AddComponent<SpriteRenderer>();
         if (c is LiHeuiController && c.GetComponent<Camera>() == null) c.gameObject.AddComponent<Camera>();
         if (c is ColliderList && c.GetComponent<BoxCollider2D>() == null) c.gameObject.AddComponent<BoxCollider2D>().isTrigger = true;

@@ -1,0 +1,6 @@
+// The scene files' part for one area of play; see Scenes.cs.
+using UnityEngine;
+
+public static partial class Scenes
+{
+}
