@@ -103,11 +103,16 @@ public class SceneBuilder
                 if (!f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.GetCustomAttribute<SerializeField>() != null)) yield return f;
     }
 
+    // A field the scene file leaves empty (None), which the filler passes by.
+    readonly HashSet<(object, string)> none = new HashSet<(object, string)>();
+    public void None(object owner, string field) { none.Add((owner, field)); }
+
     void FillField(object owner, FieldInfo f, string ownerName)
     {
         object value = f.GetValue(owner);
         if (value == null || (value is Object && (Object)value == null))
         {
+            if (none.Contains((owner, f.Name))) return;
             value = Make(f.FieldType, f.Name, owner as Component);
             if (value == null) return;
             f.SetValue(owner, value);

@@ -22,7 +22,7 @@ public class GameHost
 {
     public const float Step = 1f / 30f;
     readonly TextWriter output;
-    string lastState, lastItems = "", lastPages = "";
+    string lastState, lastItems = "", lastPages = "", lastCursor;
 
     public GameHost(TextWriter output, string saveFolder = null)
     {
@@ -30,6 +30,8 @@ public class GameHost
         EngineHost.Reset();
         GameCore.instance = null;
         VariableManager.killRecord();
+        GameStateManager.CurrentState = GameStateManager.GameState.LevelChanging;
+        TouchController.OnInteractable = TouchController.DisInteractable = null;
         Application.dataPath = FindAssets();
         Application.persistentDataPath = saveFolder ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "game-save");
         EngineHost.Log = Print;
@@ -85,8 +87,10 @@ public class GameHost
         if (core == null) return;
         string items = string.Join(", ", core.itemManager.myItems.Where(i => i != null).Select(i => i.name));
         if (items != lastItems) Print("items: " + (lastItems = items));
-        string pages = string.Join(", ", core.noteBookManager.pages.Where(p => p != null).Select(p => p.name));
+        string pages = string.Join(", ", core.noteBookManager.labels.SelectMany(l => l.pages).Where(p => p != null).Select(p => p.name));
         if (pages != lastPages) Print("pages: " + (lastPages = pages));
+        string cursor = core.cursorManager.currentState.type.ToString();
+        if (cursor != lastCursor) Print("cursor: " + (lastCursor = cursor));
     }
 
     public bool Command(string line)
@@ -98,10 +102,10 @@ public class GameHost
             case "wait": Wait(float.Parse(w[1], System.Globalization.CultureInfo.InvariantCulture)); break;
             case "click": Click(Find(w[1])); break;
             case "drag": Drag(Find(w[1]), Find(w[2])); break;
-            case "key": Input.SetKey(Key(w[1]), true); Frame(); Input.SetKey(Key(w[1]), false); Frame(); break;
-            case "hold": Input.SetKey(Key(w[1]), true); Frame(); break;
-            case "release": Input.SetKey(Key(w[1]), false); Frame(); break;
-            case "mouse": Input.mousePosition = new Vector3(float.Parse(w[1]), float.Parse(w[2])); Frame(); break;
+            case "key": Button(Key(w[1]), true); Frame(); Button(Key(w[1]), false, true); Frame(); break;
+            case "hold": Button(Key(w[1]), true); Frame(); break;
+            case "release": Button(Key(w[1]), false); Frame(); break;
+            case "mouse": Input.mousePosition = new Vector3(float.Parse(w[1], System.Globalization.CultureInfo.InvariantCulture), float.Parse(w[2], System.Globalization.CultureInfo.InvariantCulture)); Frame(); break;
             case "state": State(); break;
             case "load": Load(w[1]); break;
             case "quit": EngineHost.QuitRequested = true; return false;
@@ -117,6 +121,17 @@ public class GameHost
         return (KeyCode)Enum.Parse(typeof(KeyCode), name, true);
     }
 
+    // A key or button held or let go; the left button presses or releases (and taps, for a click) the screen's
+    // gestures where the mouse is.
+    static void Button(KeyCode key, bool down, bool tap = false)
+    {
+        Input.SetKey(key, down);
+        if (key != KeyCode.Mouse0) return;
+        if (down) foreach (PressGesture g in Gestures<PressGesture>(null)) g.Fire(Input.mousePosition);
+        else foreach (ReleaseGesture g in Gestures<ReleaseGesture>(null)) g.Fire(Input.mousePosition);
+        if (tap) foreach (TapGesture g in Gestures<TapGesture>(null)) g.Fire(Input.mousePosition);
+    }
+
     GameObject Find(string name)
     {
         GameObject go = EngineHost.AllGameObjects().Where(g => g.name == name).OrderBy(g => g.activeInHierarchy ? 0 : 1).FirstOrDefault();
@@ -126,7 +141,9 @@ public class GameHost
 
     Vector3 ScreenPoint(GameObject go)
     {
-        Camera cam = Camera.main;
+        // The camera that draws the object's layer on top (the main camera among equals).
+        Camera cam = Camera.allCameras.Where(c => (c.cullingMask & (1 << go.layer)) != 0)
+            .OrderByDescending(c => c.depth).ThenBy(c => c == Camera.main ? 0 : 1).FirstOrDefault();
         return cam == null || go.transform is RectTransform ? new Vector3(Screen.width / 2f, Screen.height / 2f) : cam.WorldToScreenPoint(go.transform.position);
     }
 
@@ -187,8 +204,9 @@ public class GameHost
         if (core != null)
         {
             Print("items: " + string.Join(", ", core.itemManager.myItems.Where(i => i != null).Select(i => i.name)));
-            Print("pages: " + string.Join(", ", core.noteBookManager.pages.Where(p => p != null).Select(p => p.name)));
-            if (core.mainCharacterController != null) Print("player: " + core.mainCharacterController.transform.position);
+            Print("pages: " + string.Join(", ", core.noteBookManager.labels.SelectMany(l => l.pages).Where(p => p != null).Select(p => p.name)));
+            MainCharacterController player = core.mainCharacterController;
+            if (player != null) Print("player: " + player.transform.position + ", HP " + Mathf.Round(player.HP) + ", breath " + Mathf.Round(player.BreathValue) + (player.holdBreath ? " (held)" : ""));
         }
         Print("save: " + (VariableManager.JsonRecord.Count > 0 ? VariableManager.JsonRecord.ToString() : "none"));
     }

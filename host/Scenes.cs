@@ -20,6 +20,7 @@ public static partial class Scenes
         { "Scene12_ClassroomBuildingConnect", b => PlayScene(b, "Scene12_ClassroomBuildingConnect", -8f, 8f) },
         { "Scene13_ClassroomBuildingB", b => PlayScene(b, "Scene13_ClassroomBuildingB", -12f, 12f) },
         { "Scene14_HealthCenter", b => PlayScene(b, "Scene14_HealthCenter", -6f, 6f) },
+        { DeathWorld, DeathWorldScene },
     };
 
     // A scene of the school buildings: the game scene's parts, then each area's pieces of it.
@@ -126,23 +127,29 @@ public static partial class Scenes
         {
             b.Obj("Path.Start", p.transform, pathFrom, floor).transform, b.Obj("Path.End", p.transform, pathTo, floor).transform,
         });
-        b.Add<MainCharacterController>("Player", p =>
-        {
-            p.splinePathMove = Walker(p.gameObject, path);
-            p.gameObject.AddComponent<ColliderList>();
-            p.gameObject.AddComponent<BoxCollider2D>().isTrigger = true;
-            p.BlockcolliderList = b.Add<ColliderList>("Player.Block");
-            p.BlockcolliderList.transform.SetParent(p.transform, false);
-            p.talkedHeadController = b.Add<TalkedHead>("Player.Head", h => h.isMainCharacter = true);
-            p.talkedHeadController.transform.SetParent(p.transform, false);
-            p.CurrentProgress = 50;
-            p.WalkSpeed = 2;
-            p.RunSpeed = 4;
-        });
+        Player(b, "Player", path);
         b.Add<RayController>("Ray", r => r.splinePathMove = Walker(r.gameObject, path));
         Camera cam = MainCamera(b);
         b.Add<ProCamera2D>("Main Camera");
         b.Add<MainCameraScript>("Main Camera", m => m.camera = cam);
+    }
+
+    // The player's character on a walk path (a scene's areas may each hold one).
+    static MainCharacterController Player(SceneBuilder b, string name, PathManager path)
+    {
+        return b.Add<MainCharacterController>(name, p =>
+        {
+            p.splinePathMove = Walker(p.gameObject, path);
+            p.gameObject.AddComponent<ColliderList>();
+            p.gameObject.AddComponent<BoxCollider2D>().isTrigger = true;
+            p.BlockcolliderList = b.Add<ColliderList>(name + ".Block");
+            p.BlockcolliderList.transform.SetParent(p.transform, false);
+            p.talkedHeadController = b.Add<TalkedHead>(name + ".Head", h => h.isMainCharacter = true);
+            p.talkedHeadController.transform.SetParent(p.transform, false);
+            p.CurrentProgress = 50;
+            p.WalkSpeed = 50;
+            p.RunSpeed = 100;
+        });
     }
 
     // A walker's path tween lasts 100, as the characters' progress expects.

@@ -20,8 +20,9 @@ public class GameCore : MonoBehaviour
     public static GameCore instance = null;
     public bool ShowSceneInstance;
     public bool ShowEvents;
-    // The sprite x scale the walk and run speeds are set for; path walking divides by the same 0.35.
-    public float MAGIC_NUMBER = 0.35f;
+    // Turns walk and run speeds into units per second: path walking divides them by the reference
+    // sprite scale 0.35 and by the path tween's duration of 100.
+    public float MAGIC_NUMBER = 35f;
 
     [Inspector(group = "Scene Instance")]
     [Comment("Dont Assign Scene Instance in Editor, it will automatically load on the run time.")]
@@ -255,8 +256,7 @@ public class GameCore : MonoBehaviour
         public Vector3 CameraPos;
 
         /// <summary>
-        /// Enums are stored as ints. rayPositionType is not written, so a loaded record keeps
-        /// whatever value it already had.
+        /// Enums are stored as ints.
         /// </summary>
         public JSONObject ToJSON()
         {
@@ -269,6 +269,7 @@ public class GameCore : MonoBehaviour
             json.AddField("SetRayPos", SetRayPos);
             json.AddField("rayPosX", rayPos.x);
             json.AddField("rayPosY", rayPos.y);
+            json.AddField("rayPositionType", (int)rayPositionType);
             json.AddField("rayDirection", (int)rayDirection);
             json.AddField("CustomizeCameraPos", CustomizeCameraPos);
             json.AddField("CameraPosX", CameraPos.x);
@@ -287,6 +288,7 @@ public class GameCore : MonoBehaviour
             characterDirection = (MainCharacterController.MoveState)(int)json["characterDirection"].f;
             SetRayPos = json["SetRayPos"].b;
             rayPos = new Vector2(json["rayPosX"].f, json["rayPosY"].f);
+            rayPositionType = (TeleportScript.PositionType)(int)json["rayPositionType"].f;
             rayDirection = (MainCharacterController.MoveState)(int)json["rayDirection"].f;
             CustomizeCameraPos = json["CustomizeCameraPos"].b;
             CameraPos = new Vector3(json["CameraPosX"].f, json["CameraPosY"].f, json["CameraPosZ"].f);

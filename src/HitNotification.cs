@@ -11,6 +11,8 @@ public class HitNotification : MonoBehaviour
 
     public void Hit()
     {
+        // A flash still under way is finished first, so the cover always fades back to clear.
+        hitCover.DOKill(true);
         hitCover.DOFade(1f, flashTime).SetLoops(2, LoopType.Yoyo);
     }
 }

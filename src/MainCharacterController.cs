@@ -275,9 +275,6 @@ public class MainCharacterController : MonoBehaviour
     public bool TryToPutStuff;
     public Action<bool> PutActionDone;
 
-    public static System.Action<Interactable> OnInteractable;
-    public static System.Action<Interactable> DisInteractable;
-
 
     /// <summary>
     /// Reads the position before switching paths so the player can be put back at the same spot on
@@ -326,10 +323,10 @@ public class MainCharacterController : MonoBehaviour
             }
 
 
-            int lastWayPointIndex = waypoints.Length - 1;
-            // Finds the last waypoint left of pos. If none is, it falls back to the final index,
-            // and reading index + 1 then throws and is caught below.
-            for (int i = waypoints.Length - 1; i >= 0; i--)
+            int lastWayPointIndex = 0;
+            // Finds the segment whose start is the last waypoint left of pos; a pos at or beyond
+            // either end falls on the first or last segment and is clamped onto the path below.
+            for (int i = waypoints.Length - 2; i >= 0; i--)
             {
                 if (pos.x > waypoints[i].transform.position.x)
                 {
@@ -343,7 +340,7 @@ public class MainCharacterController : MonoBehaviour
             Vector3 wayPoint1 = waypoints[lastWayPointIndex].position;
             Vector3 wayPoint2 = waypoints[lastWayPointIndex + 1].position;
             float pathLength = Mathf.Abs(wayPoint2.x - wayPoint1.x);
-            float posDistance = Mathf.Abs(pos.x - wayPoint1.x);
+            float posDistance = Mathf.Clamp(pos.x - wayPoint1.x, 0, pathLength);
 
             // Uses x only. A segment with equal x at both ends divides by zero.
             float wayPointProcess = posDistance / pathLength;
@@ -663,8 +660,9 @@ public class MainCharacterController : MonoBehaviour
             animator.SetFloat("AnimationSpeed", AnimationSpeedForWalk);
         }
 
-        // Movement only advances during Playing or Dialogue.
-        if (GameStateManager.CurrentState == GameStateManager.GameState.Playing || GameStateManager.CurrentState == GameStateManager.GameState.Dialogue)
+        // Movement advances during Playing, Dialogue and Animating, the state scripted moves walk
+        // the player in.
+        if (GameStateManager.CurrentState == GameStateManager.GameState.Playing || GameStateManager.CurrentState == GameStateManager.GameState.Dialogue || GameStateManager.CurrentState == GameStateManager.GameState.Animating)
         {
             // Divides by 0.35, which appears to be the reference sprite scale, so speed grows in
             // proportion to the sprite's scale.
@@ -876,6 +874,7 @@ public class MainCharacterController : MonoBehaviour
         {
             if (_interactable != value)
             {
+                Interactable old = _interactable;
                 _interactable = value;
                 if (value != null)
                 {
@@ -887,28 +886,16 @@ public class MainCharacterController : MonoBehaviour
                 }
 
 
-                // value can only be null in the else branch, so DisInteractable always receives
-                // null.
-                if (value != null)
+                // The hint is TouchController's, as for the hovered object: the old one is released
+                // before the new one is shown.
+                if (old != null && TouchController.DisInteractable != null)
                 {
-                    if (OnInteractable != null)
-                    {
-                        OnInteractable(value);
-                    }
+                    TouchController.DisInteractable(old);
                 }
-                else
+                if (value != null && TouchController.OnInteractable != null)
                 {
-                    if (value == null)
-                    {
-                        if (DisInteractable != null)
-                        {
-                            DisInteractable(value);
-                        }
-                    }
-
+                    TouchController.OnInteractable(value);
                 }
-
-
             }
         }
     }

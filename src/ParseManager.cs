@@ -147,6 +147,9 @@ public class ParseManager : MonoBehaviour
         Debug.Log("===Save Count:" + newDataList.Count + "===");
         playerParseObject.SaveAsync().ContinueWith(t =>
         {
+            // Cleared whatever the outcome, so a failed save does not block later ones, and a save
+            // made meanwhile runs now.
+            isAsyncing = false;
             if (t.IsFaulted)
             {
                 Debug.Log("===Save Fault===");
@@ -159,12 +162,10 @@ public class ParseManager : MonoBehaviour
             }
             else if (t.IsCompleted)
             {
-                // isAsyncing is cleared only on success; after a fault or cancel it stays true and
-                // later Save calls defer.
-                isAsyncing = false;
                 Debug.Log("===Save End===");
     // The save succeeded.
 }
+            ParseAsyncEnd();
 });
     }
 
@@ -222,12 +223,8 @@ public class ParseManager : MonoBehaviour
         SaveToFile();
         if (isAsyncing)
         {
-            // A save is chained only when a handler is already registered; otherwise it is skipped
-            // and waits for the next Save call.
-            if (parseAsyncEndEvent != null)
-                parseAsyncEndEvent += SaveToParse;
-            else
-                return;
+            // The save is chained to run when the pending query or save ends.
+            parseAsyncEndEvent += SaveToParse;
         }
         else
         {
@@ -250,9 +247,11 @@ public class ParseManager : MonoBehaviour
         if (parseAsyncEndEvent!=null)
         {            
             Debug.Log("parse async end event");
-            parseAsyncEndEvent();
-            // The event is cleared after it fires, so each queued save runs once.
+            // The event is cleared before it fires, so each queued save runs once, also when it
+            // ends before this returns.
+            ParseAsyncEndEventHandler queued = parseAsyncEndEvent;
             parseAsyncEndEvent = null;
+            queued();
         }
     }
     // Update is called once per frame

@@ -82,7 +82,7 @@ public class SavableString : Savable
 			}
 			return VariableManager.JsonRecord [ID].str;
 		}set{
-			VariableManager.JsonRecord.AddField (ID, value);
+			VariableManager.JsonRecord.SetField (ID, value);
 			ParseManager.SetData (ID, value);
 		}
 	}

@@ -57,7 +57,7 @@ public class TeleportKeepWalkingScript : MonoBehaviour {
 
 	                cData.levelName = levelName;
 	                cData.playerPos = playerTarget;
-	                cData.positionType = TeleportScript.PositionType.Percentage;
+	                cData.positionType = type;
 	                cData.characterDirection = faceState;
 	                cData.CustomizeCameraPos = false;
 

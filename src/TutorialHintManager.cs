@@ -39,6 +39,8 @@ public class TutorialHintManager : MonoBehaviour {
 			sr.enabled = true;
             
 			showed = true;
+			// A closing fade still under way would hide the sprite when it ends.
+			sr.DOKill();
 			sr.DOFade(1, 0.5f);
 			// Throws KeyNotFoundException if the active list has no entry for hintType.
 			sr.sprite = dic[hintType];

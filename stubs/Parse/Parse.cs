@@ -143,8 +143,17 @@ namespace Parse
 
         public Task<IEnumerable<T>> FindAsync()
         {
-            IEnumerable<T> results = ParseObject.Fetch(className, constraints).Cast<T>().ToList();
+            IEnumerable<T> results = Rows(ParseObject.Fetch(className, constraints).Cast<T>().ToList());
             return Task.FromResult(results);
+        }
+
+        // As on the game's runtime, an enumerator of no rows (or past the last) reads null instead of throwing.
+        static IEnumerable<T> Rows(List<T> rows)
+        {
+            foreach (T row in rows)
+            {
+                yield return row;
+            }
         }
     }
 }

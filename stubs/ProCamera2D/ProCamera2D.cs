@@ -111,6 +111,9 @@ namespace Com.LuisPedroFonseca.ProCamera2D
                 ProCamera2DShake shake = GetComponent<ProCamera2DShake>();
                 if (shake != null)
                     shake.StopShaking();
+                // Trigger zooms forget the targets were inside, so one around them zooms again.
+                foreach (ProCamera2DTriggerZoom zoom in FindObjectsOfType<ProCamera2DTriggerZoom>())
+                    zoom.OnReset();
             }
             if (centerOnTargets)
             {
@@ -274,6 +277,11 @@ namespace Com.LuisPedroFonseca.ProCamera2D
         public float ResetSizeSmoothness = 1f;
 
         bool _inside;
+
+        internal void OnReset()
+        {
+            _inside = false;
+        }
 
         // The trigger area is the transform's rectangle (position and scale); it is tested against the targets' mid point.
         void Update()

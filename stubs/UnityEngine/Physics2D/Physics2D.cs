@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Physics2D and RaycastHit2D: ray and overlap queries over the scene's active, enabled 2D colliders, and trigger enter/stay/exit messages.
+// Stand-in for UnityEngine's Physics2D and RaycastHit2D: ray and overlap queries over the scene's active, enabled 2D colliders, and trigger enter/stay/exit messages between layers the collision matrix lets touch.
 using System;
 using System.Collections.Generic;
 
@@ -26,6 +26,27 @@ namespace UnityEngine
         public const int AllLayers = ~0;
 
         public static bool queriesHitTriggers = true;
+
+        // The project's layer collision matrix: pairs of layers whose colliders never touch.
+        static readonly HashSet<int> ignoredLayerPairs = new HashSet<int>();
+
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        {
+            int pair = Math.Min(layer1, layer2) * 32 + Math.Max(layer1, layer2);
+            if (ignore)
+            {
+                ignoredLayerPairs.Add(pair);
+            }
+            else
+            {
+                ignoredLayerPairs.Remove(pair);
+            }
+        }
+
+        public static bool GetIgnoreLayerCollision(int layer1, int layer2)
+        {
+            return ignoredLayerPairs.Contains(Math.Min(layer1, layer2) * 32 + Math.Max(layer1, layer2));
+        }
 
         // Trigger pairs touching at the last Simulate, each as (a, b) with a before b.
         static readonly List<KeyValuePair<Collider2D, Collider2D>> touching = new List<KeyValuePair<Collider2D, Collider2D>>();
@@ -111,7 +132,7 @@ namespace UnityEngine
             return found.ToArray();
         }
 
-        // One physics step: every pair of overlapping colliders where one is a trigger gets
+        // One physics step: every pair of overlapping colliders where one is a trigger, on layers that collide, gets
         // OnTriggerEnter2D when they start to touch, OnTriggerStay2D while they touch and
         // OnTriggerExit2D when they part (or one is disabled, deactivated or destroyed), on both objects.
         public static void Simulate(float step)
@@ -123,7 +144,7 @@ namespace UnityEngine
                 for (int j = i + 1; j < live.Count; j++)
                 {
                     Collider2D a = live[i], b = live[j];
-                    if ((a.isTrigger || b.isTrigger) && a.gameObject != b.gameObject && Shapes.Overlap(a, b))
+                    if ((a.isTrigger || b.isTrigger) && a.gameObject != b.gameObject && !GetIgnoreLayerCollision(a.gameObject.layer, b.gameObject.layer) && Shapes.Overlap(a, b))
                     {
                         now.Add(new KeyValuePair<Collider2D, Collider2D>(a, b));
                     }

@@ -135,7 +135,7 @@ namespace UnityEngine
     [RequireComponent(typeof(MeshRenderer))]
     public class TextMesh : Component
     {
-        // The host listens here to report text as it is shown.
+        // The host listens here to report text as it is shown: a text set again unchanged shows nothing new.
         public static event Action<TextMesh> TextChanged;
 
         string _text = "";
@@ -152,8 +152,9 @@ namespace UnityEngine
             get { return _text; }
             set
             {
+                bool changed = _text != value;
                 _text = value;
-                if (TextChanged != null)
+                if (changed && TextChanged != null)
                 {
                     TextChanged(this);
                 }
