@@ -1,4 +1,5 @@
-// The scene files' part for one area of play; see Scenes.cs.
+// The scene files' part for doors, area switches, save points, flags and trigger zones; see Scenes.cs.
+using System.Collections.Generic;
 using Com.LuisPedroFonseca.ProCamera2D;
 using SWS;
 using UnityEngine;
@@ -74,10 +75,12 @@ public static partial class Scenes
         MainCameraScript view = b.Add<MainCameraScript>(cam.name, m => m.camera = cam);
         foreach (Component c in new Component[] { path, player, cam }) c.transform.SetParent(stairwell.transform, true);
         Switch(b, "StairsUp", hall, 2f, stairwell, player, view, 10f, InSceneSwitch.SwitchType.Fade);
-        Switch(b, "StairsDown", stairwell, 30.5f, hall, b.Get<MainCharacterController>(), b.Get<MainCameraScript>(), 62.5f, InSceneSwitch.SwitchType.Direct);
+        Switch(b, "StairsDown", stairwell, 30.5f, hall, b.Add<MainCharacterController>("Player"), b.Add<MainCameraScript>("Main Camera"), 62.5f,
+            InSceneSwitch.SwitchType.Direct);
         stairwell.SetActive(false);
     }
 
+    // A way from one area to another: the other area's player placed by progress, its camera made the main one.
     static void Switch(SceneBuilder b, string name, GameObject from, float x, GameObject to, MainCharacterController player, MainCameraScript view, float progress, InSceneSwitch.SwitchType type)
     {
         b.Add<InSceneSwitch>(Door(b, name, x, Interactable.InteractType.ToObjectPosition).name, s =>
@@ -143,7 +146,7 @@ public static partial class Scenes
     // A save point: clicked, it asks whether to save.
     static void SavePoint(SceneBuilder b, float x)
     {
-        BubbleDialogueList question = b.Add<BubbleDialogueList>("SavePoint.Question", q => q.nodes = new System.Collections.Generic.List<BubbleDialogueList.Node>
+        BubbleDialogueList question = b.Add<BubbleDialogueList>("SavePoint.Question", q => q.nodes = new List<BubbleDialogueList.Node>
         {
             new BubbleDialogueList.Node { content = "Save the game?", advance = new BubbleDialogueList.Advanced { ShowYesNoOption = true } },
         });
@@ -152,9 +155,10 @@ public static partial class Scenes
         b.Add<SavePointLogic>(point.name, s => { s.interact = point; s.dialogue = question; });
     }
 
-    // The flags scenes 13 and 14 share; the core's registers of the game's items and pages, its item bar's slots (what a save names); its often used sounds (item found, page, save, the player's breath, heartbeat, hits, deaths); the yes/no
-    // bubbles: the characters' bubbles, the core's pool of bubble interfaces with their Yes and No
-    // options, all seen by the core's UI camera on the UI layer.
+    // The flags scenes 13 and 14 share (one id each). The core's register of the game's items and pages (what a save
+    // names) and its item bar's slots; its often used sounds (item found, page, save, the player's breath, heartbeat,
+    // hits, deaths). The yes/no bubbles: a bubble over each character, the core's pool of bubble interfaces with their
+    // Yes and No options, seen by the core's UI camera on the UI layer.
     static partial void PrepareDoors(SceneBuilder b, Component c)
     {
         if ((c is MainCharacterController || c is RayController) && c.GetComponent<BubbleDialogueController>() == null)
@@ -188,8 +192,8 @@ public static partial class Scenes
         ItemManager items = c as ItemManager;
         if (items != null && items.allItems == null)
         {
-            items.allItems = new System.Collections.Generic.List<ItemInterface> { b.Add<ItemInterface>("Key") };
-            items.nodes = new System.Collections.Generic.List<ItemUINode>();
+            items.allItems = new List<ItemInterface> { b.Add<ItemInterface>("Key") };
+            items.nodes = new List<ItemUINode>();
             for (int i = 0; i < 4; i++)
             {
                 GameObject slot = b.Obj("ItemSlot" + i, items.transform, -3f + 2f * i, -4f);
@@ -204,7 +208,7 @@ public static partial class Scenes
             }
         }
         NotebookManager notebook = c as NotebookManager;
-        if (notebook != null && notebook.allPages == null) notebook.allPages = new System.Collections.Generic.List<NotePageInterface> { b.Add<NotePageInterface>("SpyNote") };
+        if (notebook != null && notebook.allPages == null) notebook.allPages = new List<NotePageInterface> { b.Add<NotePageInterface>("SpyNote") };
         GameCoreInstance core = c as GameCoreInstance;
         if (core != null) core.UIcamera = UICamera(b);
         BubbleOptionManager options = c as BubbleOptionManager;
@@ -215,7 +219,7 @@ public static partial class Scenes
         }
         DialoguerManager dialogue = c as DialoguerManager;
         if (dialogue != null && dialogue.allDialogueInterface == null)
-            dialogue.allDialogueInterface = new System.Collections.Generic.List<TextDialogueInterface>
+            dialogue.allDialogueInterface = new List<TextDialogueInterface>
             {
                 b.Add<TextDialogueInterface>("Bubble0"), b.Add<TextDialogueInterface>("Bubble1"), b.Add<TextDialogueInterface>("Bubble2"),
             };
@@ -223,7 +227,7 @@ public static partial class Scenes
         if (bubble != null && bubble.YesOption == null)
         {
             bubble.uiCamera = UICamera(b);
-            bubble.spriteType = new System.Collections.Generic.List<Sprite> { Asset<Sprite>("bubble1"), Asset<Sprite>("bubble2"), Asset<Sprite>("bubble3") };
+            bubble.spriteType = new List<Sprite> { Asset<Sprite>("bubble1"), Asset<Sprite>("bubble2"), Asset<Sprite>("bubble3") };
             bubble.YesOption = Option(b, bubble, "Yes", true, -0.3f);
             bubble.NoOption = Option(b, bubble, "No", false, 0.3f);
         }
@@ -250,7 +254,7 @@ public static partial class Scenes
         return go.AddComponent<SpriteRenderer>();
     }
 
-    // A clickable object on the walk path.
+    // A clickable object on the walk path (a door, a switch, a save point).
     static Interactable Door(SceneBuilder b, string name, float x, Interactable.InteractType type)
     {
         b.Obj(name, null, x, -2f);
