@@ -76,7 +76,7 @@ public class StartTests
     }
 
     [Fact]
-    public void NewsHintShowsOnTheTitleUntilClicked()
+    public void NewsHintShowsOnTheTitleUntilClickedAndStaysGoneOnReturn()
     {
         HostRun run = new HostRun("MainMenu");
         NEWSHint hint = HostRun.Find<NEWSHint>();
@@ -87,6 +87,8 @@ public class StartTests
         hint.ClickNEWS.Value = true;
         run.Run("wait 0.1");
         Assert.False(hint.sr.enabled);
+        run.Run("load MainMenu", "wait 4");
+        Assert.False(HostRun.Find<NEWSHint>().sr.enabled);
     }
 
     [Fact]
