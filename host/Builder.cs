@@ -82,6 +82,7 @@ public class SceneBuilder
     // What a scene file holds for every field the catalogue left unset.
     void Fill()
     {
+        placed = new HashSet<Component>(made.SelectMany(g => g.GetComponents<Component>()));
         HashSet<Component> done = new HashSet<Component>();
         for (bool more = true; more;)
         {
@@ -91,7 +92,7 @@ public class SceneBuilder
                 if (!done.Add(c) || c.GetType().Assembly != game) continue;
                 more = true;
                 Scenes.Prepare(this, c);
-                foreach (FieldInfo f in Serialized(c.GetType())) FillField(c, f, c.GetType().Name);
+                foreach (FieldInfo f in Serialized(c.GetType())) FillField(c, f, c.GetType().Name, c, c.name);
             }
         }
     }
@@ -107,50 +108,52 @@ public class SceneBuilder
     readonly HashSet<(object, string)> none = new HashSet<(object, string)>();
     public void None(object owner, string field) { none.Add((owner, field)); }
 
-    void FillField(object owner, FieldInfo f, string ownerName)
+    void FillField(object owner, FieldInfo f, string ownerName, Component holder, string path)
     {
         object value = f.GetValue(owner);
         if (value == null || (value is Object && (Object)value == null))
         {
             if (none.Contains((owner, f.Name))) return;
-            value = Make(f.FieldType, f.Name, owner as Component);
+            value = Make(f.FieldType, f.Name, holder, path + "." + f.Name);
             if (value == null) return;
             f.SetValue(owner, value);
         }
-        FillInner(value, ownerName + "." + f.Name);
+        FillInner(value, ownerName + "." + f.Name, holder, path + "." + f.Name);
     }
 
     // Savables get an id; the fields of [Serializable] classes, alone or in lists, are filled the same way.
-    void FillInner(object value, string name)
+    void FillInner(object value, string name, Component holder, string path)
     {
         Savable s = value as Savable;
         if (s != null && string.IsNullOrEmpty(s.id)) s.id = name;
         if (value is IList && !(value is Array && value.GetType().GetElementType().IsValueType))
         {
             int i = 0;
-            foreach (object e in (IList)value) if (e != null) FillInner(e, name + "." + i++);
+            foreach (object e in (IList)value) if (e != null) { FillInner(e, name + "." + i, holder, path + "." + i); i++; }
             return;
         }
         Type type = value.GetType();
         if (value is Object || value is string || type.IsValueType || value is UnityEventBase || type.GetCustomAttribute<SerializableAttribute>() == null) return;
-        foreach (FieldInfo inner in Serialized(type)) FillField(value, inner, name);
+        foreach (FieldInfo inner in Serialized(type)) FillField(value, inner, name, holder, path);
     }
 
-    object Make(Type type, string name, Component owner)
+    object Make(Type type, string name, Component owner, string path)
     {
         if (type == typeof(string)) return "";
         if (type == typeof(GameObject)) return Obj(name, owner == null ? null : owner.transform);
         if (typeof(Component).IsAssignableFrom(type))
         {
-            if (type.Assembly == game && !type.IsAbstract) return Get(type);
+            Component found = Find(type, name, owner);
+            if (found != null) return found;
             Type concrete = type == typeof(Transform) ? null : type.IsAbstract ? Concrete(type) : type;
-            GameObject go = Obj(owner == null ? name : owner.name + "." + name, owner == null ? null : owner.transform);
+            GameObject go = Obj(path, owner == null ? null : owner.transform);
+            madeFor[go] = owner;
             if (concrete == null) return go.transform;
             Component c = go.GetComponent(concrete) ?? go.AddComponent(concrete);
             AudioSource audio = c as AudioSource;
-            if (audio != null) { audio.playOnAwake = false; audio.clip = (AudioClip)Make(typeof(AudioClip), name, null); }
+            if (audio != null) { audio.playOnAwake = false; audio.clip = (AudioClip)Make(typeof(AudioClip), name, null, name); }
             SpriteRenderer sprite = c as SpriteRenderer;
-            if (sprite != null) sprite.sprite = (Sprite)Make(typeof(Sprite), name, null);
+            if (sprite != null) sprite.sprite = (Sprite)Make(typeof(Sprite), name, null, name);
             return c;
         }
         if (typeof(Object).IsAssignableFrom(type))
@@ -166,6 +169,25 @@ public class SceneBuilder
             return Activator.CreateInstance(type);
         if (typeof(UnityEventBase).IsAssignableFrom(type) && !type.IsAbstract) return Activator.CreateInstance(type);
         return null;
+    }
+
+    // The components the catalogue placed; the objects the filler made for a field, with the field's owner.
+    HashSet<Component> placed;
+    readonly Dictionary<GameObject, Component> madeFor = new Dictionary<GameObject, Component>();
+
+    // As a scene file would be read: the object named like the field; else the scene's one instance of the type
+    // (of an engine type, one the catalogue placed; of a game script, any but one made for another field of the
+    // same owner); else none, and the field gets an object of its own.
+    Component Find(Type type, string name, Component owner)
+    {
+        Func<GameObject, Component> part = g => type == typeof(Transform) ? g.transform : g.GetComponent(type);
+        string key = name.Replace(" ", "");
+        GameObject named = made.FirstOrDefault(g => string.Equals(g.name.Replace(" ", ""), key, StringComparison.OrdinalIgnoreCase) && part(g) != null);
+        if (named != null) return part(named);
+        if (type == typeof(Transform)) return null;
+        List<Component> all = made.Where(g => !madeFor.ContainsKey(g) || madeFor[g] != owner).Select(part)
+            .Where(c => c != null && (type.Assembly == game || placed.Contains(c))).Distinct().ToList();
+        return all.Count == 1 ? all[0] : null;
     }
 
     static Type Concrete(Type type)

@@ -208,6 +208,7 @@ public class GameHost
             MainCharacterController player = core.mainCharacterController;
             if (player != null) Print("player: " + player.transform.position + ", HP " + Mathf.Round(player.HP) + ", breath " + Mathf.Round(player.BreathValue) + (player.holdBreath ? " (held)" : ""));
         }
+        if (Camera.main != null) Print("camera: " + Camera.main.transform.position);
         Print("save: " + (VariableManager.JsonRecord.Count > 0 ? VariableManager.JsonRecord.ToString() : "none"));
     }
 }

@@ -5,13 +5,12 @@ using UnityEngine;
 
 public static partial class Scenes
 {
-    // Every school scene: the camera follows the player within the path's ends and keeps 16:9. Scene 12 has a wall
+    // Every school scene: the camera keeps within the path's ends and keeps 16:9. Scene 12 has a wall
     // before its left end; scene 13 a locker, a notice and a blackboard along its path; scene 14 zooms in on entry
     // and holds a cabinet.
     static partial void WalkPieces(SceneBuilder b, string scene)
     {
         PathEnds(b, out float from, out float to);
-        b.Add<ProCamera2D>("Main Camera", c => c.CameraTargets.Add(new CameraTarget { TargetTransform = b.Obj("Player").transform }));
         b.Add<ProCamera2DNumericBoundaries>("Main Camera", n =>
         {
             n.UseLeftBoundary = n.UseRightBoundary = true;

@@ -20,6 +20,7 @@ public static partial class Scenes
         { "Scene12_ClassroomBuildingConnect", b => PlayScene(b, "Scene12_ClassroomBuildingConnect", -8f, 8f) },
         { "Scene13_ClassroomBuildingB", b => PlayScene(b, "Scene13_ClassroomBuildingB", -12f, 12f) },
         { "Scene14_HealthCenter", b => PlayScene(b, "Scene14_HealthCenter", -6f, 6f) },
+        { "Scene17_ClassroomBuildingA_2F_night", Scene17 },
         { DeathWorld, DeathWorldScene },
     };
 
@@ -79,6 +80,8 @@ public static partial class Scenes
             m.Quit = MenuButton(b, "Quit", ui.HorizontalNode, ui.OnGameQuitClick);
         });
         MenuButton(b, "Exit", ui.HorizontalNode, ui.OnGameExitClick);
+        // The title starts from the default game state, whatever the game left it in.
+        b.Add<GameStateManager>("GameStateManager");
         b.Add<NEWSHint>("NEWSHint", h => h.ClickNEWS = Global<SavableBoolean>("ClickNEWS"));
         b.Add<DemoNEWSManager>("DemoNEWS", d =>
         {
@@ -122,7 +125,9 @@ public static partial class Scenes
     // What every game scene holds: the persistent core, a walk path, the player, the camera and the companion.
     static void GameScene(SceneBuilder b, float pathFrom, float pathTo, float floor = -2f)
     {
-        b.Add<GameCore>("GameCore", g => g.GameCoreInstance = SceneBuilder.Prefab("GameCoreInstance", Core).GetComponent<GameCoreInstance>());
+        GameCore core = b.Add<GameCore>("GameCore", g => g.GameCoreInstance = SceneBuilder.Prefab("GameCoreInstance", Core).GetComponent<GameCoreInstance>());
+        // Its scene instances are left unassigned: each registers itself when it starts.
+        foreach (string field in new[] { "mainCharacterController", "mainCameraControl", "rayControl", "LiHueiController" }) b.None(core, field);
         PathManager path = b.Add<PathManager>("Path", p => p.waypoints = new[]
         {
             b.Obj("Path.Start", p.transform, pathFrom, floor).transform, b.Obj("Path.End", p.transform, pathTo, floor).transform,
@@ -130,7 +135,7 @@ public static partial class Scenes
         Player(b, "Player", path);
         b.Add<RayController>("Ray", r => r.splinePathMove = Walker(r.gameObject, path));
         Camera cam = MainCamera(b);
-        b.Add<ProCamera2D>("Main Camera");
+        b.Add<ProCamera2D>("Main Camera", c => c.CameraTargets.Add(new CameraTarget { TargetTransform = b.Obj("Player").transform }));
         b.Add<MainCameraScript>("Main Camera", m => m.camera = cam);
     }
 

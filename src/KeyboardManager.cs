@@ -13,7 +13,7 @@ public class KeyboardManager : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-        // A/D or the arrow keys walk the player while Playing; letting go stops it.
+        // A/D or the arrow keys walk the player while Playing; letting go stops it, but not a scripted move begun meanwhile.
         MainCharacterController player = GameCore.instance.mainCharacterController;
         bool left = Input.GetKey(KeyCode.A) || Input.GetKey(KeyCode.LeftArrow);
         bool right = Input.GetKey(KeyCode.D) || Input.GetKey(KeyCode.RightArrow);
@@ -22,7 +22,7 @@ public class KeyboardManager : MonoBehaviour {
         {
             player.CurrentState = left ? MainCharacterController.MoveState.MovingLeft : MainCharacterController.MoveState.MovingRight;
         }
-        else if (OnKeyboardUsed && player != null)
+        else if (OnKeyboardUsed && player != null && !GameCore.instance.playerCommander.OnMission)
         {
             player.ForceIdle();
         }

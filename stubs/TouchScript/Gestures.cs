@@ -32,9 +32,15 @@ namespace TouchScript.Gestures
             if (!enabled || !gameObject.activeInHierarchy)
                 return false;
             ScreenPosition = screenPosition;
-            if (handler != null)
-                handler(this, EventArgs.Empty);
+            Call(handler);
             return true;
+        }
+
+        // A handler's error is logged and the input goes on, as the engine does.
+        protected void Call(EventHandler<EventArgs> handler)
+        {
+            try { if (handler != null) handler(this, EventArgs.Empty); }
+            catch (Exception e) { Debug.LogException(e); }
         }
     }
 
@@ -109,8 +115,7 @@ namespace TouchScript.Gestures
                 return false;
             panning = false;
             ScreenPosition = screenPosition;
-            if (PanCompleted != null)
-                PanCompleted(this, EventArgs.Empty);
+            Call(PanCompleted);
             return true;
         }
     }

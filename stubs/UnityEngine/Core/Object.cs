@@ -231,6 +231,7 @@ namespace UnityEngine
 
         public void SendMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
+            if (!owner.activeInHierarchy) return;
             bool received = false;
             foreach (Component c in owner.components.ToList())
                 if (c is MonoBehaviour && !c.destroyed) received |= EngineHost.Call(c, method, value);

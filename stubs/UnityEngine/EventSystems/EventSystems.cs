@@ -132,7 +132,8 @@ namespace UnityEngine.EventSystems
                 {
                     continue;
                 }
-                functor(h, eventData);
+                try { functor(h, eventData); }
+                catch (System.Exception e) { Debug.LogException(e); }
                 handled = true;
             }
             return handled;
