@@ -25,6 +25,7 @@ public class SceneBuilder
         if (!Scenes.All.TryGetValue(scene, out content)) { Debug.LogError("no scene named " + scene); return; }
         SceneBuilder b = new SceneBuilder(null);
         content(b);
+        Scenes.Pieces(b, scene);
         b.Fill();
     }
 

@@ -24,7 +24,7 @@ public class GameHost
     readonly TextWriter output;
     string lastState, lastItems = "", lastPages = "", lastCursor;
 
-    public GameHost(TextWriter output, string saveFolder = null)
+    public GameHost(TextWriter output, string saveFolder = null, string assets = null)
     {
         this.output = output;
         EngineHost.Reset();
@@ -32,7 +32,7 @@ public class GameHost
         VariableManager.killRecord();
         GameStateManager.CurrentState = GameStateManager.GameState.LevelChanging;
         TouchController.OnInteractable = TouchController.DisInteractable = null;
-        Application.dataPath = FindAssets();
+        Application.dataPath = assets ?? FindAssets();
         Application.persistentDataPath = saveFolder ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "game-save");
         EngineHost.Log = Print;
         EngineHost.SceneBuilder = SceneBuilder.Build;

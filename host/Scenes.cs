@@ -37,6 +37,24 @@ public static partial class Scenes
     static partial void WalkPieces(SceneBuilder b, string scene);
     static partial void DoorPieces(SceneBuilder b, string scene);
     static partial void HazardPieces(SceneBuilder b, string scene);
+    // The parts of every area of play (talk, items, sound, cutscenes) that a scene of the catalogue holds, added to
+    // it by name after its own content; each area's file switches on the scene's name.
+    public static void Pieces(SceneBuilder b, string scene)
+    {
+        TalkPieces(b, scene);
+        ItemPieces(b, scene);
+        SoundPieces(b, scene);
+        CutscenePieces(b, scene);
+    }
+
+    static partial void TalkPieces(SceneBuilder b, string scene);
+    static partial void ItemPieces(SceneBuilder b, string scene);
+    static partial void SoundPieces(SceneBuilder b, string scene);
+    static partial void CutscenePieces(SceneBuilder b, string scene);
+    static partial void PrepareTalk(SceneBuilder b, Component c);
+    static partial void PrepareItems(SceneBuilder b, Component c);
+    static partial void PrepareSound(SceneBuilder b, Component c);
+    static partial void PrepareCutscenes(SceneBuilder b, Component c);
     static partial void PrepareWalk(SceneBuilder b, Component c);
     static partial void PrepareDoors(SceneBuilder b, Component c);
     static partial void PrepareHazards(SceneBuilder b, Component c);
@@ -179,6 +197,10 @@ public static partial class Scenes
         PrepareWalk(b, c);
         PrepareDoors(b, c);
         PrepareHazards(b, c);
+        PrepareTalk(b, c);
+        PrepareItems(b, c);
+        PrepareSound(b, c);
+        PrepareCutscenes(b, c);
         if (c is NotePageInterface && c.GetComponent<SpriteRenderer>() == null) c.gameObject.AddComponent<SpriteRenderer>();
         if (c is LiHeuiController && c.GetComponent<Camera>() == null) c.gameObject.AddComponent<Camera>();
         if (c is ColliderList && c.GetComponent<BoxCollider2D>() == null) c.gameObject.AddComponent<BoxCollider2D>().isTrigger = true;

@@ -12,10 +12,11 @@ public class HostRun
     public readonly GameHost Host;
     public readonly string SaveFolder;
 
-    public HostRun(string scene, string saveFolder = null)
+    // A run may read its own copy of Assets (another language in its config.json).
+    public HostRun(string scene, string saveFolder = null, string assets = null)
     {
         SaveFolder = saveFolder ?? Directory.CreateTempSubdirectory().FullName;
-        Host = new GameHost(Output, SaveFolder);
+        Host = new GameHost(Output, SaveFolder, assets);
         Host.Load(scene);
     }
 
