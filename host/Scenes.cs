@@ -45,7 +45,21 @@ public static partial class Scenes
         ItemPieces(b, scene);
         SoundPieces(b, scene);
         CutscenePieces(b, scene);
+        PrologueEarlyPieces(b, scene);
+        PrologueLatePieces(b, scene);
+        Act1Pieces(b, scene);
+        Act1EndPieces(b, scene);
     }
+
+    // The story's scenes, a file each part: Scenes.PrologueEarly.cs, Scenes.PrologueLate.cs, Scenes.Act1.cs, Scenes.Act1End.cs.
+    static partial void PrologueEarlyPieces(SceneBuilder b, string scene);
+    static partial void PrologueLatePieces(SceneBuilder b, string scene);
+    static partial void Act1Pieces(SceneBuilder b, string scene);
+    static partial void Act1EndPieces(SceneBuilder b, string scene);
+    static partial void PreparePrologueEarly(SceneBuilder b, Component c);
+    static partial void PreparePrologueLate(SceneBuilder b, Component c);
+    static partial void PrepareAct1(SceneBuilder b, Component c);
+    static partial void PrepareAct1End(SceneBuilder b, Component c);
 
     static partial void TalkPieces(SceneBuilder b, string scene);
     static partial void ItemPieces(SceneBuilder b, string scene);
@@ -201,6 +215,10 @@ public static partial class Scenes
         PrepareItems(b, c);
         PrepareSound(b, c);
         PrepareCutscenes(b, c);
+        PreparePrologueEarly(b, c);
+        PreparePrologueLate(b, c);
+        PrepareAct1(b, c);
+        PrepareAct1End(b, c);
         if (c is NotePageInterface && c.GetComponent<SpriteRenderer>() == null) c.gameObject.AddComponent<SpriteRenderer>();
         if (c is LiHeuiController && c.GetComponent<Camera>() == null) c.gameObject.AddComponent<Camera>();
         if (c is ColliderList && c.GetComponent<BoxCollider2D>() == null) c.gameObject.AddComponent<BoxCollider2D>().isTrigger = true;
