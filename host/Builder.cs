@@ -34,6 +34,8 @@ public class SceneBuilder
     {
         GameObject prefab;
         if (prefabs.TryGetValue(name, out prefab)) return prefab;
+        // A prefab made while another is (an item named by the core) leaves the outer one an asset.
+        bool outer = EngineHost.AssetMode;
         EngineHost.AssetMode = true;
         try
         {
@@ -43,7 +45,7 @@ public class SceneBuilder
             content(b);
             b.Fill();
         }
-        finally { EngineHost.AssetMode = false; }
+        finally { EngineHost.AssetMode = outer; }
         return prefabs[name] = prefab;
     }
 
@@ -98,11 +100,12 @@ public class SceneBuilder
         }
     }
 
+    // The fields a scene file sets; [HideInInspector] ones are left to the code.
     static IEnumerable<FieldInfo> Serialized(Type type)
     {
         for (Type t = type; t != null && t != typeof(object) && t != typeof(MonoBehaviour); t = t.BaseType)
             foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                if (!f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.GetCustomAttribute<SerializeField>() != null)) yield return f;
+                if (!f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.GetCustomAttribute<SerializeField>() != null) && f.GetCustomAttribute<HideInInspector>() == null) yield return f;
     }
 
     // A field the scene file leaves empty (None), which the filler passes by.

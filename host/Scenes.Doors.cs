@@ -190,9 +190,8 @@ public static partial class Scenes
             audio.gameObject.AddComponent<AudioClipManager>().OftenUsedSFX = sfx;
         }
         ItemManager items = c as ItemManager;
-        if (items != null && items.allItems == null)
+        if (items != null && items.nodes == null)
         {
-            items.allItems = new List<ItemInterface> { b.Add<ItemInterface>("Key") };
             items.nodes = new List<ItemUINode>();
             for (int i = 0; i < 4; i++)
             {

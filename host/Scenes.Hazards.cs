@@ -91,6 +91,8 @@ public static partial class Scenes
             int probe = LayerMask.NameToLayer("PlayerBlock");
             player.BlockcolliderList.gameObject.layer = probe;
             for (int layer = 1; layer < 32; layer++) Physics2D.IgnoreLayerCollision(probe, layer);
+            // Clickables (Ray's too) have no rigidbody: they never meet the zones, which have none either.
+            Physics2D.IgnoreLayerCollision(LayerMask.NameToLayer("Interactable"), LayerMask.NameToLayer("Ignore Raycast"));
         }
         PlayerColorApply tint = c as PlayerColorApply;
         if (tint != null && tint.sprites == null) tint.sprites = new List<SpriteRenderer> { b.Get<MainCharacterController>().UserSprite };

@@ -16,12 +16,34 @@ public static partial class Scenes
     {
         { Boot, Logo },
         { "MainMenu", MainMenu },
+        { "Scene0_Classroom", b => PlayScene(b, "Scene0_Classroom", -6f, 6f) },
         { "Scene1_WeiClassroom", Scene1 },
+        { "Scene2_SchoolGate", b => PlayScene(b, "Scene2_SchoolGate", -8f, 8f) },
+        { "Scene3_Corridor", b => PlayScene(b, "Scene3_Corridor", -8f, 8f) },
+        { "Scene4_BuildingToolRoom", b => PlayScene(b, "Scene4_BuildingToolRoom", -6f, 6f) },
+        { "Scene5_HallGate", b => PlayScene(b, "Scene5_HallGate", -8f, 8f) },
+        { "Scene7_BigHall", b => PlayScene(b, "Scene7_BigHall", -10f, 10f) },
+        { "Scene9_BigHallOutside", b => PlayScene(b, "Scene9_BigHallOutside", -8f, 8f) },
+        { "Scene10_BigHallStorage", b => PlayScene(b, "Scene10_BigHallStorage", -6f, 6f) },
+        { "Scene11_River", Scene11 },
+        { "A0_S9_bridge", Bridge },
         { "Scene12_ClassroomBuildingConnect", b => PlayScene(b, "Scene12_ClassroomBuildingConnect", -8f, 8f) },
         { "Scene13_ClassroomBuildingB", b => PlayScene(b, "Scene13_ClassroomBuildingB", -12f, 12f) },
         { "Scene14_HealthCenter", b => PlayScene(b, "Scene14_HealthCenter", -6f, 6f) },
         { "Scene17_ClassroomBuildingA_2F_night", Scene17 },
+        { "Scene15_Logo", Scene15 },
+        { "Scene16_Storage", Scene16 },
+        { "Scene18_WeiClassroom_FongHurtA", b => Scene18(b, "Scene18_WeiClassroom_FongHurtA", 6f) },
+        { "Scene18_WeiClassroom_FongHurtB", b => Scene18(b, "Scene18_WeiClassroom_FongHurtB", -6f) },
+        { "Scene19_WeiClassroom_Flooded", Scene19 },
         { DeathWorld, DeathWorldScene },
+        { "A1_S3", b => PlayScene(b, "A1_S3", -10f, 10f) },
+        { "GG_S0", GGS0 },
+        { "A1_S1", A1_S1 },
+        { "A1_S0", b => SoundOnly<AudioLogic_A1_S0>(b, "A1_S0") }, { "A1_S2", A1_S2 }, { "A1_S4", A1_S4 }, { "A1_S5", A1_S5 },
+        { "A1_S6", b => SoundOnly<AudioLogic_A1_S6>(b, "A1_S6") }, { "A1_S7", b => SoundOnly<AudioLogic_A1_S7>(b, "A1_S7") },
+        { "A1_S8", A1_S8 }, { "A1_S9", A1_S9 }, { "A1_S10", A1_S10 }, { "A1_S11", A1_S11 }, { "A1_S12", A1_S12 }, { "A1_S13", A1_S13 },
+        { "A2_S0", A2_S0 },
     };
 
     // A scene of the school buildings: the game scene's parts, then each area's pieces of it.
@@ -97,7 +119,7 @@ public static partial class Scenes
         MainCamera(b);
         b.Add<CanvasGroup>("TitleCanvas");
         b.Add<TitleCanvasFade>("TitleCanvas");
-        MainUILogic ui = b.Add<MainUILogic>("MainUI", m => m.GameEnterScene = "Scene1_WeiClassroom");
+        MainUILogic ui = b.Add<MainUILogic>("MainUI", m => m.GameEnterScene = "Scene0_Classroom");
         ui.VerticalNode = b.Obj("VerticalNode", b.Obj("TitleCanvas").transform);
         ui.HorizontalNode = b.Obj("HorizontalNode", b.Obj("TitleCanvas").transform);
         ui.StartButton = MenuButton(b, "StartButton", ui.VerticalNode, ui.OnGameStartClick);

@@ -45,6 +45,7 @@ public class A1_S11_toHealthCenterLogic : MonoBehaviour
                         savable.A1_S10_backDoorUnlocked.Value = true;
                         teleportScript.enabled = true;
                         teleportScript.MenuallyTeleport();
+                        audioScript.enabled = true;
                         audioScript.triggerInteractAudio();
                     });
                 }

@@ -74,13 +74,13 @@ public class A1_S13_GambleLogic : MonoBehaviour
 
             farBowlInteractable.onItemInteraction += delegate (ItemInterface item)
             {
-                // The first two dice are too few; the player is told so and the puzzle stays open.
+                // The first two dice are too few; the player is told so and plays on.
                 if (item == teeth1 || item == teeth2)
                 {
                     GameStateManager.CurrentState = GameStateManager.GameState.PuzzleAnimating;
                     GameCore.instance.LiHueiController.PlayListForPuzzle(notEnoughDiceDialogue, delegate ()
                     {
-                        GameStateManager.CurrentState = GameStateManager.GameState.Puzzle;
+                        GameStateManager.CurrentState = GameStateManager.GameState.Playing;
                     });
                 }
                 else if (item == teeth3)

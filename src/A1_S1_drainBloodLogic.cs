@@ -66,6 +66,11 @@ public class A1_S1_drainBloodLogic : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
+        weiDeadBodyFarInteractable.interaction += showPuzzleFromWei;
+        weiDeadBodyFarInteractable.onItemInteraction += showPuzzleFromWeiWithItem;
+        slitInteractable.OnClickInteraction += razerTouchStarted;
+        slitInteractable.OnReleasedInteraction += razerTouchEnded;
+        goSeeWeiTrigger.triggerEntered += goSeeWeiTriggered;
         // While the razor is dragged, lower screen positions pull the camera toward the face and
         // higher ones toward the throat.
         puzzle.OnItemDragging += delegate(ItemInterface item, Vector2 screenPos) {
@@ -107,6 +112,18 @@ public class A1_S1_drainBloodLogic : MonoBehaviour
             }
         };
         GameCore.instance.OnLevelStarted.AddListener(delegate {
+            // A saved cut shows as the cut left it: the blood, the bloody face, the cut, where the bowl is filled.
+            if(savable.throatSlitted.Value)
+            {
+                cutSpriteRenderer.sprite = slitTransitionList[slitTransitionList.Count-1];
+                cutSpriteRenderer.color = Color.white;
+                faceSpriteRenderer.sprite = BloodySprite;
+                farBlood.SetActive(true);
+                farBloodDrip.SetActive(true);
+                nearBlood.SetActive(true);
+                slitColliderBox.enabled = false;
+                fillBloodColliderBox.enabled = true;
+            }
             slitInteractable.OnItemInteraction+=delegate(ItemInterface item){
                 if(item == razorItem)
                 {

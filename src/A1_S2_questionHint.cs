@@ -9,6 +9,7 @@ public class A1_S2_questionHint : MonoBehaviour
     public PuzzleNoteGrabberScript noteGrabber;
     
     public Interactable farInteractable;
+    public PuzzleInterface notePuzzle;
     // Start is called before the first frame update
     void Start()
     {
@@ -17,6 +18,15 @@ public class A1_S2_questionHint : MonoBehaviour
            
             
         });
+
+        // The far object opens the close-up that holds the note.
+        farInteractable.interaction += () =>
+        {
+            GameCore.instance.puzzleManager.ShowPuzzle(notePuzzle, () =>
+            {
+                GameStateManager.CurrentState = GameStateManager.GameState.Playing;
+            });
+        };
     }
 
     // Update is called once per frame

@@ -50,6 +50,17 @@ public class A1_S8_SinkLogic : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
+        GameCore.instance.OnLevelStarted.AddListener(() =>
+        {
+            if (!savable.A1_S8_KeyGot.Value)
+            {
+                lightAnimator.Play("light_on");
+            }
+            else
+            {
+                lightAnimator.Play("ltop_ight");
+            }
+        });
         // Unlike the other scripts, this handler is added in Start and not on level start.
         sinkInteractable.interaction += () =>
         {
@@ -88,20 +99,6 @@ public class A1_S8_SinkLogic : MonoBehaviour
 
                 }
             }
-
-            // This listener is added inside the click handler, so a new one is added on every
-            // click.
-            GameCore.instance.OnLevelStarted.AddListener(() =>
-            {
-                if (!savable.A1_S8_KeyGot.Value)
-                {
-                    lightAnimator.Play("light_on");
-                }
-                else
-                {
-                    lightAnimator.Play("ltop_ight");
-                }
-            });
 
 
 

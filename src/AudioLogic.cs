@@ -119,6 +119,10 @@ public class AudioLogic : AudioSceneLogic
                 {
                     GameCore.instance.GameAudio.AmbMusicCrossFadeTo(curMusicAmbAudio, 3);
                 }
+                else
+                {
+                    KeepPlaying(GameCore.instance.GameAudio.PresistAmbMusic);
+                }
             }
             if (!noStartEnvirAmb && curEnvirAmbAudio != null)
             {
@@ -129,6 +133,10 @@ public class AudioLogic : AudioSceneLogic
                 else if (GameCore.instance.GameAudio.PresistAmbEnvir.clip.name != curEnvirAmbAudio.name)
                 {
                     GameCore.instance.GameAudio.AmbEnvirCrossFadeTo(curEnvirAmbAudio, 3);
+                }
+                else
+                {
+                    KeepPlaying(GameCore.instance.GameAudio.PresistAmbEnvir);
                 }
             }
 
@@ -154,6 +162,10 @@ public class AudioLogic : AudioSceneLogic
             if (GameCore.instance.GameAudio.PresistAmbMusic.clip.name != LowTension.name)
             {
                 GameCore.instance.GameAudio.AmbMusicCrossFadeTo(LowTension, 3);
+            }
+            else
+            {
+                KeepPlaying(GameCore.instance.GameAudio.PresistAmbMusic);
             }
         }
         else
@@ -193,6 +205,10 @@ public class AudioLogic : AudioSceneLogic
             else if (GameCore.instance.GameAudio.PresistAmbEnvir.clip.name != curEnvirAmbAudio.name)
             {
                 GameCore.instance.GameAudio.AmbEnvirCrossFadeTo(curEnvirAmbAudio, 3);
+            }
+            else
+            {
+                KeepPlaying(GameCore.instance.GameAudio.PresistAmbEnvir);
             }
         }
 
@@ -245,6 +261,13 @@ public class AudioLogic : AudioSceneLogic
         
     }
 	
+    // The same clip carries over: a fade-out still running from a death (KillPlayer, Respawn) is killed and the volume restored.
+    void KeepPlaying(AudioSource src)
+    {
+        src.DOKill();
+        src.volume = 1f;
+    }
+
 	//for some levels that we need to spawn the player to different places
 	public virtual void SpawnHere(){
 		

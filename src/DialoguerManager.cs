@@ -374,11 +374,11 @@ public class DialoguerManager : MonoBehaviour
 
 
     /// <summary>
-    /// Does nothing once ObservationTalk is false, which Update sets after the talk timer runs out.
+    /// Closes the observation while it is shown (ObservationTalk only says the head still talks).
     /// </summary>
     public void KillObservableDialogue()
     {
-        if (ObservationTalk)
+        if (ForObservationDialogue.OnMission)
         {
             ForObservationDialogue.Hide();
             ObservationTalk = false;

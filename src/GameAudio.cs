@@ -131,6 +131,7 @@ public class GameAudio : MonoBehaviour {
 
     private void Awake()
     {
+        mainMixer = OneShotsGroup.audioMixer;
         // Two extra pool sources are created disabled. A crossfade enables them only while they
         // are in use.
         extraAudioSrc = gameObject.AddComponent<AudioSource>();
@@ -530,7 +531,7 @@ public class GameAudio : MonoBehaviour {
     {
         if (delay > 0f)
         {
-            scheduled = true;
+            Scheduled(audioSrc) = true;
             StartCoroutine(fadeDelay(fadeIn, scheduled, audioSrc, delay, toVol, fadeTime, callback, clearClip));
         }
         else
@@ -555,6 +556,16 @@ public class GameAudio : MonoBehaviour {
         }
     }
 
+    // The field that says a start (or stop) of this source is pending: set while it waits, cleared when it comes or a
+    // stop cancels it.
+    ref bool Scheduled(AudioSource src)
+    {
+        if (src == PresistAmbMusic) return ref ambMusicScheduledToPlay;
+        if (src == PresistAmbEnvir) return ref ambEnvirScheduledToPlay;
+        if (src == PresistBGM) return ref BGMScheduledToPlay;
+        return ref presistSFXScheduledToStop;
+    }
+
     public void StopPresistSFX()
     {
         FadeSound(false, presistSFXScheduledToStop, PresistSFX, 0f, 0f, 0.5f, null, true);
@@ -566,24 +577,28 @@ public class GameAudio : MonoBehaviour {
         // A delay of 0 or less plays in the same frame with no wait.
         if (delay > 0f)
         {
-            scheduled = true;
+            Scheduled(src) = true;
             yield return new WaitForSeconds(delay);
+            if (!Scheduled(src))
+            {
+                yield break;
+            }
         }
             src.clip = clip;
             // The volume is reset to full because an earlier fade may have left it at 0.
             src.volume = 1.0f;
             src.Play();
-            scheduled = false;
+            Scheduled(src) = false;
     }
     IEnumerator delayStopSound(bool scheduled, AudioSource src, float delay)
     {
         if (delay > 0f)
         {
-            scheduled = true;
+            Scheduled(src) = true;
             yield return new WaitForSeconds(delay);
         }
             src.Stop();
-            scheduled = false;
+            Scheduled(src) = false;
             src.clip = null;
     }
 
@@ -594,7 +609,7 @@ public class GameAudio : MonoBehaviour {
         {
             src.Play();
         }
-        scheduled = false;
+        Scheduled(src) = false;
         src.DOFade(toVol, fadeTime).OnComplete(() =>
         {
             if (clearClip)

@@ -72,9 +72,7 @@ public class GenericRayBehaviorLogic : MonoBehaviour {
         for (int i = 0; i < RayTalkPool.RayTalkPools.Count; i++)
         {
             var RanNode = Temps[i];
-            // The upper bound is exclusive, so a node never goes at the end; with two nodes the
-            // second always ends up first.
-            CurrentPools.Insert(Random.Range(0, CurrentPools.Count), RanNode);
+            CurrentPools.Insert(Random.Range(0, CurrentPools.Count + 1), RanNode);
         }
     }
 

@@ -197,6 +197,13 @@ public class ItemUINode : MonoBehaviour
         // Keeps the value from the last drag move; the branches below use it to decide how to
         // restore the icon's color.
         bool oldInteractable = OnInteractable;
+        // The drag is over: the icon goes back to full size and the puzzle hears where it ended.
+        manager.Dragging = false;
+        Small = false;
+        if (GameStateManager.CurrentState == GameStateManager.GameState.Puzzle)
+        {
+            manager.PuzzleDraggingFinished(itemInterface, Input.mousePosition);
+        }
         if (OnInteractable)
         {
             if (GameStateManager.CurrentState == GameStateManager.GameState.Playing)
@@ -217,13 +224,17 @@ public class ItemUINode : MonoBehaviour
                     }
                     // The check result arrives through a callback; the item is shown on the scene
                     // only when it succeeds, and Showed is cleared in both cases.
-                    GameCore.instance.interactableManager.CurrentPuzzleInteract.puzzle.PuzzleCheck(itemInterface,pos, (bool result) => {
+                    // Open ground (no hovered object's puzzle to ask) takes the item.
+                    Action<bool> placed = (bool result) => {
                         if (result)
                         {
                             itemInterface.dragToScene.ShowOnScene(pos, itemInterface);
                         }
                         manager.Showed = false;
-                    });
+                    };
+                    Interactable hovered = GameCore.instance.interactableManager.CurrentPuzzleInteract;
+                    if (hovered == null || hovered.puzzle == null) placed(true);
+                    else hovered.puzzle.PuzzleCheck(itemInterface, pos, placed);
                 }
                 else
                 {
@@ -249,9 +260,11 @@ public class ItemUINode : MonoBehaviour
                             }));
 
                             manager.Showed = false;
-                            // After a successful use the icon is hidden with alpha 0 rather than
-                            // moved back; its position is not reset here.
+                            manager.Locked = false;
+                            // After a successful use the icon is hidden with alpha 0 and goes
+                            // back to its slot.
                             Sprite.color = new Color(1, 1, 1, 0);
+                            transform.position = InitPos;
 
                         }
                         else
@@ -284,7 +297,9 @@ public class ItemUINode : MonoBehaviour
                         GameCore.instance.mainCharacterController.ForceAnimationState(GameCore.instance.puzzleManager.MouseInteractable.facing);
                         GameCore.instance.puzzleManager.MouseInteractable.OnItemInteraction(itemInterface);
                         manager.Showed = false;
+                        manager.Locked = false;
                         Sprite.color = new Color(1, 1, 1, 0);
+                        transform.position = InitPos;
                     }
                     else
                     {

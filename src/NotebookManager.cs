@@ -318,8 +318,11 @@ public class NotebookManager : MonoBehaviour {
 					
 
 
-					if (_onStartClose != null)
-						_onStartClose ();
+					if (_onStartClose != null) {
+						System.Action close = _onStartClose;
+						_onStartClose = null;
+						close ();
+					}
 					
 					GameStateManager.CurrentState = GameStateManager.GameState.Animating;
 

@@ -137,8 +137,8 @@ public class PuzzleManager : MonoBehaviour
         RaycastHit2D hit = Physics2D.Raycast(new Vector2(screenPos.x, screenPos.y), Vector2.zero, 0f, mask);
         var collider2D = hit.collider;
 
-        // Hovering an inventory UI element blocks any puzzle object under it.
-        if (collider2D != null && GameCore.instance.itemManager.hoveredUI == null)
+        // Hovering an inventory UI element blocks any puzzle object under it (a dragged item is not a hover).
+        if (collider2D != null && (GameCore.instance.itemManager.hoveredUI == null || GameCore.instance.itemManager.Dragging))
         {
             MouseInteractable = collider2D.GetComponent<PuzzleInteractable>();
         }

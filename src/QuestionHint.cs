@@ -33,6 +33,7 @@ public class QuestionHint : MonoBehaviour
     void Update()
     {
         showed = colliderList.colliders.Count > 0 && GameStateManager.CurrentState == GameStateManager.GameState.Playing;
+        sr.color = new Color(1, 1, 1, showed ? 1 : 0);
 
         if (OnUI)
         {

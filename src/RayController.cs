@@ -97,22 +97,21 @@ public class RayController : MonoBehaviour {
 				totalPercent += percent;
 				percentPosition.Add (totalPercent);
 			}
-			// Searches from the last node for the first node left of pos.x, so waypoints are
-			// expected in rising x order.
-			int startNodeIndex = points.Length - 1;
-			for (; startNodeIndex >= 0; startNodeIndex--) {
+			// Searches from the last segment for the first node left of pos.x, so waypoints are
+			// expected in rising x order; a pos at or beyond either end falls on the end segment
+			// and is clamped onto the path below.
+			int startNodeIndex = points.Length - 2;
+			for (; startNodeIndex > 0; startNodeIndex--) {
 				if (pos.x > points [startNodeIndex].transform.position.x) {
 					break;
 				}
 			}
-			// If pos.x is left of every node the index ends at -1, and if it is right of the last
-			// node it is the last index; both make one of these reads go out of range.
 			Vector3 startPos = points [startNodeIndex].position;
 			Vector3 endPos = points [startNodeIndex + 1].position;
 			// Two nodes with the same x make totalXDis zero and the division yield NaN or
 			// infinity.
 			float totalXDis = Mathf.Abs (endPos.x - startPos.x);
-			float currentXDis = Mathf.Abs (pos.x - startPos.x);
+			float currentXDis = Mathf.Clamp (pos.x - startPos.x, 0, totalXDis);
 			float nodePercent = currentXDis / totalXDis;
 			// Interpolates by x share only, so a slope in y does not change the progress.
 			float finalPercentPos = (nodePercent * percentPosition [startNodeIndex + 1] + (1 - nodePercent) * percentPosition [startNodeIndex]) * 100;

@@ -175,7 +175,7 @@ public class Scene14_VisionLogic : MonoBehaviour
                         keyInteractable.cursorType = CursorManager.CursorType.Grab;
                         visionCollider.enabled = true;
                         switchCollider.enabled = false;
-                        GameCore.instance.LiHueiController.PlayList(checkKeyText,delegate
+                        GameCore.instance.LiHueiController.PlayListForPuzzle(checkKeyText,delegate
                         {
                             GameStateManager.CurrentState = GameStateManager.GameState.Puzzle;
                         });

@@ -10,6 +10,10 @@ public class Scene4IronBarLogic : MonoBehaviour {
 	private Scene4Savable savables;
 	// Use this for initialization
 	void Start () {
+		ironBarInteractable = GetComponent<Interactable> ();
+		grabScript = GetComponent<SimpleItemGrabberScript> ();
+		ironObservable = GetComponent<Observable> ();
+		savables = FindObjectOfType<Scene4Savable> ();
 		if (savables.lightOn.Value) {
 			ironBarInteractable.cursorType=CursorManager.CursorType.Grab;
 			// Both branches set the same enabled values; only the cursor differs.

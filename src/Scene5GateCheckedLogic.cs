@@ -14,6 +14,10 @@ public class Scene5GateCheckedLogic : MonoBehaviour {
 	public GameObject afterGate_gate;
 	// Use this for initialization
 	void Start () {
+		beforeGate.SetActive(!sav.Scene7GateChecked.Value);
+		afterGate.SetActive(sav.Scene7GateChecked.Value);
+		beforeGate_gate.SetActive(!sav.Scene7GateChecked.Value);
+		afterGate_gate.SetActive(sav.Scene7GateChecked.Value);
 		interactable.interaction += () => {
 			if (this.enabled) {
 				FirstTimeCheckPortal();

@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// An item lying in the scene: clicking it adds it to the inventory, and the taken flag keeps it
-/// gone on later visits.
+/// An item lying in the scene: clicking it, while it shows, adds it to the inventory, and the taken
+/// flag keeps it gone on later visits (unless a scene's logic shows it again).
 /// </summary>
 public class SimpleItemGrabberScript : MonoBehaviour
 {
@@ -34,7 +34,7 @@ public class SimpleItemGrabberScript : MonoBehaviour
 
         interactable.interaction += () =>
         {
-            if (enabled && !TakenBoolean.Value)
+            if (enabled && ItemOb.activeSelf)
             {
                 // The flag is set only after AddItem calls back.
                 GameCore.instance.itemManager.AddItem(item, () =>

@@ -234,11 +234,8 @@ public class TranslationManager {
 						List<ICell> cells = row.Cells;
 						String content = string.Empty;
 						for( int k=1; k<cells.Count; k++ ){
-							String ss = row.GetCell (k).ToString ();
-							// Blank cells are left out of a sequence, so they never produce empty
-							// entries.
-							if (ss.Trim ().Length > 0)
-								content = content + row.GetCell(k).ToString ()+"@";
+							// Blank cells stay in the sequence: a node's place (a pause, a sound) keeps its index.
+							content = content + row.GetCell(k).ToString ()+"@";
 						}
 						dic.Add ( id, content );
 					}

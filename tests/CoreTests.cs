@@ -12,7 +12,7 @@ public class CoreTests
     public void CameraFollowsThePlayerWalkingByKeysAfterTheIntro()
     {
         HostRun run = new HostRun("Scene1_WeiClassroom");
-        run.Run("wait 12");
+        run.Run("wait 6", "key mouse", "wait 8");
         float camera = Camera.main.transform.position.x;
         run.Run("hold A", "wait 3", "release A", "wait 1");
         Assert.InRange(Player.transform.position.x, -6f, -3f);

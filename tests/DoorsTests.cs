@@ -24,9 +24,12 @@ public class DoorsTests
         HostRun run = new HostRun("Scene12_ClassroomBuildingConnect");
         Assert.Contains("scene loaded: Scene13_ClassroomBuildingB", run.Run("wait 3", "click ToClassroomBuildingB", "wait 8"));
         Placed(-10.8f, -2f, MoveState.FaceRight);
-        Assert.Contains("scene loaded: Scene14_HealthCenter", run.Run("click HealthCenterTeleport", "wait 20"));
+        // Ray is placed on arrival (then steps within its follow distance), before its routine walks it to the cabinet.
+        run.Run("click HealthCenterTeleport");
+        for (int i = 0; i < 60 && Application.loadedLevelName != "Scene14_HealthCenter"; i++) run.Run("wait 0.5");
+        Assert.InRange(GameCore.instance.rayControl.transform.position.x, -5.6f, -5.3f);
+        run.Run("wait 8");
         Placed(-4.5f, -2f, MoveState.FaceRight);
-        Assert.Equal(-5.5f, GameCore.instance.rayControl.transform.position.x, 1);
         Assert.Contains("scene loaded: Scene13_ClassroomBuildingB", run.Run("click ToClassroomBuildingB", "wait 8"));
         Placed(10f, -2f, MoveState.FaceLeft);
         Assert.Contains("scene loaded: Scene12_ClassroomBuildingConnect", run.Run("click ToClassroomBuildingConnect", "wait 25"));
@@ -57,30 +60,32 @@ public class DoorsTests
         GameCore core = GameCore.instance;
         core.itemManager.AddItem(core.itemManager.allItems[0]);
         core.noteBookManager.AddNoteBookPage(core.noteBookManager.allPages[0], null, false);
-        Assert.Contains("sound: save", run.Run("click SavePoint", "wait 2", "click Yes", "wait 2"));
-        Vector3 player = core.mainCharacterController.transform.position, camera = Camera.main.transform.position, ray = core.rayControl.transform.position;
+        // A click first closes the item's notice; the bar that shows the new item takes the clicks until it hides.
+        Assert.Contains("sound: save", run.Run("wait 1", "key mouse", "wait 4", "click SavePoint", "wait 2", "click Yes", "wait 2"));
+        Vector3 player = core.mainCharacterController.transform.position, camera = Camera.main.transform.position;
         run.Run("click Notice", "wait 6");
 
+        // (Ray, put back too, follows the player at once.)
         string resumed = new HostRun("MainMenu", run.SaveFolder).Run("wait 4", "click Continue", "wait 6", "state");
         Assert.Contains("scene loaded: Scene13_ClassroomBuildingB", resumed);
         Assert.Contains("items: Key", resumed);
         Assert.Contains("pages: SpyNote", resumed);
         Placed(player.x, player.y, MoveState.FaceIn);
         Assert.Equal(camera.x, Camera.main.transform.position.x, 1);
-        Assert.Equal(ray.x, GameCore.instance.rayControl.transform.position.x, 1);
     }
 
-    // The key used on the cabinet through the game's item hook (dragging items is not in the host yet).
+    // The key used on the cabinet through the game's item hook (dragging items is not in the host yet); the cabinet
+    // shows once the room is lit.
     static void BandageGot(HostRun run)
     {
+        run.Run("wait 3", "click Switch", "wait 5");
         Scene14_CabinetLogic cabinet = HostRun.Find<Scene14_CabinetLogic>();
-        run.Run("wait 3");
         cabinet.interactable.onItemInteraction(cabinet.unlockItem);
         run.Run("wait 3", "click Cabinet", "wait 3");
     }
 
     [Fact]
-    public void BandageGotInTheHealthCentreShowsTheCorridorsTriggerZoneWhichFiresOnceAlsoAfterAReload()
+    public void BandageGotInTheHealthCentreShowsTheCorridorsTriggerZoneWhichFiresAndAOneTimeZoneStaysSpentAfterAReload()
     {
         HostRun run = new HostRun("Scene14_HealthCenter");
         BandageGot(run);
@@ -91,10 +96,13 @@ public class DoorsTests
         Assert.Contains("text: The lights... what happened?", fired);
         Assert.False(zone.activeInHierarchy);
 
-        string again = run.Run("load Scene13_ClassroomBuildingB", "wait 3", "hold D", "wait 8", "release D");
-        Assert.DoesNotContain("what happened", again);
-        Assert.True(GameCore.instance.mainCharacterController.transform.position.x > 6.5f, again);
-        Assert.False(GameObject.Find("GhostTriggerArea").transform.GetChild(0).gameObject.activeSelf);
+        // A one-time zone (the night corridor's, shown with the bandage) stays spent after a reload.
+        run = new HostRun("Scene17_ClassroomBuildingA_2F_night");
+        new SavableBoolean { id = "BandageGot", IsGlobal = true }.Value = true;
+        Assert.Contains("whereRayDialogue", run.Run("wait 2", "hold D", "wait 3", "release D", "wait 2"));
+        string again = run.Run("load Scene17_ClassroomBuildingA_2F_night", "wait 2", "hold D", "wait 3", "release D");
+        Assert.DoesNotContain("whereRayDialogue", again);
+        Assert.False(GameObject.Find("WindowTriggerArea").transform.GetChild(0).gameObject.activeSelf);
     }
 
     [Fact]

@@ -34,7 +34,7 @@ public class StartTests
         VariableManager.SaveState("save.json");
         string output = run.Run("wait 4", "click Start", "wait 5");
         Assert.Contains("sound: startGameSrc", output);
-        Assert.Contains("scene loaded: Scene1_WeiClassroom", output);
+        Assert.Contains("scene loaded: Scene0_Classroom", output);
         Assert.False(System.IO.File.Exists(run.SaveFolder + "/save.json"));
         Assert.False(VariableManager.JsonRecord.HasField("boolean_old"));
     }
@@ -44,7 +44,7 @@ public class StartTests
     {
         HostRun run = new HostRun("MainMenu");
         string output = run.Run("wait 1", "click Start", "wait 6");
-        Assert.DoesNotContain("scene loaded: Scene1_WeiClassroom", output);
+        Assert.DoesNotContain("scene loaded: Scene0_Classroom", output);
     }
 
     [Fact]
@@ -98,7 +98,7 @@ public class StartTests
         BlackCoverManager cover = GameCore.instance.blackCoverManager;
         run.Run("wait 0.5");
         Assert.Equal(1f, cover.BlackCover.color.a);
-        run.Run("wait 12", "load Scene1_WeiClassroom", "wait 3");
+        run.Run("wait 6", "key mouse", "wait 8", "load Scene1_WeiClassroom", "wait 3");
         Assert.Single(Object.FindObjectsOfType<GameCore>());
         Assert.Equal(0f, cover.BlackCover.color.a);
         Assert.Equal(GameStateManager.GameState.Playing, GameStateManager.CurrentState);

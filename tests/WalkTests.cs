@@ -82,7 +82,7 @@ public class WalkTests
         output = run.Run("click Locker", "wait 3");
         Assert.Equal(-6f, Player.transform.position.x, 1);
         Assert.Equal((int)MainCharacterController.FacingDirection.Up, Player.animator.GetInteger("FacingDirection"));
-        Assert.Contains("text: Locker.firstTimeCheckDatas", output);
+        Assert.Contains("text: A dented locker.", output);
     }
 
     // Path progress from a world x: at or beyond either end the player is put on that end.
@@ -138,7 +138,7 @@ public class WalkTests
     public void PlayerAnimationCallsBackWhenItsClipEnds()
     {
         HostRun run = new HostRun("Scene14_HealthCenter");
-        string output = run.Run("wait 3", "click Cabinet");
+        string output = run.Run("wait 3", "click Switch", "wait 5", "click Cabinet");
         for (int i = 0; i < 100 && Player.animator.currentStateName != "CheckR"; i++) output += run.Run("wait 0.1");
         Assert.Equal(GameStateManager.GameState.Animating, GameStateManager.CurrentState);
         Assert.Equal(3f, Player.transform.position.x, 1);
@@ -153,7 +153,7 @@ public class WalkTests
         HostRun run = new HostRun("Scene13_ClassroomBuildingB");
         run.Run("wait 3");
         RayController ray = GameCore.instance.rayControl;
-        ray.transform.position = new Vector3(-1f, -2f, 0f);
+        ray.UpdateLinePosition(new Vector3(-1f, -2f, 0f));
         int done = 0;
         GameCore.instance.playerCommander.ForcePlayerAndRayMinDistance(3f, () => done++);
         run.Run("wait 3");

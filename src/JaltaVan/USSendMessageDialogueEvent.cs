@@ -95,7 +95,7 @@ namespace JaltaVan
                 {
                     Sequence.Play();
                     // autoDismiss sends SetOnMission false once the tap has resumed the sequence.
-                    if (autoDismiss)
+                    if (autoDismiss && receiver != null)
                         receiver.SendMessage("SetOnMission", false);
                 });
             }

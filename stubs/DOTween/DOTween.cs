@@ -116,6 +116,12 @@ namespace DG.Tweening
             return count;
         }
 
+        // The tweens now playing (the host asks whether a text is still being typed).
+        public static List<Tween> PlayingTweens()
+        {
+            return activeTweens.FindAll(t => t.active && t.isPlaying);
+        }
+
         public static int KillAll(bool complete = false)
         {
             Tween[] all = activeTweens.ToArray();

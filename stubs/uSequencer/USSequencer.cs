@@ -139,6 +139,11 @@ namespace JaltaVan
         public void SkipTimelineTo(float time)
         {
             version++;
+            // A stopped sequence (at time 0) plays on from the skip time.
+            if (!playing && runningTime <= 0.0f)
+            {
+                playing = true;
+            }
             runningTime = Mathf.Clamp(time, 0.0f, duration);
             foreach (USEventBase evt in Events)
             {

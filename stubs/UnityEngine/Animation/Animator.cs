@@ -24,6 +24,17 @@ namespace UnityEngine
         internal readonly Dictionary<int, string> triggerTargets = new Dictionary<int, string>();
         internal readonly Dictionary<int, string> exitTargets = new Dictionary<int, string>();
 
+        // A transition taken while its parameters hold the given values (a bool as 0 or 1), from a state or
+        // (from null) any state; the first that holds, in the order given, wins.
+        internal class ParameterTransition
+        {
+            public string from;
+            public string toState;
+            public KeyValuePair<string, float>[] conditions;
+        }
+
+        internal readonly List<ParameterTransition> parameterTransitions = new List<ParameterTransition>();
+
         // The state an animator enters when it first runs.
         public string defaultState;
 
@@ -75,6 +86,11 @@ namespace UnityEngine
         public void AddExitTransition(string fromState, string toState)
         {
             exitTargets[Animator.StringToHash(fromState)] = toState;
+        }
+
+        public void AddParameterTransition(string fromState, string toState, params KeyValuePair<string, float>[] conditions)
+        {
+            parameterTransitions.Add(new ParameterTransition { from = fromState, toState = toState, conditions = conditions });
         }
     }
 
@@ -217,6 +233,34 @@ namespace UnityEngine
         void Update()
         {
             Advance();
+            FollowParameters();
+        }
+
+        float Parameter(string name)
+        {
+            int h = StringToHash(name);
+            bool b;
+            float f;
+            int i;
+            if (bools.TryGetValue(h, out b)) return b ? 1f : 0f;
+            if (floats.TryGetValue(h, out f)) return f;
+            return ints.TryGetValue(h, out i) ? i : 0f;
+        }
+
+        // Enters the state of the first parameter transition from here whose conditions hold (staying if it leads here).
+        void FollowParameters()
+        {
+            foreach (RuntimeAnimatorController.ParameterTransition t in controller.parameterTransitions)
+            {
+                if (t.from != null && t.from != stateName) continue;
+                bool holds = true;
+                foreach (KeyValuePair<string, float> c in t.conditions) holds &= Parameter(c.Key) == c.Value;
+                if (!holds) continue;
+                if (t.toState == stateName) return;
+                Advance();
+                Enter(t.toState, 0f);
+                return;
+            }
         }
 
         public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
@@ -264,6 +308,7 @@ namespace UnityEngine
         public void SetBool(string name, bool value)
         {
             bools[StringToHash(name)] = value;
+            FollowParameters();
         }
 
         public bool GetBool(string name)
@@ -276,6 +321,7 @@ namespace UnityEngine
         public void SetFloat(string name, float value)
         {
             floats[StringToHash(name)] = value;
+            FollowParameters();
         }
 
         public float GetFloat(string name)
@@ -288,6 +334,7 @@ namespace UnityEngine
         public void SetInteger(string name, int value)
         {
             ints[StringToHash(name)] = value;
+            FollowParameters();
         }
 
         public int GetInteger(string name)

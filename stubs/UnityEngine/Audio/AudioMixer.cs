@@ -9,6 +9,19 @@ namespace UnityEngine.Audio
         readonly Dictionary<string, float> values = new Dictionary<string, float>();
         public readonly List<AudioMixerSnapshot> snapshots = new List<AudioMixerSnapshot>();
 
+        // Every mixer asset, so that each run of the engine starts them from their defaults.
+        static readonly List<AudioMixer> all = new List<AudioMixer>();
+        public AudioMixer() { all.Add(this); }
+
+        internal static void ResetAll()
+        {
+            foreach (AudioMixer m in all)
+            {
+                m.values.Clear();
+                m.currentSnapshot = null;
+            }
+        }
+
         public AudioMixerSnapshot currentSnapshot { get; internal set; }
         public float snapshotTransitionTime { get; internal set; }
 
@@ -68,6 +81,9 @@ namespace UnityEngine.Audio
         // The last snapshot any mixer was moved to, for snapshots whose mixer the scene left unset.
         public static AudioMixerSnapshot lastTransitioned { get; private set; }
 
+        // The host listens here to report each move of a mixer.
+        public static event Action<AudioMixerSnapshot> Transitioned;
+
         public AudioMixer audioMixer;
 
         public void TransitionTo(float timeToReach)
@@ -77,6 +93,10 @@ namespace UnityEngine.Audio
             {
                 audioMixer.currentSnapshot = this;
                 audioMixer.snapshotTransitionTime = timeToReach;
+            }
+            if (Transitioned != null)
+            {
+                Transitioned(this);
             }
         }
     }

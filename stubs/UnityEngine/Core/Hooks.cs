@@ -6,6 +6,7 @@ namespace UnityEngine
         static partial void FixedStepHooks()
         {
             Physics2D.Simulate(Time.fixedDeltaTime);
+            Physics.Simulate();
         }
 
         static partial void AfterUpdateHooks()

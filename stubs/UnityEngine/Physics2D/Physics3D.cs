@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's 3D physics pieces the scripts touch (Collider, Rigidbody, RaycastHit, Physics.Raycast): a ray against the colliders' world boxes; no simulation.
+// Stand-in for UnityEngine's 3D physics pieces the scripts touch (Collider, Rigidbody, RaycastHit, Physics.Raycast): a ray against the colliders' world boxes; trigger enter when two boxes start to overlap, one a trigger; no simulation.
 using System;
 using System.Collections.Generic;
 
@@ -7,6 +7,7 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled = true;
+        public bool isTrigger;
         public Vector3 center;
         public Vector3 size = Vector3.one;
 
@@ -60,6 +61,29 @@ namespace UnityEngine
                 }
             }
             return hitInfo.collider != null;
+        }
+
+        static readonly List<KeyValuePair<Collider, Collider>> touching = new List<KeyValuePair<Collider, Collider>>();
+
+        // One physics step: both objects of a pair of live colliders, one a trigger, get OnTriggerEnter when their
+        // boxes start to overlap.
+        public static void Simulate()
+        {
+            List<Collider> live = new List<Collider>();
+            foreach (Collider c in Object.FindObjectsOfType<Collider>()) if (c.enabled) live.Add(c);
+            List<KeyValuePair<Collider, Collider>> now = new List<KeyValuePair<Collider, Collider>>();
+            for (int i = 0; i < live.Count; i++)
+                for (int j = i + 1; j < live.Count; j++)
+                    if ((live[i].isTrigger || live[j].isTrigger) && live[i].gameObject != live[j].gameObject && live[i].bounds.Intersects(live[j].bounds))
+                        now.Add(new KeyValuePair<Collider, Collider>(live[i], live[j]));
+            foreach (KeyValuePair<Collider, Collider> p in now)
+                if (!touching.Exists(q => q.Key == p.Key && q.Value == p.Value))
+                {
+                    p.Key.gameObject.SendMessage("OnTriggerEnter", p.Value, SendMessageOptions.DontRequireReceiver);
+                    p.Value.gameObject.SendMessage("OnTriggerEnter", p.Key, SendMessageOptions.DontRequireReceiver);
+                }
+            touching.Clear();
+            touching.AddRange(now);
         }
 
         // Where the ray enters the box (0 if it starts inside).

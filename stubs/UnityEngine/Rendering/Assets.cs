@@ -84,6 +84,13 @@ namespace UnityEngine
 
         public void SetVector(string name, Vector4 value) { vectors[name] = value; }
 
+        public Vector4 GetVector(string name)
+        {
+            Vector4 v;
+            vectors.TryGetValue(name, out v);
+            return v;
+        }
+
         public void SetTexture(string name, Texture value) { textures[name] = value; }
 
         public Texture GetTexture(string name)

@@ -1,0 +1,169 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[Collection("engine")]
+public class Act1Tests
+{
+    const string S1 = "A1_S1_boolean_A1_S1_AllSavable.";
+
+    // A scene entered from a save holding these flags and items.
+    static HostRun Saved(string scene, string[] flags, params string[] items)
+    {
+        HostRun run = new HostRun(Scenes.Boot);
+        foreach (string f in flags) VariableManager.JsonRecord.SetField(f, true);
+        run.Run("load " + scene, "wait 3");
+        foreach (string i in items) Give(i);
+        return run;
+    }
+
+    static void Give(string item) { GameCore.instance.itemManager.myItems.Add(GameCore.instance.itemManager.allItems.First(a => a.name == item)); }
+
+    // Clicks through lines until the game is back in the given state.
+    static string Until(HostRun run, GameStateManager.GameState state)
+    {
+        string output = "";
+        for (int i = 0; i < 40 && GameStateManager.CurrentState != state; i++) output += run.Run("key mouse", "wait 1.5");
+        return output;
+    }
+
+    [Fact]
+    public void A1_S1FirstEntryGivesTheNotebookAndSavesThenTheCandleLightsTheRoom()
+    {
+        HostRun run = new HostRun("A1_S1");
+        string intro = run.Run("wait 14") + Until(run, GameStateManager.GameState.Playing);
+        foreach (string seen in new[] { "sound: montage", "items: Necklace", "text: Wei.firstTimeBeforeCamera", "text: Wei.firstTimeAfterCameraMoveDialogue",
+            "text: Wei.AfterLeaveNearWei", "pages: WeiPage", "items: Necklace, Notebook", "text: Wei.AfterGetNoteBookDialogue", "Save Game Data" })
+            Assert.Contains(seen, intro);
+        string lit = run.Run("click Candle", "wait 5") + Until(run, GameStateManager.GameState.Playing);
+        Assert.Contains("text: Candle.beforePickupDialogue", lit);
+        Assert.Contains("shown: Mirror yes", run.Run("show Mirror"));
+        Assert.Contains("text: Mirror.dialogue", run.Run("click Mirror", "wait 4"));
+    }
+
+    // The cut follows the razor along the slit: the cut's sprite steps 0 to 6 by its place, and it is done at the end.
+    [Fact]
+    public void TheRazorCutsAlongTheSlitAndASavedCutShowsWhereTheBowlIsFilled()
+    {
+        HostRun run = Saved("A1_S1", new[] { S1 + "comeInBefore", S1 + "CheckedWei" }, "Necklace", "Notebook", "Razor");
+        run.Run("click WeiBody", "wait 4");
+        A1_S1_drainBloodLogic drain = HostRun.Find<A1_S1_drainBloodLogic>();
+        Assert.Contains("text: Wei.NotUseLikeThis", run.Run("drag Necklace Neck", "wait 2") + Until(run, GameStateManager.GameState.Puzzle));
+        run.Run("drag Razor Slit", "wait 2");
+        Assert.DoesNotContain("Razor", GameCore.instance.itemManager.myItems.Select(i => i.name));
+        Assert.False(drain.neckColliderBox.enabled);
+        string cut = run.Run("drag Slit SlitEnd", "wait 6");
+        Assert.Contains("Debug.Log: cutting", cut);
+        Assert.Contains("sound: cuttingBlast", cut);
+        Assert.Contains("sound: cuttingDrip", cut);
+        Assert.True(VariableManager.JsonRecord[S1 + "throatSlitted"].b);
+        Assert.Contains("text: Wei.HintFillBlood", run.Run("click Blood", "wait 4"));
+
+        run = Saved("A1_S1", new[] { S1 + "comeInBefore", S1 + "CheckedWei", S1 + "throatSlitted" }, "Notebook", "EmptyBowl");
+        drain = HostRun.Find<A1_S1_drainBloodLogic>();
+        Assert.True(drain.fillBloodColliderBox.enabled);
+        Assert.True(drain.farBlood.activeSelf);
+        Assert.Equal("slit6", drain.cutSpriteRenderer.sprite.name);
+        run.Run("click WeiBody", "wait 4", "drag EmptyBowl Blood", "wait 1");
+        string filled = Until(run, GameStateManager.GameState.Playing);
+        Assert.Contains("BloodBowl", GameCore.instance.itemManager.myItems.Select(i => i.name));
+        Assert.False(GameObject.Find("WeiCloseUp") != null && GameObject.Find("WeiCloseUp").activeInHierarchy, filled);
+    }
+
+    [Fact]
+    public void TheSlitSetsTheCutsSpriteByTheRazorsPlaceAndEndsTheCutAtItsEnd()
+    {
+        HostRun run = Saved("A1_S1", new[] { S1 + "comeInBefore", S1 + "CheckedWei" }, "Notebook");
+        run.Run("click WeiBody", "wait 4");
+        A1_S1_drainBloodLogic drain = HostRun.Find<A1_S1_drainBloodLogic>();
+        Camera cam = drain.puzzleCamera;
+        float min = drain.slitPosMin.transform.position.x, max = drain.slitPosMax.transform.position.x;
+        Vector3 At(float ratio) { return cam.WorldToScreenPoint(new Vector3(min + (max - min) * ratio, drain.slitPosMin.transform.position.y, 0)); }
+        run.Run("mouse " + At(0.05f).x + " " + At(0.05f).y, "hold mouse");
+        foreach (float ratio in new[] { 0.1f, 0.5f, 0.9f })
+        {
+            run.Run("mouse " + At(ratio).x + " " + At(ratio).y);
+            Assert.Equal("slit" + (int)(7 * ratio), drain.cutSpriteRenderer.sprite.name);
+            Assert.False(VariableManager.JsonRecord.HasField(S1 + "throatSlitted") && VariableManager.JsonRecord[S1 + "throatSlitted"].b);
+        }
+        run.Run("mouse " + At(1.1f).x + " " + At(1.1f).y, "release mouse");
+        Assert.True(VariableManager.JsonRecord[S1 + "throatSlitted"].b);
+    }
+
+    // Without the notebook the zone before the door stops the player, each time; with it, nothing.
+    [Fact]
+    public void LeavingIsBlockedOnlyWithoutTheNotebook()
+    {
+        HostRun run = Saved("A1_S1", new[] { S1 + "comeInBefore", S1 + "CheckedWei" });
+        string blocked = run.Run("hold D", "wait 3", "release D", "wait 4");
+        Assert.Contains("text: GoSeeWei.beforeBubble", blocked);
+        Assert.Contains("text: GoSeeWei.afterBubble", blocked);
+        Assert.True(GameCore.instance.mainCharacterController.transform.position.x < 4f);
+        Assert.Contains("text: GoSeeWei.beforeBubble", run.Run("hold D", "wait 2", "release D", "wait 4"));
+
+        run = Saved("A1_S1", new[] { S1 + "comeInBefore", S1 + "CheckedWei" }, "Notebook");
+        Assert.DoesNotContain("GoSeeWei", run.Run("hold D", "wait 3", "release D", "wait 2"));
+        Assert.True(GameCore.instance.mainCharacterController.transform.position.x > 4f);
+    }
+
+    // J49, A1_S2: the far object opens the note's close-up; the page taken, the "?" is gone, also on reload.
+    [Fact]
+    public void A1_S2TheDeskOpensTheNoteWhoseTakingHidesTheHint()
+    {
+        HostRun run = new HostRun("A1_S2");
+        Assert.Contains("shown: NoteDesk.QuestionHint yes", run.Run("wait 3", "show NoteDesk.QuestionHint"));
+        run.Run("click NoteDesk", "wait 4");
+        Assert.Equal(GameStateManager.GameState.Puzzle, GameStateManager.CurrentState);
+        Assert.Contains("pages: PrincipalNote", run.Run("click Note", "wait 4"));
+        GameCore.instance.noteBookManager.Show = false;
+        run.Run("wait 3", "key escape", "wait 3");
+        Assert.Equal(GameStateManager.GameState.Playing, GameStateManager.CurrentState);
+        Assert.Contains("shown: NoteDesk.QuestionHint no", run.Run("show NoteDesk.QuestionHint"));
+        Assert.Equal(CursorManager.CursorType.Check, HostRun.Find<A1_S2_questionHint>().farInteractable.cursorType);
+        Assert.Contains("shown: NoteDesk.QuestionHint no", run.Run("load A1_S2", "wait 3", "show NoteDesk.QuestionHint"));
+    }
+
+    // The stair gate's lock: no wheel turns without both clue pages; with them a click steps a wheel, 8 wraps to 1, a
+    // wrong code does nothing and unlockNumber opens the gate for good.
+    [Fact]
+    public void TheLocksWheelsStepWrapAndOpenOnlyOnTheCode()
+    {
+        HostRun run = new HostRun("A1_S3");
+        run.Run("wait 2", "key mouse1", "click StairGate", "wait 8");
+        A1_S3_locked_stair_logic stair = HostRun.Find<A1_S3_locked_stair_logic>();
+        Assert.Contains("text: Stair.notEnoughClueMessage", run.Run("click StairWheel1", "wait 2") + Until(run, GameStateManager.GameState.Puzzle));
+        Assert.Equal(1f, stair.savable.Number1.Value);
+        NotebookManager book = GameCore.instance.noteBookManager;
+        book.labels.First(l => l.mode == NotebookManager.NotebookMode.note).pages.AddRange(new[] { stair.diceNote, stair.yijingNote });
+        string turned = run.Run("click StairWheel1", "wait 1");
+        Assert.Contains("sound: cranking", turned);
+        Assert.Equal(2f, stair.savable.Number1.Value);
+        stair.savable.Number2.Value = 8;
+        run.Run("click StairWheel2", "wait 1");
+        Assert.Equal(1f, stair.savable.Number2.Value);
+        Assert.False(stair.savable.stairUnlocked.Value);
+        stair.savable.Number1.Value = stair.unlockNumber[0];
+        stair.savable.Number2.Value = stair.unlockNumber[1];
+        stair.savable.Number3.Value = stair.unlockNumber[2] - 1;
+        string open = run.Run("click StairWheel3", "wait 2") + Until(run, GameStateManager.GameState.Playing);
+        Assert.Contains("sound: unlock", open);
+        Assert.Contains("text: Stair.unlockedMessage", open);
+        Assert.Contains("sound: slideGate", open);
+        Assert.Contains("shown: GoUpstair yes", run.Run("show GoUpstair"));
+        Assert.Contains("shown: GoUpstair yes", run.Run("load A1_S3", "wait 2", "show GoUpstair"));
+    }
+
+    // J49, A1_S4: the phone's close-up and its first lines; the pickup, written as A1_S4's phoneStopRinging (its only
+    // writer), is read in A1_S3 as A1_S4_phonePicked: the ring stops there.
+    [Fact]
+    public void ThePhonesPickupFlagIsTheCorridorsRingFlag()
+    {
+        HostRun run = new HostRun("A1_S3");
+        Assert.Contains("sound: phoneRing", run.Run("wait 3"));
+        run = new HostRun("A1_S4");
+        string first = run.Run("wait 2", "click Phone", "wait 4") + Until(run, GameStateManager.GameState.Puzzle);
+        Assert.Contains("text: Phone.FirstTimeDialogue", first);
+        HostRun.Find<A1_S4_PhoneLogic>().savable.phoneStopRinging.Value = true;
+        Assert.DoesNotContain("phoneRing", run.Run("load A1_S3", "wait 3"));
+    }
+}

@@ -1,0 +1,175 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[Collection("engine")]
+public class PrologueLateTests
+{
+    static MainCharacterController Player { get { return GameCore.instance.mainCharacterController; } }
+
+    static bool Shown(string name) { return EngineHost.AllGameObjects().First(g => g.name == name).activeSelf; }
+
+    static SavableBoolean Flag(string id) { return new SavableBoolean { id = id, IsGlobal = true }; }
+
+    // J43: the river's opening from 2 s, Ray's line, the closing sequence and the fade to the bridge; there the
+    // opening gives control back, the first zone turns running to walking, the collapse, then Fong hurt.
+    [Fact]
+    public void RiverOpeningLeadsToTheBridgeWhoseCollapseAndFongHurtPlay()
+    {
+        HostRun run = new HostRun("Scene11_River");
+        run.Run("wait 2");
+        JaltaVan.USSequencer opening = GameObject.Find("OpeningSequence").GetComponent<JaltaVan.USSequencer>();
+        Assert.True(opening.IsPlaying);
+        Assert.InRange(opening.RunningTime, 2f, 3f);
+        Assert.Contains("text: StartLogic.afterSequenceLiHeui", run.Run("wait 7"));
+        Assert.Contains("scene loaded: A0_S9_bridge", run.Run("click Player", "wait 8"));
+        Assert.Equal(3.76f, Player.transform.position.x, 2);
+
+        Assert.Contains("text: TestLogic.FirstLiHeui", run.Run("wait 4"));
+        run.Run("click Player", "wait 3", "hold D", "wait 3", "release D");
+        Assert.False(Player.run);
+        Assert.Contains("text: BridgeBreak.liHeuiDialogue", run.Run("wait 9"));
+        run.Run("click Player", "wait 3");
+        Assert.Equal(GameStateManager.GameState.Playing, GameStateManager.CurrentState);
+        Assert.True(Player.run);
+        string hurt = run.Run("hold D", "wait 2", "release D", "wait 4");
+        Assert.False(GameCore.instance.rayControl.enabled);
+        Assert.True(hurt.IndexOf("Debug.Log: FaceLeft") < hurt.IndexOf("scene loaded: Scene18_WeiClassroom_FongHurtA"), hurt);
+    }
+
+    // J46: the night intro in Wei's classroom on the first visit only; the corridor after the bandage walks to the
+    // window and the door to the flood, which ends on the logo and the title; the storage room brings the night.
+    [Fact]
+    public void NightIntroOnceThenTheCorridorAfterTheBandageLeadsToTheFloodAndTheLogo()
+    {
+        HostRun run = new HostRun("Scene18_WeiClassroom_FongHurtA");
+        run.Run("wait 2");
+        Assert.False(Player.gameObject.activeSelf);
+        Assert.Contains("text: Intro.dialogueList", run.Run("wait 4"));
+        run.Run("click Player", "wait 3");
+        Assert.True(Player.gameObject.activeSelf);
+        Assert.Equal(-1f, Player.transform.position.x, 1);
+        Assert.Equal(GameStateManager.GameState.Playing, GameStateManager.CurrentState);
+        Assert.DoesNotContain("Intro.dialogueList", run.Run("load Scene18_WeiClassroom_FongHurtB", "wait 6"));
+
+        Assert.DoesNotContain("whereRayDialogue", run.Run("load Scene17_ClassroomBuildingA_2F_night", "wait 2", "hold D", "wait 4", "release D", "wait 5"));
+        Flag("BandageGot").Value = true;
+        string flood = run.Run("load Scene17_ClassroomBuildingA_2F_night", "wait 2", "hold D", "wait 4", "release D", "wait 3", "click Player", "wait 12");
+        Assert.Contains("text: AfterBandage.whereRayDialogue", flood);
+        Assert.Contains("scene loaded: Scene19_WeiClassroom_Flooded", flood);
+        Assert.Contains("scene loaded: Scene15_Logo", flood);
+        string logo = run.Run("wait 20");
+        Assert.Contains("sound: bgm_Outro", logo);
+        Assert.Contains("scene loaded: MainMenu", logo);
+
+        Flag("NightArrive").Value = false;
+        run.Run("load Scene16_Storage", "wait 1");
+        Assert.True(Flag("NightArrive").Value);
+    }
+
+    // J44: with the bandage, the corridor's zone puts the lamps out and sets the hand on the player; the switch
+    // relights, the grandmother scares, the spy note is there and the door leads on.
+    [Fact]
+    public void BlackoutHandSwitchGrandmotherAndSpyNote()
+    {
+        HostRun run = new HostRun("Scene13_ClassroomBuildingB");
+        Flag("BandageGot").Value = true;
+        string dark = run.Run("wait 3", "hold D", "wait 5", "release D", "click LightSwitch", "wait 3");
+        Assert.Contains("text: The lights... what happened?", dark);
+        Assert.Contains("sound: ghostHand", dark);
+        Assert.Contains("sound: heartBeat", dark);
+        Assert.True(Shown("HealthCenterDoorLocked"));
+        run.Run("wait 12");
+        Assert.False(Shown("Hand"));
+        Assert.False(Shown("HealthCenterDoorLocked"));
+        string scare = run.Run("hold D", "wait 7", "release D", "wait 10", "click Player", "wait 2");
+        Assert.Contains("text: ShockLines", scare);
+        Assert.True(HostRun.Find<Scene13_GhostLogoic>().HealthCenterTeleport.enabled);
+        // The note on the floor (the notebook's page has its name).
+        run.Host.Click(HostRun.Find<SimpleNoteGrabber_Floor>().gameObject);
+        Assert.Contains("pages: SpyNote", run.Run("wait 6"));
+    }
+
+    // J45: in the dark a click in the room gets its line; the switch lights it and shows the cabinet, locked on its
+    // first look; the curtain opens on the viewer, which is clickable then.
+    [Fact]
+    public void DarkRoomSwitchCabinetCurtainAndViewer()
+    {
+        HostRun run = new HostRun("Scene14_HealthCenter");
+        Assert.Contains("text: DarkRoomLines", run.Run("wait 3", "click Viewer", "wait 3", "click Player", "wait 1"));
+        Assert.False(Shown("Cabinet"));
+        run.Run("click Switch", "wait 5");
+        Assert.True(Shown("Cabinet"));
+        string cabinet = run.Run("click Cabinet", "wait 5", "click Player", "wait 2");
+        Assert.Contains("sound: lockedSound", cabinet);
+        Assert.Contains("text: Cabinet.beforeCheckDialogue", cabinet);
+        Assert.Contains("sound: pullOpenCurtain", run.Run("click Curtain", "wait 3"));
+        run.Run("click Viewer", "wait 3");
+        Assert.Equal(GameStateManager.GameState.Puzzle, GameStateManager.CurrentState);
+    }
+
+    // Caught by the hand: the player wakes in the health centre, lit, the curtain open; back in the corridor the
+    // lamps are on and the blackout runs again.
+    [Fact]
+    public void CaughtByTheHandWakesInTheLitHealthCentreAndTheBlackoutRunsAgain()
+    {
+        HostRun run = new HostRun("Scene13_ClassroomBuildingB");
+        Flag("BandageGot").Value = true;
+        string caught = run.Run("wait 3", "hold D", "wait 5", "release D", "wait 10");
+        Assert.Contains("sound: bodyFall", caught);
+        Assert.Contains("scene loaded: Scene14_HealthCenter", caught);
+        Assert.True(Flag("S14_IsLightOn").Value);
+        Assert.True(Flag("S14_CurtainOpen").Value);
+        Assert.False(Flag("S13_LampClosed").Value);
+        Assert.True(Shown("Cabinet"));
+        string again = run.Run("load Scene13_ClassroomBuildingB", "wait 3", "hold D", "wait 5", "release D", "wait 3");
+        Assert.Contains("text: The lights... what happened?", again);
+    }
+
+    // J47: the bunny shows at level start, not with its switch off.
+    [Fact]
+    public void TheBunnyShowsAtLevelStartUnlessSwitchedOff()
+    {
+        try
+        {
+            foreach (bool on in new[] { true, false })
+            {
+                BunnyLogic.bunnySwitch = on;
+                new HostRun("Scene12_ClassroomBuildingConnect").Run("wait 3");
+                Assert.Equal(on, Shown("Bunny"));
+            }
+        }
+        finally { BunnyLogic.bunnySwitch = true; }
+    }
+
+    // The stroller: nothing on the first visit; on the next it creeps and its zone makes it rush, once; later visits
+    // leave it still.
+    [Fact]
+    public void TheStrollerCreepsOnTheReturnVisitAndRushesOnce()
+    {
+        HostRun run = new HostRun("Scene14_HealthCenter");
+        Assert.DoesNotContain("strollerMove", run.Run("wait 3"));
+        string back = run.Run("load Scene14_HealthCenter", "wait 3");
+        Assert.Contains("sound: strollerMoveSlowSound", back);
+        Assert.True(HostRun.Find<scene14_strollerLogic>().creepCollider.enabled);
+        Assert.Contains("sound: strollerMoveFastSound", run.Run("hold D", "wait 1.6", "release D", "wait 1"));
+        Assert.DoesNotContain("strollerMove", run.Run("load Scene14_HealthCenter", "wait 3", "hold D", "wait 1.6", "release D", "wait 1"));
+    }
+
+    // The key opens the box and the cabinet; it leaves the items only once both have used it.
+    [Fact]
+    public void TheKeyLeavesOnceBothTheBoxAndTheCabinetUsedIt()
+    {
+        HostRun run = new HostRun("Scene14_HealthCenter");
+        run.Run("wait 3", "click Switch", "wait 5");
+        ItemInterface key = HostRun.Find<Scene14_CabinetLogic>().unlockItem;
+        GameCore.instance.itemManager.AddItem(key);
+        HostRun.Find<Scene14_BoxLogic>().boxInteractable.onItemInteraction(key);
+        Assert.Contains("text: Box.afterOpenList", run.Run("wait 4", "click Player", "wait 3"));
+        Assert.Contains("Key", run.Run("state"));
+        HostRun.Find<Scene14_CabinetLogic>().interactable.onItemInteraction(key);
+        string cabinet = run.Run("wait 4", "click Player", "wait 4", "state");
+        Assert.Contains("items: Bandage", cabinet);
+        Assert.DoesNotContain("Key", cabinet.Substring(cabinet.LastIndexOf("items:")).Split('\n')[0]);
+    }
+}

@@ -1,0 +1,198 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using State = GameStateManager.GameState;
+
+[Collection("engine")]
+public class TalkTests
+{
+    // A copy of Assets whose config selects the other language.
+    static string Chinese()
+    {
+        string assets = Directory.CreateTempSubdirectory().FullName, from = System.AppContext.BaseDirectory + "Assets/8_Translations/";
+        Directory.CreateDirectory(assets + "/8_Translations");
+        foreach (string f in Directory.GetFiles(from)) File.Copy(f, assets + "/8_Translations/" + Path.GetFileName(f));
+        File.WriteAllText(assets + "/8_Translations/config.json", File.ReadAllText(from + "config.json").Replace("\"selected\": \"en\"", "\"selected\": \"ch\""));
+        return assets;
+    }
+
+    [Fact]
+    public void ClickingRayPlaysTheBubbleTalkThenThePortraitThenTheMurmur()
+    {
+        HostRun run = new HostRun("Scene13_ClassroomBuildingB");
+        string talk = run.Run("wait 4", "click Ray", "wait 3");
+        Assert.Contains("text: Ray, are you all right?", talk);
+        Assert.Contains("text: I am fine.", run.Run("key mouse"));
+        Assert.DoesNotContain("game state: Playing", run.Run("key mouse", "wait 1"));
+        Assert.Contains("game state: Playing", run.Run("key mouse", "wait 1"));
+
+        string portrait = run.Run("click Ray", "wait 1", "key mouse", "wait 1");
+        Assert.Single(portrait.Split('\n'), l => l.StartsWith("text: Ray: Stay"));
+        Assert.Contains("text: Ray: Stay close to me.", portrait);
+        Assert.Contains("text: Wei: I will.", run.Run("key mouse", "wait 3"));
+        Assert.Contains("game state: Playing", run.Run("key mouse", "wait 2"));
+        Assert.Contains("text: It is so cold here...", run.Run("click Ray", "wait 1"));
+        Assert.Equal(State.Playing, GameStateManager.CurrentState);
+        Assert.Contains("text: It is so cold here...", run.Run("wait 5", "click Ray", "wait 1"));
+    }
+
+    // J24: an item dragged onto Ray gets its line: the key its own, another the default.
+    [Fact]
+    public void RaySaysTheKeysLineAndTheDefaultForAnotherItem()
+    {
+        HostRun run = new HostRun("Scene13_ClassroomBuildingB");
+        ItemManager items = GameCore.instance.itemManager;
+        items.myItems.AddRange(items.allItems.Where(i => i.name == "Key" || i.name == "Bandage"));
+        run.Run("wait 12");
+        string key = run.Run("drag Key Ray", "wait 2");
+        Assert.Contains("text: A key? Try the doors.", key);
+        Assert.Contains("game state: Playing", run.Run("key mouse", "wait 1"));
+        Assert.Contains("text: I do not know what to do with that.", run.Run("drag Bandage Ray", "wait 2"));
+    }
+
+    [Fact]
+    public void SaveQuestionStaysOnAClickBesideItsOptionsAndPrintsTheHoveredOne()
+    {
+        HostRun run = new HostRun("Scene13_ClassroomBuildingB");
+        run.Run("wait 3", "click SavePoint", "wait 4");
+        run.Run("mouse 640 100", "key mouse", "wait 1");
+        Assert.Equal(State.Dialogue, GameStateManager.CurrentState);
+        Assert.Contains("hover: No", run.Run("click No", "wait 1"));
+        Assert.False(File.Exists(run.SaveFolder + "/save.json"));
+    }
+
+    [Fact]
+    public void LockerSaysItsTableLinesOnceThenItsSecondLine()
+    {
+        HostRun run = new HostRun("Scene13_ClassroomBuildingB");
+        string first = run.Run("wait 4", "click Locker", "wait 5");
+        Assert.Contains("text: A dented locker.", first);
+        Assert.DoesNotContain("Scene13_Locker", first);
+        Assert.Contains("text: Someone kicked it shut.", run.Run("key mouse", "wait 1"));
+        Assert.Contains("game state: Playing", run.Run("key mouse", "wait 1"));
+        Assert.Contains("text: Locker.secondTimeCheckDatas", run.Run("click Locker", "wait 2"));
+    }
+
+    [Fact]
+    public void QuestionHintShowsWhileThePlayerIsInItsZoneInPlay()
+    {
+        HostRun run = new HostRun("Scene13_ClassroomBuildingB");
+        QuestionHint hint = HostRun.Find<QuestionHint>();
+        run.Run("wait 4");
+        Assert.Equal(0f, hint.sr.color.a);
+        run.Run("click Locker", "wait 5");
+        Assert.Equal(0f, hint.sr.color.a);
+        run.Run("key mouse", "wait 1", "key mouse", "wait 1");
+        Assert.Equal(1f, hint.sr.color.a);
+    }
+
+    [Fact]
+    public void InChineseBubblesAndPortraitAreVerticalAndMissingIdsShowAsThemselves()
+    {
+        HostRun run = new HostRun("Scene13_ClassroomBuildingB", null, Chinese());
+        Assert.Equal(TranslationManager.LayoutType.vertical, TranslationManager.Instance.Layout);
+        Assert.Contains("text: 凹陷的置物櫃。", run.Run("wait 4", "click Locker", "wait 5"));
+        Assert.Equal("None", TranslationManager.Instance.GetPlayer());
+        Assert.Equal("#Nowhere", TranslationManager.Instance.Translate("#Nowhere"));
+        new HostRun("Scene13_ClassroomBuildingB");
+        Assert.Equal(TranslationManager.LayoutType.horizontal, TranslationManager.Instance.Layout);
+    }
+
+    [Fact]
+    public void RayWalksToItsRemarkThenFollowsAndRunsWhenFar()
+    {
+        HostRun run = new HostRun("Scene13_ClassroomBuildingB");
+        string routine = run.Run("wait 16");
+        Assert.True(routine.IndexOf("text: Ray.Remark.There") < routine.IndexOf("text: Ray.Remark.Here"));
+        RayController ray = GameCore.instance.rayControl;
+        Assert.Equal(RayController.RayState.AutoFollow, ray.rayState);
+        MainCharacterController player = GameCore.instance.mainCharacterController;
+        run.Run("hold D", "wait 4");
+        Assert.False(ray.FollowRun);
+        Assert.InRange(Mathf.Abs(ray.transform.position.x - player.transform.position.x), 0f, 1.5f);
+        run.Run("release D");
+        player.UpdateLinePosition(new Vector3(-10f, -2f, 0f));
+        run.Run("wait 0.5");
+        Assert.True(ray.FollowRun);
+        run.Run("wait 5");
+        Assert.False(ray.FollowRun);
+        Assert.InRange(Mathf.Abs(ray.transform.position.x - player.transform.position.x), 0f, 1.5f);
+    }
+
+    // The candle's light beside it by the player's facing while it is put away; the embers turn the other way round.
+    [Fact]
+    public void CandleLightAndEmbersTurnWithThePlayersFacing()
+    {
+        HostRun run = new HostRun("Scene13_ClassroomBuildingB");
+        LightFollow light = HostRun.Find<LightFollow>();
+        Transform candle = light.followTargetCandle, ember = HostRun.Find<rayCandleEmber>().transform;
+        run.Run("wait 16");
+        candle.gameObject.SetActive(false);
+        run.Run("hold D", "wait 0.5", "release D", "wait 3");
+        Assert.Equal(candle.position.x + 0.25f, light.transform.position.x, 1);
+        Assert.Equal(0f, ember.localEulerAngles.y, 1);
+        run.Run("hold A", "wait 0.5", "release A", "wait 3");
+        Assert.Equal(candle.position.x - 0.25f, light.transform.position.x, 1);
+        Assert.Equal(180f, ember.localEulerAngles.y, 1);
+    }
+
+    [Fact]
+    public void TableRoundTripKeepsBlankNodesInPlace()
+    {
+        string data = Directory.CreateTempSubdirectory().FullName;
+        Directory.CreateDirectory(data + "/8_Translations");
+        File.Copy(System.AppContext.BaseDirectory + "Assets/8_Translations/config.json", data + "/8_Translations/config.json");
+        Application.dataPath = data;
+        TranslationManager manager = new TranslationManager();
+        manager.LoadingTranslationFiles();
+        string id = manager.AddSequenceSentence("Hall", "talk", new List<string> { "a", "", "b" });
+        manager.UpdateSequenceSentence("Hall", id, new List<string> { "c", "", "d" });
+        TranslationManager reread = new TranslationManager();
+        reread.LoadingTranslationFiles();
+        Assert.Equal(new List<string> { "c", "", "d" }, reread.TranslateSequence(id));
+    }
+
+    [Fact]
+    public void RayIsPlacedOnThePathFromXAtAndBeyondBothEnds()
+    {
+        new HostRun("Scene13_ClassroomBuildingB").Run("wait 1");
+        RayController ray = GameCore.instance.rayControl;
+        ray.UpdateLinePosition(new Vector3(-12f, -2f));
+        Assert.Equal(0f, ray.CurrentProgress, 1);
+        ray.UpdateLinePosition(new Vector3(20f, -2f));
+        Assert.Equal(100f, ray.CurrentProgress, 1);
+        ray.UpdateLinePosition(new Vector3(-30f, -2f));
+        Assert.Equal(0f, ray.CurrentProgress, 1);
+    }
+
+    [Fact]
+    public void ShuffledRemarksReachEveryPlace()
+    {
+        HostRun run = new HostRun("Scene14_HealthCenter");
+        GenericRayBehaviorLogic routine = HostRun.Find<GenericRayBehaviorLogic>();
+        List<GenericRayBehaviorLogic.RayRandomTalkNode> pool = routine.RayTalkPool.RayTalkPools;
+        var current = (List<GenericRayBehaviorLogic.RayRandomTalkNode>)typeof(GenericRayBehaviorLogic).GetField("CurrentPools", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(routine);
+        System.Reflection.MethodInfo reRandom = typeof(GenericRayBehaviorLogic).GetMethod("ReRandom", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+        HashSet<string> seen = new HashSet<string>();
+        for (int i = 0; i < 40; i++)
+        {
+            reRandom.Invoke(routine, null);
+            seen.Add(string.Join(",", current.Select(n => pool.IndexOf(n))));
+        }
+        Assert.Equal(new HashSet<string> { "0,1", "1,0" }, seen);
+    }
+
+    [Fact]
+    public void AKillClosesAShownObservationAndRunsItsCallback()
+    {
+        HostRun run = new HostRun("Scene13_ClassroomBuildingB");
+        run.Run("wait 4", "click Locker", "wait 8");
+        DialoguerManager dialogue = GameCore.instance.dialogueManager;
+        Assert.False(dialogue.ObservationTalk);
+        dialogue.KillObservableDialogue();
+        Assert.False(dialogue.ForObservationDialogue.OnMission);
+        Assert.Equal(State.Playing, GameStateManager.CurrentState);
+    }
+}
