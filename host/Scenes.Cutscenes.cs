@@ -110,7 +110,7 @@ public static partial class Scenes
         });
         Event<USSendMessageEvent>(b, wake, "WeiLineEnds", 2.3f, e => { e.receiver = wei; e.action = "SetOnMission"; });
         Event<USSendMessageLiHueiShowEvent>(b, wake, "RayShow", 2.6f, e => e.startEmo = LiHeuiController.RayEmotionEnum.SmileFront);
-        Event<USSendMessageLiHueiRaySayEvent>(b, wake, "RaySay", 3f, e => e.translationID = "#Scene1.RayWakeUp");
+        Event<USSendMessageLiHueiRaySayEvent>(b, wake, "RaySay", 3f, e => e.translationID = "#Scene1_Ray_WakeUp");
         Event<USSendMessageLiHueiRayClearEvent>(b, wake, "RayClear", 4.8f, null);
         Event<USSendMessageCustomEvent>(b, wake, "RayClose", 5.2f, e =>
         {

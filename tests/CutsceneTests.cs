@@ -21,11 +21,11 @@ public class CutsceneTests
         Assert.Contains("sound: WakeUpMusic", before);
         Assert.Contains("sound: ChairCreak", before);
         Assert.Contains("text: #Scene1.WakeUp", before);
-        Assert.DoesNotContain("#Scene1.RayWakeUp", before);
+        Assert.DoesNotContain("Wake up. Class is over.", before);
         Assert.Equal(new Vector3(2f, -1f, 0f), GameObject.Find("ChalkDust(Clone)").transform.position);
         Assert.False(Part<SpriteRenderer>("PlayerShadow").enabled);
         string after = run.Run("key mouse", "wait 8", "state");
-        Assert.Contains("#Scene1.RayWakeUp", after);
+        Assert.Contains("text: Wake up. Class is over.", after);
         Assert.Contains("game state: Playing", after);
         Assert.Contains("isIntroEnded\":true", after);
         Assert.True(Part<SpriteRenderer>("PlayerShadow").enabled);
