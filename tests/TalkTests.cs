@@ -141,12 +141,7 @@ public class TalkTests
     [Fact]
     public void TableRoundTripKeepsBlankNodesInPlace()
     {
-        string data = Directory.CreateTempSubdirectory().FullName;
-        Directory.CreateDirectory(data + "/8_Translations");
-        File.Copy(System.AppContext.BaseDirectory + "Assets/8_Translations/config.json", data + "/8_Translations/config.json");
-        Application.dataPath = data;
-        TranslationManager manager = new TranslationManager();
-        manager.LoadingTranslationFiles();
+        TranslationManager manager = TranslationTests.EmptyTable();
         string id = manager.AddSequenceSentence("Hall", "talk", new List<string> { "a", "", "b" });
         manager.UpdateSequenceSentence("Hall", id, new List<string> { "c", "", "d" });
         TranslationManager reread = new TranslationManager();

@@ -17,12 +17,7 @@ public class TranslationTests
     [Fact]
     public void SentencesWrittenToTheTableAreReadBack()
     {
-        string data = Directory.CreateTempSubdirectory().FullName;
-        Directory.CreateDirectory(data + "/8_Translations");
-        File.Copy(System.AppContext.BaseDirectory + "Assets/8_Translations/config.json", data + "/8_Translations/config.json");
-        Application.dataPath = data;
-        TranslationManager manager = new TranslationManager();
-        manager.LoadingTranslationFiles();
+        TranslationManager manager = EmptyTable();
         Assert.Equal(TranslationManager.LayoutType.horizontal, manager.Layout);
 
         string id = manager.AddSentences("Hall", "door", "It is locked.");
@@ -34,5 +29,17 @@ public class TranslationTests
         Assert.Equal("It is locked.", reread.Translate(id));
         Assert.Equal(new List<string> { "Hello.", "Who is there?" }, reread.TranslateSequence(seq));
         Assert.Equal(new List<string> { "#unknown" }, reread.TranslateSequence("#unknown"));
+    }
+
+    // A translation manager over an Assets folder of its own that holds only the config (no tables yet).
+    internal static TranslationManager EmptyTable()
+    {
+        string data = Directory.CreateTempSubdirectory().FullName;
+        Directory.CreateDirectory(data + "/8_Translations");
+        File.Copy(System.AppContext.BaseDirectory + "Assets/8_Translations/config.json", data + "/8_Translations/config.json");
+        Application.dataPath = data;
+        TranslationManager manager = new TranslationManager();
+        manager.LoadingTranslationFiles();
+        return manager;
     }
 }
