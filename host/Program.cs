@@ -36,6 +36,10 @@ public class GameHost
         // The monsters' freeze and the grandma's murmur list are static: a run starts unfrozen, with no death before.
         LittleCanMonsterController.cancelForceIdle();
         GG_01_grandmaLogic.dialogueIndex = 1;
+        // The engine's random draws start anew, as in a new process.
+        UnityEngine.Random.InitState(0);
+        // The signed card's picture is kept in memory only: a run starts with none.
+        SignCardManager.thePictureTexture2D = null;
         Application.dataPath = assets ?? FindAssets();
         // The language is read anew from this run's config.
         typeof(TranslationManager).GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
@@ -62,14 +66,17 @@ public class GameHost
     readonly List<Component> unseen = new List<Component>();
     static string TextOf(Component c) { return c is Text ? ((Text)c).text : ((TextMesh)c).text; }
     // A shown text is held to the frame's end, and while a tween types a text, until none does (a line typed out
-    // prints once); a text that does not go on from the held one lets that print first.
+    // prints once); a text that does not go on from the held one lets that print first. A text cleared while a tween
+    // types (a tween types on over a clear) stays held.
     readonly Dictionary<Component, string> held = new Dictionary<Component, string>();
+    static bool Typing() { return DG.Tweening.DOTween.PlayingTweens().Any(t => t is DG.Tweening.Core.TweenerCore<string, string, DG.Tweening.Plugins.Options.StringOptions>); }
     void Shown(Component c, string text)
     {
         unseen.Remove(c);
         if (c is TextMesh) faded.Remove((TextMesh)c);
         text = Reading(text);
         string before;
+        if (string.IsNullOrWhiteSpace(text) && held.ContainsKey(c) && Typing()) return;
         if (held.TryGetValue(c, out before) && !text.StartsWith(before)) { held.Remove(c); Print("text: " + before); }
         if (string.IsNullOrWhiteSpace(text)) { held.Remove(c); return; }
         if (c.gameObject.activeInHierarchy) held[c] = text;
@@ -78,7 +85,7 @@ public class GameHost
 
     void PrintHeld()
     {
-        if (DG.Tweening.DOTween.PlayingTweens().Any(t => t is DG.Tweening.Core.TweenerCore<string, string, DG.Tweening.Plugins.Options.StringOptions>)) return;
+        if (Typing()) return;
         foreach (string text in held.Values) Print("text: " + text);
         printed.UnionWith(held.Keys.OfType<TextMesh>());
         held.Clear();
@@ -292,8 +299,9 @@ public class GameHost
         {
             e.position = Input.mousePosition = Vector3.Lerp(a, b, i / 10f);
             ExecuteEvents.Execute(from, e, ExecuteEvents.dragHandler);
-            if (pan != null) pan.Pan(e.position, cam.ScreenToWorldPoint(new Vector3(e.position.x, e.position.y, depth)));
             Frame();
+            // The pan moves after the frame, so its handler sees what the frame found under the mouse.
+            if (pan != null) pan.Pan(e.position, cam.ScreenToWorldPoint(new Vector3(e.position.x, e.position.y, depth)));
         }
         Input.SetMouseButton(0, false);
         ExecuteEvents.Execute(from, e, ExecuteEvents.endDragHandler);

@@ -262,8 +262,10 @@ public static partial class Scenes
         Act1Door(b, "ToA1_S3", -5.5f, "A1_S3", 8f);
         A1_S4_Savable savable = b.Add<A1_S4_Savable>("A1_S4_Savable", s => s.phoneStopRinging = Global<SavableBoolean>("A1_S4_phonePicked"));
         Interactable far = Clickable(b, "Phone", 2f, Interactable.InteractType.ToObjectPosition, Interactable.HintType.ColorChange, MainCharacterController.MoveState.FaceIn);
-        PuzzleInterface puzzle = Act1CloseUp(b, "PhoneCloseUp", 200f);
-        GameObject dial = b.Obj("Dial", puzzle.transform);
+        // The receiver rests at y 2.8 (where the hang-up puts it back); the dial below it. Each hole lies its turn to
+        // the finger stop (rotationList) anticlockwise from the stop at -60 degrees.
+        PuzzleInterface puzzle = Act1CloseUp(b, "PhoneCloseUp", 200f, 2f);
+        GameObject dial = b.Obj("Dial", puzzle.transform, 0.6f, 1.6f);
         A1_S4_PhoneLogic phone = b.Add<A1_S4_PhoneLogic>("PhoneLogic", p =>
         {
             p.phonePuzzle = puzzle;
@@ -271,11 +273,12 @@ public static partial class Scenes
             p.dialOb = dial;
             for (int i = 0; i < 10; i++)
             {
-                float a = (60f + 25f * i) * Mathf.Deg2Rad;
-                p.puzzleInteractable.Add(Part(b, puzzle, "Hole" + i, 1.2f * Mathf.Cos(a), 1.2f * Mathf.Sin(a), 0.2f, 0.2f));
+                float a = (240f - 25f * i) * Mathf.Deg2Rad;
+                p.puzzleInteractable.Add(Part(b, puzzle, "Hole" + i, 0.6f + 1.2f * Mathf.Cos(a), 1.6f + 1.2f * Mathf.Sin(a), 0.2f, 0.2f));
                 p.rotationList.Add(300f - 25f * i);
             }
-            p.receiverInteractable = Part(b, puzzle, "PhoneReceiver", -1.6f, 0.9f, 0.6f, 0.3f);
+            b.Obj("FingerStop", puzzle.transform, 0.6f + 1.2f * Mathf.Cos(-60f * Mathf.Deg2Rad), 1.6f + 1.2f * Mathf.Sin(-60f * Mathf.Deg2Rad)).layer = LayerMask.NameToLayer("Puzzle");
+            p.receiverInteractable = Part(b, puzzle, "PhoneReceiver", -1.6f, 2.8f, 0.6f, 0.3f);
             p.phoneReceiver = p.receiverInteractable.GetComponent<SpriteRenderer>();
             p.farPhoneInteractable = far;
             p.savable = savable;
@@ -321,6 +324,7 @@ public static partial class Scenes
             g.cutWireSound = Source(b, "MainGate.cutWire", null, "cutWire");
             g.questionMark = b.Obj("MainGate.QuestionHint", gate.transform);
         });
+        Pickup(b, "WireCutter", 0f);
         b.Add<A1_S5_GhostLogic>("GhostLogic", l =>
         {
             l.allSavable = savable;
@@ -394,14 +398,14 @@ public static partial class Scenes
         stair.checkAnswerOb = stair.checkAnswerInteractable.gameObject;
 
         // The janitor door: the paint thinner opens it.
-        Interactable janitorLocked = Door(b, "JanitorDoorLocked", 3f, Interactable.InteractType.ToObjectPosition);
+        Interactable janitorLocked = Door(b, "JanitorDoorLocked", -1.5f, Interactable.InteractType.ToObjectPosition);
         Observed(b, janitorLocked);
         Observable look = b.Add<Observable>(janitorLocked.name);
         A1_S3_JanitorDoor janitor = b.Add<A1_S3_JanitorDoor>("JanitorDoor", j =>
         {
             j.savable = savable;
             j.lockedJanitorDoor = janitorLocked.gameObject;
-            j.unlockedJanitorDoor = b.Obj("JanitorDoorOpen", null, 3f, -2f);
+            j.unlockedJanitorDoor = b.Obj("JanitorDoorOpen", null, -1.5f, -2f);
             j.lockedJanitorDoorInteract = janitorLocked;
             j.unlockJanitorDoorItem = Item("PaintThinner");
             j.unlockDoorDialogue = Lines(b, "JanitorDoor.unlockDoorDialogue");

@@ -238,9 +238,40 @@ public static partial class Scenes
         });
     }
 
-    // The title's newspaper entries; the act's items and pages in the core's register.
+    // The title's newspaper (MainMenu): the paper before the title camera with the picture, the article and its
+    // title; the hint (on the title whatever the paper); the page it opens (the ID page) before the UI camera; a 3D
+    // collider on each. The articles hold the name (ＸＸＸ) and the hobby (＊＊＊＊); the last is for a hobby with 遊戲.
     static partial void Act1EndPieces(SceneBuilder b, string scene)
     {
+        if (scene != "MainMenu") return;
+        GameObject paper = b.Obj("newsPaper", null, -5f, -2.5f);
+        b.Add<Collider>(paper.name, c => c.size = new Vector3(3f, 2f, 1f));
+        NEWSHint hint = b.Get<NEWSHint>();
+        hint.sr = b.Add<SpriteRenderer>(hint.name);
+        GameObject page = b.Obj("IDPage");
+        page.layer = LayerMask.NameToLayer("UI");
+        b.Add<Collider>(page.name, c => c.size = new Vector3(6f, 4f, 1f));
+        CustomizedIDPage id = b.Get<CustomizedIDPage>();
+        id.mr = b.Add<MeshRenderer>(page.name);
+        id.NameText = TextLine(b, "IDPage.Name", page.transform, 1f);
+        b.Add<DemoNEWSManager>("DemoNEWS", d =>
+        {
+            d.newsPaper = paper;
+            d.quad = b.Obj("NEWSPicture", paper.transform, -0.8f, 0f).AddComponent<MeshRenderer>();
+            d.sr = b.Obj("NEWSTitle", paper.transform, 0f, 0.8f).AddComponent<SpriteRenderer>();
+            d.liheuiText = TextLine(b, "NEWSText", paper.transform, -0.3f);
+            d.hint = hint;
+            d.notePage = b.Add<NotePageInterface>(page.name);
+            d.myCamera = b.Add<Camera>("Main Camera");
+            d.uiCamera = UICamera(b);
+            d.mask = LayerMask.GetMask("Default");
+            d.uiMask = LayerMask.GetMask("UI");
+            d.NEWSEntries = Enumerable.Range(0, 4).Select(i => new DemoNEWSManager.NEWSEntry
+            {
+                title = Asset<Sprite>("NEWSTitle" + i), Data = "NEWSEntries." + i + "\nＸＸＸ\n＊＊＊＊",
+            }).ToList();
+        });
+        page.SetActive(false);
     }
 
     static partial void PrepareAct1End(SceneBuilder b, Component c)

@@ -33,6 +33,7 @@ public static partial class Scenes
                     e.setRayPos = true;
                     e.rayType = TeleportScript.PositionType.PositionX;
                     e.rayPositionX = -9f;
+                    e.delay = 1f;
                 });
                 b.Add<SequencerInteractable>(board.name, s => { s.sequence = read; s.triggerPosition = b.Obj("Blackboard.Stand", null, -4f, -2f).transform; });
                 b.Add<BillBoard>("Billboard");

@@ -176,7 +176,7 @@ public static partial class Scenes
         return go.AddComponent<PuzzleInteractable>();
     }
 
-    // The core's item bar: slots on the UI layer at the bottom of the UI camera, shown below 0.15 of its height and
+    // The core's item bar: slots on the UI layer at the bottom of the UI camera (drops on a monster refused), shown below 0.15 of its height and
     // hidden above 0.2; the popup and the description (one each layout), a text line each.
     static partial void PrepareItems(SceneBuilder b, Component c)
     {
@@ -194,6 +194,7 @@ public static partial class Scenes
             {
                 node.gameObject.layer = LayerMask.NameToLayer("UI");
                 node.collider.size = Vector2.one;
+                node.MonsterMask = LayerMask.GetMask("Monster");
             }
             items.itemNotification = Notification(b, "ItemNotification");
             items.itemNotificationForHorizontalLanguage = Notification(b, "ItemNotificationH");

@@ -167,7 +167,8 @@ public static partial class Scenes
         GameObject ray = b.Obj("Ray");
         ray.transform.SetParent(null);
         b.Add<BoxCollider2D>("Ray");
-        Interactable talk = b.Add<Interactable>("Ray");
+        Interactable talk = b.Add<Interactable>("Ray", i => i.DistanceRange = 1.5f);
+        b.Get<RayController>().interactable = talk;
         b.Obj("Ray.Sleeping", ray.transform);
         Observable sleeping = b.Add<Observable>("Ray.Sleeping", o => { o.interactable = talk; o.firstTimeCheckDatas = new List<string> { "Ray.Sleeping" }; o.secondTimeCheckDatas = new List<string> { "Ray.Sleeping again" }; });
         USSequencer help = Sequence(b, "HelpSequence", 3f);
@@ -191,7 +192,9 @@ public static partial class Scenes
             r.fongInitPos = b.Obj("Ray.InitPos", null, -1f, -2f).transform;
             r.wakeFongPos = b.Obj("Ray.WakePos", null, 1f, 1f).transform;
             r.fongGetKeyPos = b.Obj("Ray.KeyPos", null, -8f, -2f).transform;
-            r.chairCollider = b.Add<BoxCollider2D>("Chair");
+            // The chair Ray sleeps on: a clickable's collider (not a wall), on only once he is up.
+            r.chairCollider = b.Add<BoxCollider2D>(b.Obj("Chair", null, 0f, 1f).name);
+            r.chairCollider.gameObject.layer = LayerMask.NameToLayer("Interactable");
             r.PreNecklaceSequences = new List<USSequencer> { help };
             r.afterGetNecklaceSequence = Sequence(b, "NecklaceSequence", 3f);
             r.PreNecklaceWayPoints = new List<Transform>();
@@ -306,6 +309,7 @@ public static partial class Scenes
             u.umbrellaObject = u.interactableUmbre.gameObject;
         });
         PuzzleInterface closeUp = CloseUp(b, "FanCloseUp", 20f);
+        b.Get<LiHeuiController>();
         b.Add<FanLogic>("Fan", f => { f.interactable = fan; f.puzzle = closeUp; });
         b.Add<FanPuzzleLogic>("FanCloseUp", f =>
         {

@@ -1,6 +1,7 @@
 // The scene files' part for the later prologue scenes (river and bridge, corridor blackout, health centre, night,
 // flood and logo) and the small pieces of act 1 that their scripts tie; see Scenes.cs.
 using System.Collections.Generic;
+using System.Linq;
 using JaltaVan;
 using UnityEngine;
 
@@ -79,6 +80,19 @@ public static partial class Scenes
             case "Scene14_HealthCenter":
                 HealthCentre(b);
                 break;
+            case "A1_S1":
+                Cameo(b);
+                break;
+            case "A1_S17":
+                // Glass on the instructor's way (a 3D trigger), shown when the instructor's own 3D collider enters it.
+                GameObject instructor = b.Obj("instructor", b.Obj("Ghost").transform);
+                instructor.AddComponent<Collider>().size = new Vector3(1f, 3f, 1f);
+                GameObject glass = b.Obj("BrokenGlass", null, 12f, -1f);
+                glass.AddComponent<SpriteRenderer>();
+                glass.AddComponent<Collider>().isTrigger = true;
+                glass.AddComponent<glass_broken>();
+                instructor.layer = glass.layer = LayerMask.NameToLayer("Ignore Raycast");
+                break;
             case "A1_S5":
                 // The ghost at the window, gone for good once the player walks by.
                 b.Add<a1_s5_creepy_window_logic>("CreepyWindow", l =>
@@ -90,13 +104,40 @@ public static partial class Scenes
         }
     }
 
+    // The streamer cameo in A1_S1: a guest per streamer, hidden, with a note that gives its page; the intro gives the
+    // streamer's own page.
+    static void Cameo(SceneBuilder b)
+    {
+        LetsPlayLogic cameo = b.Add<LetsPlayLogic>("LetsPlay");
+        A1_S1_IntroLogic intro = b.Get<A1_S1_IntroLogic>();
+        const System.Reflection.BindingFlags field = System.Reflection.BindingFlags.IgnoreCase | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance;
+        foreach (string guest in CameoGuests)
+        {
+            GameObject ob = b.Obj(guest, null, -3f, -2f);
+            Interactable note = Clickable(b, guest + "Note", -3f, Interactable.InteractType.ToObjectPosition, Interactable.HintType.ColorChange, MainCharacterController.MoveState.FaceIn);
+            note.transform.SetParent(ob.transform, true);
+            SimpleNoteGrabber grabber = b.Add<SimpleNoteGrabber>(note.name, g =>
+            {
+                g.interactable = note;
+                g.note = Page(guest + "Note");
+                g.TakenBoolean = new SavableBoolean { id = note.name + "_Taken" };
+            });
+            typeof(LetsPlayLogic).GetField(guest, field).SetValue(cameo, ob);
+            typeof(LetsPlayLogic).GetField(guest + "Note", field).SetValue(cameo, grabber);
+            typeof(A1_S1_IntroLogic).GetField(guest, field).SetValue(intro, Page(guest + "Page"));
+            ob.SetActive(false);
+        }
+    }
+
+    static readonly string[] CameoGuests = { "LouPi", "MayZi", "Egg", "JieLin", "FishDry", "WuChu", "Ashin", "LittleM" };
+
     // Scene 14's room (the viewer, box and cabinet are Scenes.Items.cs' and Scenes.Walk.cs'): the light switch and its
     // lamps, the dark room's line, the curtain before the viewer (nearer the camera and scaled to the viewer's width,
     // so the viewer is clickable only when it is open), the ghost's mesh, the stroller that creeps on a return visit, the revive after the corridor.
     static void HealthCentre(SceneBuilder b)
     {
         Interactable curtain = Door(b, "Curtain", 0.95f, Interactable.InteractType.ToObjectPosition);
-        curtain.transform.position = new Vector3(0.95f, -2f, -0.2f);
+        curtain.transform.position = new Vector3(0.95f, -2f, 0.5f); // behind Ray (an item dragged onto Ray before the closed curtain)
         curtain.transform.localScale = new Vector3(0.15f, 0.3f, 1f);
         b.Obj("Viewer").transform.position += new Vector3(0f, 0f, 1f);
         Scene14_CurtainLogic curtainLogic = b.Add<Scene14_CurtainLogic>("CurtainLogic", c =>
@@ -111,6 +152,11 @@ public static partial class Scenes
         vision.checkKeyText = vision.checkKeyText ?? Remark(b, "KeyLines");
         vision.checkBoxText = vision.checkBoxText ?? Remark(b, "LightBoxLines");
         vision.checkBoxText2 = vision.checkBoxText2 ?? Remark(b, "LightBoxLines2");
+        // The face that jumps out on leaving the viewer lit once the key is taken: hidden until then.
+        vision.ghostFaceOb = b.Obj("GhostFace", null, 1f, 0f);
+        vision.scaryFaceRenderer = vision.ghostFaceOb.AddComponent<SpriteRenderer>();
+        vision.ghostFaceOb.SetActive(false);
+        vision.ghostSound = Source(b, "GhostFaceSound", null, "ghostFace");
         MeshRenderer ghost = b.Add<MeshRenderer>("GhostMesh");
         b.Add<Scene14_GhostLogic>("GhostMesh", g => g.ghostRenderer = ghost);
         Interactable dark = Door(b, "DarkRoom", 1.5f, Interactable.InteractType.ToObjectPosition);
@@ -153,6 +199,10 @@ public static partial class Scenes
         PlayerTouchTrigger ghost = b.Get<Scene13_GhostHandLogic>().ghostTrigger;
         ghost.oneTimeTrigger = false;
         b.Get<SimpleNoteGrabber_Floor>().note = Page("SpyNote");
+        // The switch's looks: one before the blackout, the other (off until the lamps are relit) after it.
+        foreach (string look in new[] { "LightSwitch.Before", "LightSwitch.After" })
+            b.Add<Observable>(look, o => o.firstTimeCheckDatas = o.secondTimeCheckDatas = new List<string> { look });
+        b.Add<Observable>("LightSwitch.After").enabled = false;
         b.Add<Scene13_GhostLogoic>("GhostLights", g =>
         {
             g.swtichRenderer = b.Obj("LightSwitch").GetComponent<SpriteRenderer>() ?? b.Obj("LightSwitch").AddComponent<SpriteRenderer>();
@@ -193,9 +243,12 @@ public static partial class Scenes
         });
     }
 
-    // The flags the viewer shares with act 1's light box.
+    // The cameo pages in the notebook's register; the flags the viewer shares with act 1's light box.
     static partial void PreparePrologueLate(SceneBuilder b, Component c)
     {
+        NotebookManager notebook = c as NotebookManager;
+        if (notebook != null && notebook.allPages != null)
+            foreach (string guest in CameoGuests) notebook.allPages.AddRange(new[] { Page(guest + "Note"), Page(guest + "Page") }.Where(p => !notebook.allPages.Contains(p)).ToList());
         A1_S10_Savable a1s10 = c as A1_S10_Savable;
         if (a1s10 != null && a1s10.lightBoxChecked == null)
         {

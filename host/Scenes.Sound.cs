@@ -119,11 +119,14 @@ public static partial class Scenes
         StairGate(b, savable);
     }
 
-    // The monster: its sensors on a layer that meets only the player's, its block for the player's probe (Default), its
+    // The monster: its body on the Monster layer, its sensors on a layer that meets only the player's, its block for the player's probe (Default), its
     // patrol points, its animator's states, its sounds.
     static LittleCanMonsterController Monster(SceneBuilder b, string name, float x, float[] patrol)
     {
         GameObject go = b.Obj(name, null, x, -2f);
+        // Its body on the layer the item bar's drops refuse (ItemUINode.MonsterMask).
+        go.layer = LayerMask.NameToLayer("Monster");
+        go.AddComponent<BoxCollider2D>().size = new Vector2(1f, 2f);
         int sensor = LayerMask.NameToLayer("MonsterSensor");
         for (int layer = 0; layer < 32; layer++) Physics2D.IgnoreLayerCollision(sensor, layer, layer != LayerMask.NameToLayer("Player"));
         GameObject sensors = b.Obj(name + ".MonsterSensors", go.transform);

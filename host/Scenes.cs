@@ -43,6 +43,8 @@ public static partial class Scenes
         { "A1_S0", b => SoundOnly<AudioLogic_A1_S0>(b, "A1_S0") }, { "A1_S2", A1_S2 }, { "A1_S4", A1_S4 }, { "A1_S5", A1_S5 },
         { "A1_S6", b => SoundOnly<AudioLogic_A1_S6>(b, "A1_S6") }, { "A1_S7", b => SoundOnly<AudioLogic_A1_S7>(b, "A1_S7") },
         { "A1_S8", A1_S8 }, { "A1_S9", A1_S9 }, { "A1_S10", A1_S10 }, { "A1_S11", A1_S11 }, { "A1_S12", A1_S12 }, { "A1_S13", A1_S13 },
+        { "A1_S14", A1_S14 }, { "A1_S15", A1_S15 }, { "A1_S16", A1_S16 },
+        { "A1_S17", A1_S17 }, { "A1_S18", A1_S18 }, { "A1_S19", A1_S19 },
         { "A2_S0", A2_S0 },
     };
 
@@ -82,6 +84,9 @@ public static partial class Scenes
     static partial void PreparePrologueLate(SceneBuilder b, Component c);
     static partial void PrepareAct1(SceneBuilder b, Component c);
     static partial void PrepareAct1End(SceneBuilder b, Component c);
+    // Act 1's last scenes: Scenes.Act1Desk.cs (A1_S14 to A1_S16), Scenes.Act1Chase.cs (A1_S17 to A1_S19).
+    static partial void PrepareAct1Desk(SceneBuilder b, Component c);
+    static partial void PrepareAct1Chase(SceneBuilder b, Component c);
 
     static partial void TalkPieces(SceneBuilder b, string scene);
     static partial void ItemPieces(SceneBuilder b, string scene);
@@ -241,6 +246,8 @@ public static partial class Scenes
         PreparePrologueLate(b, c);
         PrepareAct1(b, c);
         PrepareAct1End(b, c);
+        PrepareAct1Desk(b, c);
+        PrepareAct1Chase(b, c);
         if (c is NotePageInterface && c.GetComponent<SpriteRenderer>() == null) c.gameObject.AddComponent<SpriteRenderer>();
         if (c is LiHeuiController && c.GetComponent<Camera>() == null) c.gameObject.AddComponent<Camera>();
         if (c is ColliderList && c.GetComponent<BoxCollider2D>() == null) c.gameObject.AddComponent<BoxCollider2D>().isTrigger = true;

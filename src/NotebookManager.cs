@@ -318,6 +318,7 @@ public class NotebookManager : MonoBehaviour {
 					
 
 
+					// The close callback belongs to the page just added: it is cleared as it runs, so a later close replays nothing.
 					if (_onStartClose != null) {
 						System.Action close = _onStartClose;
 						_onStartClose = null;

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -70,7 +71,8 @@ public class Act1EndTests
     }
 
     // The dice count steps 0 to 3 over A1_S8, A1_S11, A1_S13 with one die held; A1_S11's door opens A1_S10's back
-    // door; the bowl's throw, its close-up and the note that follows it in A1_S12.
+    // door; the bowl's question (no: nothing; yes: the roll), its close-up; saved and continued, all kept; the note that
+    // follows the bowl in A1_S12.
     [Fact]
     public void DiceOverThreeScenesThenTheBowlAndTheNote()
     {
@@ -101,14 +103,82 @@ public class Act1EndTests
         Assert.Equal(3, Count());
         run.Run("wait 3");
         Assert.Contains("text: GambleLogic.throwDiceDialogue", run.Run("click FarBowl", "wait 6"));
-        GameCore.instance.BubbleOptionManager.waitForOptionInput(true);
-        string bowl = run.Run("wait 4") + Click(run, "Bowl");
-        foreach (string seen in new[] { "text: GambleLogic.afterThrowDiceDialogue.0", "pages: DiceRecord", "items: Pine, EmptyBowl" })
+        Assert.DoesNotContain("sound: diceRollSound", run.Run("click No", "wait 2"));
+        Assert.Equal(State.Playing, GameStateManager.CurrentState);
+        run.Run("click FarBowl", "wait 6");
+        string bowl = run.Run("click Yes", "wait 4") + Click(run, "Bowl");
+        foreach (string seen in new[] { "sound: diceRollSound", "text: GambleLogic.afterThrowDiceDialogue.0", "pages: DiceRecord", "items: Pine, EmptyBowl" })
             Assert.Contains(seen, bowl);
         Assert.Contains("shown: FarBowl no", run.Run("show FarBowl"));
+
+        // Saved (as a save point saves), continued from the title: the count, the page, the bowl kept.
+        GameCore.instance.SaveGame();
+        run = new HostRun("MainMenu", run.SaveFolder);
+        string resumed = run.Run("wait 4", "click Continue", "wait 6", "show FarBowl");
+        foreach (string seen in new[] { "scene loaded: A1_S13", "items: Pine, EmptyBowl", "pages: DiceRecord", "shown: FarBowl no" })
+            Assert.Contains(seen, resumed);
+        Assert.Equal(3, Count());
         run.Run("load A1_S12", "wait 3");
         Assert.Contains("pages: DiceRecord, A1_S12_Note", Click(run, "Note"));
         Assert.Contains("shown: Note no", run.Run("show Note"));
+    }
+
+    static string Chinese()
+    {
+        string assets = Directory.CreateTempSubdirectory().FullName, from = System.AppContext.BaseDirectory + "Assets/8_Translations/";
+        Directory.CreateDirectory(assets + "/8_Translations");
+        foreach (string f in Directory.GetFiles(from)) File.Copy(f, assets + "/8_Translations/" + Path.GetFileName(f));
+        File.WriteAllText(assets + "/8_Translations/config.json", File.ReadAllText(from + "config.json").Replace("\"selected\": \"en\"", "\"selected\": \"ch\""));
+        return assets;
+    }
+
+    // J03: in "ch", the card signed and the demo finished, the title's newspaper shows the picture, the name and the
+    // hobby, and its hint until clicked; a click opens the page (a click on it keeps it), a click off closes it.
+    [Fact]
+    public void TitleShowsTheSignedNewspaperAfterTheDemo()
+    {
+        HostRun run = new HostRun("Scene12_ClassroomBuildingConnect", null, Chinese());
+        run.Run("wait 2", "click IDCard", "wait 3", "key mouse0", "wait 1", "type NameField abc", "type HobbyField run", "click SignConfirm", "wait 1");
+        string title = run.Run("load A2_S0", "wait 35");
+        Assert.Contains("scene loaded: MainMenu", title);
+        Assert.Matches("text: NEWSEntries.[0-2] ＡＢＣ ＲＵＮ", title);
+        DemoNEWSManager news = HostRun.Find<DemoNEWSManager>();
+        Assert.Same(SignCardManager.thePictureTexture2D, news.quad.material.mainTexture);
+        Assert.True(news.hint.sr.enabled);
+        string open = run.Run("click newsPaper", "wait 1", "click IDPage", "wait 1", "show IDPage");
+        foreach (string seen in new[] { "sound: pageSound", "text: ＡＢＣ", "shown: IDPage yes" })
+            Assert.Contains(seen, open);
+        Assert.False(news.hint.sr.enabled);
+        Assert.Contains("shown: IDPage no", run.Run("mouse 100 100", "key mouse", "wait 1", "show IDPage"));
+        Assert.False(news.hint.sr.enabled);
+    }
+
+    // The record as the demo leaves it (flags written, the card's picture set), then the title loaded again.
+    static string Title(HostRun run, bool signed, string hobby)
+    {
+        SignCardManager.thePictureTexture2D = signed ? new Texture2D(4, 4) : null;
+        new SavableBoolean { id = "GetStudentID", IsGlobal = true }.Value = signed;
+        new SavableBoolean { id = "DemoDone", IsGlobal = true }.Value = true;
+        new SavableString { id = "PlayerName", IsGlobal = true }.Value = "ＡＢＣ";
+        new SavableString { id = "PlayerHobby", IsGlobal = true }.Value = hobby;
+        return run.Run("load MainMenu", "wait 4");
+    }
+
+    // The NEWS pick: a hobby with 遊戲 gets the last article. Unsigned, or in "en": no newspaper, a click there does nothing.
+    [Fact]
+    public void NewspaperForAGameHobbyAndNoneUnsignedOrInEnglish()
+    {
+        HostRun run = new HostRun("MainMenu", null, Chinese());
+        Assert.Contains("text: NEWSEntries.3 ＡＢＣ 玩遊戲", Title(run, true, "玩遊戲"));
+        for (int english = 0; english < 2; english++)
+        {
+            HostRun none = english == 0 ? run : new HostRun("MainMenu");
+            Assert.Contains("Texture2D Not Get", Title(none, english == 1, "ＲＵＮ"));
+            string click = none.Run("click newsPaper", "wait 1", "show IDPage");
+            Assert.DoesNotContain("sound: pageSound", click);
+            Assert.Contains("shown: IDPage no", click);
+            Assert.Equal(DemoNEWSManager.DemoState.Normal, DemoNEWSManager.demoState);
+        }
     }
 
     // The demo's end: the outro, the piano at 3 s, the demo recorded done at 20 s, the logo at 24 s, the title.

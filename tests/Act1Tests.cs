@@ -153,17 +153,69 @@ public class Act1Tests
         Assert.Contains("shown: GoUpstair yes", run.Run("load A1_S3", "wait 2", "show GoUpstair"));
     }
 
-    // J49, A1_S4: the phone's close-up and its first lines; the pickup, written as A1_S4's phoneStopRinging (its only
-    // writer), is read in A1_S3 as A1_S4_phonePicked: the ring stops there.
+    // J49, A1_S4: the phone's close-up and its first lines; a finger hole dragged to the stop turns the dial, which
+    // springs back; the receiver: pickup, static, lines, hang-up, jump scare, closes. The pickup, written as A1_S4's
+    // phoneStopRinging (its only writer), is read in A1_S3 as A1_S4_phonePicked: the ring stops there.
     [Fact]
-    public void ThePhonesPickupFlagIsTheCorridorsRingFlag()
+    public void ThePhonesDialTurnsAndItsPickupStopsTheCorridorsRing()
     {
         HostRun run = new HostRun("A1_S3");
         Assert.Contains("sound: phoneRing", run.Run("wait 3"));
         run = new HostRun("A1_S4");
-        string first = run.Run("wait 2", "click Phone", "wait 4") + Until(run, GameStateManager.GameState.Puzzle);
-        Assert.Contains("text: Phone.FirstTimeDialogue", first);
-        HostRun.Find<A1_S4_PhoneLogic>().savable.phoneStopRinging.Value = true;
+        Assert.Contains("text: Phone.FirstTimeDialogue", run.Run("wait 2", "click Phone", "wait 4") + Until(run, GameStateManager.GameState.Puzzle));
+        A1_S4_PhoneLogic phone = HostRun.Find<A1_S4_PhoneLogic>();
+        Transform dial = phone.dialOb.transform;
+        run.Run("drag Hole9 FingerStop");
+        Assert.InRange(360f - dial.localEulerAngles.z, 45f, 75f);
+        run.Run("wait 1");
+        Assert.Equal(0f, dial.localEulerAngles.z);
+        string picked = run.Run("click PhoneReceiver", "wait 3") + Until(run, GameStateManager.GameState.Playing) + run.Run("wait 2");
+        foreach (string seen in new[] { "sound: pickUpSound", "sound: staticSound", "text: Phone.afterPickUpDialogue", "sound: cutOffSound",
+            "text: Phone.afterPickUpDialogue2", "sound: hangUpSound", "sound: jumpScare" })
+            Assert.Contains(seen, picked);
+        Assert.False(phone.phonePuzzle.gameObject.activeInHierarchy);
         Assert.DoesNotContain("phoneRing", run.Run("load A1_S3", "wait 3"));
+    }
+
+    // J49, A1_S3's janitor door: another item gets the default line; the paint thinner a bubble, its sound, a fade and
+    // the open door, also on reload.
+    [Fact]
+    public void ThePaintThinnerOpensTheJanitorDoor()
+    {
+        HostRun run = new HostRun("A1_S3");
+        run.Run("wait 2", "key mouse1");
+        Give("Razor");
+        Give("PaintThinner");
+        Assert.Contains("text: ItemManager.DefaultID", run.Run("wait 1", "drag Razor JanitorDoorLocked", "wait 2"));
+        Until(run, GameStateManager.GameState.Playing);
+        string used = run.Run("drag PaintThinner JanitorDoorLocked", "wait 2") + Until(run, GameStateManager.GameState.Playing);
+        Assert.Contains("text: JanitorDoor.unlockDoorDialogue", used);
+        Assert.Contains("sound: paintThinner", used);
+        Assert.DoesNotContain("PaintThinner", GameCore.instance.itemManager.myItems.Select(i => i.name));
+        Assert.Contains("shown: JanitorDoorOpen yes", run.Run("show JanitorDoorOpen"));
+        Assert.Contains("shown: JanitorDoorLocked no", run.Run("load A1_S3", "wait 2", "show JanitorDoorLocked"));
+    }
+
+    // J50, A1_S5: the gate stops the walk; a click: the check bubble; another item: the default line; the wire cutter:
+    // bubble, cutter gone, cut sound, the gate open and the walk passes, also on reload.
+    [Fact]
+    public void TheWireCutterOpensTheMainGate()
+    {
+        HostRun run = Saved("A1_S5", new string[0], "Razor");
+        Assert.Contains("shown: MainGate.QuestionHint yes", run.Run("show MainGate.QuestionHint"));
+        run.Run("hold D", "wait 5", "release D");
+        Assert.True(GameCore.instance.mainCharacterController.transform.position.x < 3f);
+        Assert.Contains("text: MainGate.checkDialogue", run.Run("click MainGate", "wait 3") + Until(run, GameStateManager.GameState.Playing));
+        Assert.Contains("text: ItemManager.DefaultID", run.Run("wait 4", "drag Razor MainGate", "wait 2") + Until(run, GameStateManager.GameState.Playing));
+        string cut = run.Run("click WireCutter", "wait 6", "drag WireCutter MainGate", "wait 2") + Until(run, GameStateManager.GameState.Playing);
+        foreach (string seen in new[] { "items: Razor, WireCutter", "text: MainGate.unlockDoorMessage", "sound: cutWire" })
+            Assert.Contains(seen, cut);
+        Assert.DoesNotContain("WireCutter", GameCore.instance.itemManager.myItems.Select(i => i.name));
+        Assert.Contains("shown: MainGate yes, metal_doorC_open", run.Run("show MainGate"));
+        run.Run("hold D", "wait 5", "release D");
+        Assert.True(GameCore.instance.mainCharacterController.transform.position.x > 4f);
+        Assert.Contains("shown: MainGate yes, metal_doorC_open_stay", run.Run("load A1_S5", "wait 2", "show MainGate"));
+        run.Run("hold D", "wait 8", "release D");
+        Assert.True(GameCore.instance.mainCharacterController.transform.position.x > 4f);
     }
 }

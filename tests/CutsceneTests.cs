@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using BlendModes;
@@ -30,6 +31,8 @@ public class CutsceneTests
         Assert.Contains("isIntroEnded\":true", after);
         Assert.True(Part<SpriteRenderer>("PlayerShadow").enabled);
         string all = before + after;
+        Assert.Equal(1, Count(all, "text: Wake up. Class is over."));
+        Assert.Equal(0, Count(all, "text: Wake up. Class is over"));
         Assert.Equal(2, Count(all, "sound: RayHum"));
         Assert.Equal(0f, Part<USSequencer>("RayIdleSequence").RunningTime);
         Assert.Equal(1, Count(all, "sound: Rain"));
@@ -76,6 +79,28 @@ public class CutsceneTests
         GameCore.instance.mainCharacterController.SetProgress(25f);
         run.Run("click Blackboard", "wait 0.2");
         Assert.InRange(Part<USSequencer>("BlackboardSequence").RunningTime, 0.05f, 0.3f);
+    }
+
+    // J55: the cover's four events in order around a door's fade (its fade-out 1.2 s after the load); a ChangeScene
+    // event's delay (1 s) keeps the cover black that long more.
+    [Fact]
+    public void CoverEventsFireInOrderAndASceneChangeDelayHoldsTheBlack()
+    {
+        HostRun run = new HostRun("Scene12_ClassroomBuildingConnect");
+        run.Run("wait 3");
+        BlackCoverManager cover = GameCore.instance.blackCoverManager;
+        List<string> fired = new List<string>();
+        List<float> at = new List<float>();
+        foreach (var e in new[] { ("in", cover.OnBlackFadeInStart), ("black", cover.OnBlackFadeInEnd), ("out", cover.OnBlackFadeOutStart), ("clear", cover.OnBlackFadeOutEnd) })
+            e.Item2.AddListener(() => { fired.Add(e.Item1 + " " + Application.loadedLevelName + " " + cover.BlackCover.color.a); at.Add(Time.time); });
+        run.Run("click ToClassroomBuildingB", "wait 10");
+        Assert.Equal(new[] { "in Scene12_ClassroomBuildingConnect 0", "black Scene12_ClassroomBuildingConnect 1", "out Scene13_ClassroomBuildingB 1", "clear Scene13_ClassroomBuildingB 0" }, fired);
+        Assert.Equal(1.7f, at[3] - at[1], 1);
+        fired.Clear();
+        at.Clear();
+        run.Run("load Scene12_ClassroomBuildingConnect", "wait 3", "click Blackboard", "wait 8");
+        Assert.Equal("clear Scene13_ClassroomBuildingB 0", fired.Last());
+        Assert.Equal(2.7f, at.Last() - at[at.Count - 3], 1);
     }
 
     // J54: the save point's tint blends the cover soft-light with its sprite's material, then back to black.

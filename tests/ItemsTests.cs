@@ -7,7 +7,8 @@ using Xunit;
 [Collection("engine")]
 public class ItemsTests
 {
-    // J30, J25, J27: the viewer's key (hint lines in the dark), the cabinet's bandage, a wrong item, the box's page.
+    // J30, J25, J27: the viewer's key (hint lines in the dark), the cabinet's bandage, the bandage on a door (the default
+    // line, then the bar again at full size), the box's page.
     [Fact]
     public void ViewerKeyOpensCabinetThenBox()
     {
@@ -22,10 +23,12 @@ public class ItemsTests
         Assert.Equal(GameStateManager.GameState.Playing, GameStateManager.CurrentState);
         string cabinet = run.Run("drag Key Cabinet", "wait 5", "key mouse0", "wait 5");
         foreach (string line in new[] { "sound: itemDiscovery", "text: Got", "text: Bandage", "items: Key, Bandage" }) Assert.Contains(line, cabinet);
-        Assert.Contains("text: ItemManager.DefaultID", run.Run("drag Bandage Box", "wait 4"));
+        Assert.Contains("text: ItemManager.DefaultID", run.Run("drag Bandage ToClassroomBuildingB", "wait 4"));
         ItemManager items = GameCore.instance.itemManager;
         Assert.False(items.Dragging || items.Locked || items.nodes.Any(n => n.Small));
-        string box = run.Run("key mouse0", "wait 2", "drag Key Box", "wait 5", "key mouse0", "wait 5");
+        Assert.Contains("bar: Key, Bandage", run.Run("key mouse0", "wait 2", "mouse 400 300", "wait 1", "mouse 400 10", "wait 1"));
+        Assert.Equal(Vector3.one, items.nodes[2].transform.localScale);
+        string box = run.Run("drag Key Box", "wait 5", "key mouse0", "wait 5");
         Assert.Contains("text: BoxPage", box);
         Assert.Contains("items: Bandage", box);
     }
@@ -119,7 +122,7 @@ public class ItemsTests
         Assert.Null(HostRun.Find<SignCardInteractable>());
     }
 
-    // J28: rice dropped on the ground leaves the bar, a copy at the player's feet lures the monster; grass stuns a monster
+    // J28: rice dropped on the monster or the bar stays; on the ground it leaves the bar, a copy at the player's feet lures the monster; grass stuns a monster
     // within 0.2 for 30 s, then frees it and is gone.
     [Fact]
     public void RiceLuresAndGrassStunsTheMonster()
@@ -129,8 +132,18 @@ public class ItemsTests
         items.myItems.AddRange(items.allItems.Where(i => i.name == "Rice" || i.name == "Grass"));
         // The monster far off, where it does not see the player.
         LittleCanMonsterController monster = HostRun.Find<LittleCanMonsterController>();
-        monster.transform.position += new Vector3(30f, 0f, 0f);
-        Assert.Contains("items: Grass", run.Run("wait 3", "drag Rice -9", "wait 1"));
+        run.Run("wait 0.5");
+        Vector3 far = monster.transform.position + new Vector3(30f, 0f, 0f), slot = items.nodes[1].transform.position;
+        // Mistakes: onto the monster (frozen, as a close-up freezes it) or the bar's strip: the icon returns.
+        LittleCanMonsterController.forceIdle();
+        monster.transform.position = GameCore.instance.mainCharacterController.transform.position - new Vector3(4f, 0f, 0f);
+        string missed = run.Run("wait 2.5", "drag Rice LittleCan", "drag Rice ItemSlot3", "wait 1");
+        LittleCanMonsterController.cancelForceIdle();
+        Assert.DoesNotContain("items: Grass", missed);
+        Assert.Empty(Object.FindObjectsOfType<FootTailRiceOnScene>());
+        Assert.Equal(slot, items.nodes[1].transform.position);
+        monster.transform.position = far;
+        Assert.Contains("items: Grass", run.Run("drag Rice -9", "wait 1"));
         FootTailRiceOnScene rice = Object.FindObjectsOfType<FootTailRiceOnScene>().Single();
         Assert.Equal(GameCore.instance.mainCharacterController.transform.position.y - 0.5f, rice.transform.position.y, 2);
         Assert.Same(rice, monster.footTail);

@@ -48,9 +48,15 @@ public class PrologueEarlyTests
         Assert.False(Shown("coverOpen"));
         Assert.Contains("sound: circuitBox", run.Run("click MetalBox", "wait 3", "click Yes", "wait 3"));
         Assert.True(Shown("coverOpen"));
+        Give("Umbrella");
+        run.Run("wait 3");
         Give("GateKey");
         Assert.Contains("text: MetalBox.afterOpenBoxDialogue", run.Run("wait 10", "click MetalBox", "wait 6"));
-        run.Run("click MetalBox", "wait 2", "drag GateKey MetalBox", "wait 12");
+        run.Run("click MetalBox", "wait 2");
+        Assert.Equal("DragHintEn", GameCore.instance.tutorialManager.sr.enabled ? GameCore.instance.tutorialManager.sr.sprite.name : null);
+        Assert.Contains("text: ItemManager.DefaultID", run.Run("drag Umbrella MetalBox", "wait 4", "click MetalBox", "wait 2"));
+        Assert.True(Shown("IronGate"));
+        run.Run("drag GateKey MetalBox", "wait 12");
         Assert.False(Shown("IronGate"));
         Assert.DoesNotContain(GameCore.instance.itemManager.myItems, i => i != null && i.name == "GateKey");
         Assert.Contains("scene loaded: Scene3_Corridor", run.Run("click ToCorridor", "wait 6"));
@@ -118,10 +124,16 @@ public class PrologueEarlyTests
         Assert.DoesNotContain("items:", run.Run("wait 3", "click Bucket", "wait 4", "click No", "wait 1"));
         Assert.Contains("items: Umbrella", run.Run("click Bucket", "wait 4", "click Yes", "wait 5"));
         Assert.Contains("text: Bucket.umbreTakenDialouge", run.Run("click Bucket", "wait 5", "click Bucket", "wait 1"));
-        run.Run("click Fan", "wait 6");
+        Give("GateKey");
+        run.Run("wait 4", "click Fan", "wait 6");
+        Assert.Equal(State.Puzzle, GameStateManager.CurrentState);
+        string wrong = run.Run("drag GateKey FanBlades", "wait 1");
+        Assert.Contains("game state: PuzzleDialogue", wrong);
+        Assert.Contains("text: ItemManager.NoUseLiheuiDialogueList.0", wrong + run.Run("wait 5"));
+        run.Run("key mouse", "wait 1");
         Assert.Equal(State.Puzzle, GameStateManager.CurrentState);
         string got = run.Run("drag Umbrella FanBlades", "wait 8");
-        Assert.Contains("items: Necklace", got);
+        Assert.Contains("items: GateKey, Necklace", got);
         Assert.Contains("Necklace", VariableManager.JsonRecord.ToString());
         run.Run("key Escape", "wait 3");
         Assert.Equal(State.Playing, GameStateManager.CurrentState);
@@ -144,9 +156,37 @@ public class PrologueEarlyTests
         string wake = run.Run("click Ray", "wait 8", "click Ray", "wait 6", "click Ray", "wait 3", "click Ray", "wait 4");
         Assert.Contains("text: Ray.wakeRayUp", wake);
         Assert.Contains("sound: curBGM", wake);
+        Assert.Contains("text: Ray.murmur4", wake);
+        run.Run("click StairDown", "wait 5"); // running now, past the chair he slept on
+        Assert.Equal(-2f, GameCore.instance.mainCharacterController.transform.position.y, 1);
         Assert.Contains("FongWaked\":true", VariableManager.JsonRecord.ToString());
-        Assert.DoesNotContain("sound: FrontGate", run.Run("load Scene7_BigHall", "wait 18"));
+        string again = run.Run("load Scene7_BigHall", "wait 18");
+        Assert.DoesNotContain("sound: FrontGate", again);
         Assert.Equal(State.Playing, GameStateManager.CurrentState);
+        Assert.Matches("text: Ray.murmur[013]", again); // awake, he wanders off, murmuring where he stops
+    }
+
+    [Fact]
+    public void AwakeRayTalksHelpThenACutsceneThenAFixedLineAndHisNecklaceLeadsToTheKeyCutsceneThatOpensTheLeftDoor()
+    {
+        HostRun run = new HostRun("Scene5_HallGate");
+        new SavableBoolean { id = "Scene7FirstTimeCome", IsGlobal = true }.Value = false;
+        new SavableBoolean { id = "FongWaked", IsGlobal = true }.Value = true;
+        run.Run("wait 1");
+        Give("Necklace");
+        run.Run("wait 5", "load Scene7_BigHall", "wait 3");
+        Assert.Contains("text: Ray.helpFongDialogue", run.Run("click Ray", "wait 5"));
+        Assert.Contains("game state: Animating", run.Run("click Ray", "wait 1", "click Ray", "wait 1"));
+        Assert.Contains("text: Ray.murmur2", run.Run("wait 4", "click Ray", "wait 1"));
+        Assert.Contains("TalkedCount\":2", VariableManager.JsonRecord.ToString());
+
+        run.Run("load Scene7_BigHall", "wait 3");
+        Assert.Contains("text: Ray.giveFongNecklaceDialogue", run.Run("drag Necklace Ray", "wait 4", "click Ray", "wait 2"));
+        Assert.DoesNotContain(GameCore.instance.itemManager.myItems, i => i != null && i.name == "Necklace");
+        Assert.Contains("NecklaceGot\":true", VariableManager.JsonRecord.ToString());
+        Assert.Contains("game state: Animating", run.Run("wait 6", "click LeftDoor", "wait 12"));
+        Assert.Contains("IsLeftDoorUnlocked\":true", VariableManager.JsonRecord.ToString());
+        Assert.Contains("scene loaded: Scene9_BigHallOutside", run.Run("click LeftDoor", "wait 4"));
     }
 
     [Fact]

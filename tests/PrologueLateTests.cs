@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -88,6 +90,22 @@ public class PrologueLateTests
         // The note on the floor (the notebook's page has its name).
         run.Host.Click(HostRun.Find<SimpleNoteGrabber_Floor>().gameObject);
         Assert.Contains("pages: SpyNote", run.Run("wait 6"));
+        Assert.Contains("notebook: closed", run.Run("click NotebookExitLeft", "wait 2"));
+        Assert.Equal(GameStateManager.GameState.Playing, GameStateManager.CurrentState);
+    }
+
+    // J44's mistake: the switch with the bandage but before the blackout only gives its observation; lamps and scare untouched.
+    [Fact]
+    public void TheSwitchBeforeTheBlackoutOnlyGivesItsObservation()
+    {
+        HostRun run = new HostRun("Scene13_ClassroomBuildingB");
+        Flag("BandageGot").Value = true;
+        string look = run.Run("wait 3", "click LightSwitch", "wait 9");
+        Assert.Contains("text: LightSwitch.Before", look);
+        Assert.DoesNotContain("LightSwitch.After", look);
+        Assert.False(Shown("GrandMomTriggerArea"));
+        Assert.False(Shown("SpyNote"));
+        Assert.True(Shown("GhostTriggerArea"));
     }
 
     // J45: in the dark a click in the room gets its line; the switch lights it and shows the cabinet, locked on its
@@ -106,6 +124,24 @@ public class PrologueLateTests
         Assert.Contains("sound: pullOpenCurtain", run.Run("click Curtain", "wait 3"));
         run.Run("click Viewer", "wait 3");
         Assert.Equal(GameStateManager.GameState.Puzzle, GameStateManager.CurrentState);
+    }
+
+    // J45: the key taken in the lit viewer, leaving it shows the ghost face, once: the switch's ghost does not follow;
+    // the Key on the box gives its page and stays for the cabinet.
+    [Fact]
+    public void LeavingTheLitViewerWithTheKeyShowsTheGhostFaceOnceAndTheBoxGivesItsPage()
+    {
+        HostRun run = new HostRun("Scene14_HealthCenter");
+        run.Run("wait 3", "click Viewer", "wait 3", "click Player", "wait 1", "click Switch", "wait 5", "click Curtain", "wait 3", "click Viewer", "wait 3",
+            "click VisionSwitch", "wait 1", "click VisionKey", "wait 3", "key mouse0", "wait 2", "click VisionCover", "wait 2", "click VisionKey", "wait 4");
+        Assert.False(Shown("GhostFace"));
+        Assert.Contains("sound: ghostFace", run.Run("key Escape", "wait 1"));
+        Assert.True(Shown("GhostFace"));
+        string again = run.Run("wait 3", "click Switch", "wait 4", "click Switch", "wait 4");
+        Assert.DoesNotContain("sound: ghost", again);
+        string box = run.Run("drag Key Box", "wait 5", "key mouse0", "wait 5", "state");
+        Assert.Contains("text: BoxPage", box);
+        Assert.Contains("items: Key", box);
     }
 
     // Caught by the hand: the player wakes in the health centre, lit, the curtain open; back in the corridor the
@@ -142,6 +178,65 @@ public class PrologueLateTests
         finally { BunnyLogic.bunnySwitch = true; }
     }
 
+    // J47, the vertical layout: the guest the config's "player" names shows in A1_S1 till its note is taken; "None" shows
+    // nobody.
+    [Fact]
+    public void TheStreamersGuestShowsTillItsNoteIsTaken()
+    {
+        HostRun run = new HostRun("A1_S1", null, Config("LouPi"));
+        run.Run("wait 3");
+        Assert.True(Shown("LouPi"));
+        Assert.False(Shown("Egg"));
+        run.Run("wait 14");
+        Assert.Contains("pages: LouPiPage", run.Output.ToString());
+        for (int i = 0; i < 40 && GameStateManager.CurrentState != GameStateManager.GameState.Playing; i++) run.Run("key mouse", "wait 1.5");
+        string note = run.Run("click LouPiNote", "wait 8");
+        Assert.Contains("pages: LouPiPage, WeiPage, LouPiNote", note);
+        run.Run("load A1_S1", "wait 3");
+        Assert.False(Shown("LouPi"));
+        new HostRun("A1_S1", null, Config("None")).Run("wait 3");
+        Assert.DoesNotContain(new[] { "LouPi", "MayZi", "Egg", "JieLin", "FishDry", "WuChu", "Ashin", "LittleM" }, Shown);
+    }
+
+    static string Config(string player)
+    {
+        string assets = Directory.CreateTempSubdirectory().FullName, from = AppContext.BaseDirectory + "Assets/8_Translations/";
+        Directory.CreateDirectory(assets + "/8_Translations");
+        foreach (string f in Directory.GetFiles(from)) File.Copy(f, assets + "/8_Translations/" + Path.GetFileName(f));
+        File.WriteAllText(assets + "/8_Translations/config.json", File.ReadAllText(from + "config.json")
+            .Replace("\"selected\": \"en\"", "\"selected\": \"ch\"").Replace("\"player\": \"None\"", "\"player\": \"" + player + "\""));
+        return assets;
+    }
+
+    // A1_S5's zone hides the window ghost for good, also after a reload.
+    [Fact]
+    public void TheWindowGhostGoesOnceThePlayerWalksBy()
+    {
+        HostRun run = new HostRun("A1_S5");
+        run.Run("wait 3");
+        Assert.True(Shown("CreepyWindowGhost"));
+        run.Run("hold D", "wait 2", "release D");
+        Assert.False(Shown("CreepyWindowGhost"));
+        run.Run("load A1_S5", "wait 3");
+        Assert.False(Shown("CreepyWindowGhost"));
+    }
+
+    // J47, A1_S17: the glass on the instructor's way shows when he walks in, not when another 3D collider enters it.
+    [Fact]
+    public void TheGlassShowsWhenTheInstructorEntersIt()
+    {
+        HostRun run = new HostRun("A1_S17");
+        run.Run("wait 3");
+        SpriteRenderer glass = GameObject.Find("BrokenGlass").GetComponent<SpriteRenderer>();
+        GameObject other = new GameObject("Someone");
+        other.AddComponent<Collider>();
+        other.transform.position = glass.transform.position;
+        Assert.Contains("Debug.Log: Someone Enter!", run.Run("wait 0.5"));
+        Assert.False(glass.enabled);
+        Assert.Contains("Debug.Log: instructor Enter!", run.Run("click TutorDoor", "wait 6", "key mouse", "wait 1", "key mouse", "wait 12"));
+        Assert.True(glass.enabled);
+    }
+
     // The stroller: nothing on the first visit; on the next it creeps and its zone makes it rush, once; later visits
     // leave it still.
     [Fact]
@@ -156,7 +251,7 @@ public class PrologueLateTests
         Assert.DoesNotContain("strollerMove", run.Run("load Scene14_HealthCenter", "wait 3", "hold D", "wait 1.6", "release D", "wait 1"));
     }
 
-    // The key opens the box and the cabinet; it leaves the items only once both have used it.
+    // The key opens the box and the cabinet; it leaves the items only once both have used it; the cabinet gives one bandage.
     [Fact]
     public void TheKeyLeavesOnceBothTheBoxAndTheCabinetUsedIt()
     {
@@ -171,5 +266,8 @@ public class PrologueLateTests
         string cabinet = run.Run("wait 4", "click Player", "wait 4", "state");
         Assert.Contains("items: Bandage", cabinet);
         Assert.DoesNotContain("Key", cabinet.Substring(cabinet.LastIndexOf("items:")).Split('\n')[0]);
+        // J25's mistake: the open cabinet again gives its unlocked line, no second bandage.
+        Assert.Contains("text: Cabinet.unlockedDialogue", run.Run("click Cabinet", "wait 4"));
+        Assert.Equal(new[] { "Bandage" }, GameCore.instance.itemManager.myItems.Select(i => i.name));
     }
 }

@@ -7,9 +7,6 @@ public class SoundTests
     static MainCharacterController Player { get { return GameCore.instance.mainCharacterController; } }
     static GameAudio Audio { get { return GameCore.instance.GameAudio; } }
 
-    // The engine's random draws (Ray's routine, the grandma's act) carry over between runs: each test starts them anew.
-    public SoundTests() { Random.InitState(0); }
-
     [Fact]
     public void TheMonsterChasesABreathingPlayerHitsAndKills()
     {
@@ -124,9 +121,9 @@ public class SoundTests
         Assert.Contains("items: Rice", output);
         Assert.Contains("scene loaded: GG_S0", output);
         Assert.False(HostRun.Find<GG_S0_RiceLogic>().riceOb.activeSelf);
-        ItemInterface rice = GameCore.instance.itemManager.myItems[0];
-        rice.dragToScene.ShowOnScene(Player.transform.position, rice); // what dropping it on the ground does
-        run.Run("wait 1", "click ToHill", "wait 6", "click ToGG_S0", "wait 6");
+        run.Run("drag Rice " + (Player.transform.position.x + 1f).ToString(System.Globalization.CultureInfo.InvariantCulture), "wait 1");
+        Assert.Empty(GameCore.instance.itemManager.myItems);
+        run.Run("click ToHill", "wait 6", "click ToGG_S0", "wait 6");
         Assert.True(HostRun.Find<GG_S0_RiceLogic>().riceOb.activeSelf);
         Assert.Contains("items: Rice", run.Run("click Rice", "wait 6"));
     }

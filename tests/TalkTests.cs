@@ -38,14 +38,18 @@ public class TalkTests
         Assert.Contains("text: It is so cold here...", run.Run("wait 5", "click Ray", "wait 1"));
     }
 
-    // J24: an item dragged onto Ray gets its line: the key its own, another the default.
+    // J24: an item dragged onto Ray (before the health centre's closed curtain) gets its line: the key its own, another
+    // the default.
     [Fact]
     public void RaySaysTheKeysLineAndTheDefaultForAnotherItem()
     {
-        HostRun run = new HostRun("Scene13_ClassroomBuildingB");
+        HostRun run = new HostRun("Scene14_HealthCenter");
         ItemManager items = GameCore.instance.itemManager;
         items.myItems.AddRange(items.allItems.Where(i => i.name == "Key" || i.name == "Bandage"));
-        run.Run("wait 12");
+        run.Run("wait 3", "click Switch", "wait 5");
+        GameCore.instance.mainCharacterController.UpdateLinePosition(new Vector3(-1.2f, -2f, 0f));
+        run.Run("wait 5");
+        Assert.InRange(GameCore.instance.rayControl.transform.position.x, -0.6f, 0.9f);
         string key = run.Run("drag Key Ray", "wait 2");
         Assert.Contains("text: A key? Try the doors.", key);
         Assert.Contains("game state: Playing", run.Run("key mouse", "wait 1"));
@@ -73,6 +77,70 @@ public class TalkTests
         Assert.Contains("text: Someone kicked it shut.", run.Run("key mouse", "wait 1"));
         Assert.Contains("game state: Playing", run.Run("key mouse", "wait 1"));
         Assert.Contains("text: Locker.secondTimeCheckDatas", run.Run("click Locker", "wait 2"));
+        // Saved, then continued: still the second-time line.
+        run.Run("key mouse", "wait 1", "click SavePoint", "wait 4", "click Yes", "wait 3");
+        HostRun resumed = new HostRun("MainMenu", run.SaveFolder);
+        Assert.Contains("scene loaded: Scene13_ClassroomBuildingB", resumed.Run("wait 4", "click Continue", "wait 6"));
+        Assert.Contains("text: Locker.secondTimeCheckDatas", resumed.Run("click Locker", "wait 5"));
+    }
+
+    // A bubble list on its timer goes on by itself, a click does not skip it. A yes/no node's listener hears the choice
+    // once, the node's events run; with no listener the question stays and only its events run.
+    [Fact]
+    public void TimedBubblesIgnoreClicksAndTheYesNoListenerHearsTheChoiceOnce()
+    {
+        HostRun run = new HostRun("Scene13_ClassroomBuildingB");
+        run.Run("wait 4");
+        DialoguerManager dialogue = GameCore.instance.dialogueManager;
+        bool done = false;
+        dialogue.StartBubbleDialogue(GameObject.Find("Ray.Talk").GetComponent<BubbleDialogueList>(), () => done = true, null, false, 0.6f);
+        string first = run.Run("wait 0.2", "key mouse", "wait 0.1");
+        Assert.Contains("text: Ray, are you all right?", first);
+        Assert.DoesNotContain("I am fine.", first);
+        Assert.Contains("text: I am fine.", run.Run("wait 0.4"));
+        run.Run("wait 0.7");
+        Assert.True(done);
+
+        BubbleDialogueList question = GameObject.Find("SavePoint.Question").GetComponent<BubbleDialogueList>();
+        BubbleDialogueList.Advanced advance = question.nodes[0].advance;
+        int events = 0;
+        List<bool> heard = new List<bool>();
+        advance.endEvent = new BubbleDialogueList.EndEvent();
+        advance.endEvent.AddListener(() => events++);
+        advance.result = new BubbleDialogueList.YesNoEvent();
+        advance.result.AddListener(() => events += 10);
+        dialogue.StartBubbleDialogue(question, null, heard.Add);
+        run.Run("wait 1", "click No", "wait 0.5");
+        Assert.Equal(new[] { false }, heard);
+        Assert.Equal(11, events);
+        Assert.False(GameCore.instance.mainCharacterController.GetComponent<BubbleDialogueController>().OnMission);
+        dialogue.StartBubbleDialogue(question);
+        run.Run("wait 1", "click Yes", "wait 0.5");
+        Assert.Single(heard);
+        Assert.Equal(22, events);
+        Assert.True(GameCore.instance.mainCharacterController.GetComponent<BubbleDialogueController>().OnMission);
+    }
+
+    // LiHeuiDemo's editor buttons: from play only, its portrait list, then play again; the coded dialogue a tap a line.
+    [Fact]
+    public void LiHeuiDemoPlaysItsDialoguesFromPlayOnly()
+    {
+        HostRun run = new HostRun("Scene13_ClassroomBuildingB");
+        run.Run("wait 4");
+        LiHeuiDemo demo = new GameObject("Demo").AddComponent<LiHeuiDemo>();
+        demo.liheui = GameCore.instance.LiHueiController;
+        demo.demoDialogue = GameObject.Find("Ray.Portrait").GetComponent<LiHeuiDialogueList>();
+        demo.DemoEasyDialogue();
+        demo.DemoSimpleCodeDialogue();
+        string list = run.Run("wait 1", "key mouse", "wait 1");
+        Assert.Contains("text: Ray: Stay close to me.", list);
+        Assert.DoesNotContain("Hello World", list);
+        Assert.Contains("text: Wei: I will.", run.Run("key mouse", "wait 3"));
+        Assert.Contains("game state: Playing", run.Run("key mouse", "wait 2"));
+        demo.DemoSimpleCodeDialogue();
+        string code = run.Run("wait 2", "key mouse", "wait 2", "key mouse", "wait 2", "key mouse", "wait 2");
+        Assert.Contains("text: Hello World", code);
+        Assert.Contains("game state: Playing", code.Substring(code.IndexOf("text: Hello World")));
     }
 
     [Fact]

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Animator, AnimatorStateInfo, AnimationClip and RuntimeAnimatorController: states, triggers and parameters are kept as values; the current state's clock runs on game time.
+// Stand-in for UnityEngine's Animator, AnimatorStateInfo, AnimationClip and RuntimeAnimatorController: states, triggers and parameters are kept as values; the current state's clock runs on game time, and its clip's position curves move what they animate.
 using System;
 using System.Collections.Generic;
 
@@ -7,6 +7,25 @@ namespace UnityEngine
     public class AnimationClip : Object
     {
         public float length { get; set; } = 1f;
+
+        // The properties the clip animates: of those, the stand-in moves a Transform's local position
+        // ("localPosition.x", "m_LocalPosition.y", ...) of the animated object or the child at relativePath.
+        internal class PositionCurve
+        {
+            public string path;
+            public int axis;
+            public AnimationCurve curve;
+        }
+
+        internal readonly List<PositionCurve> curves = new List<PositionCurve>();
+
+        public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve)
+        {
+            if (type == typeof(Transform) && propertyName.ToLowerInvariant().Contains("localposition."))
+            {
+                curves.Add(new PositionCurve { path = relativePath ?? "", axis = "xyz".IndexOf(propertyName[propertyName.Length - 1]), curve = curve });
+            }
+        }
     }
 
     // The controller asset: its states' clips, the animation events that end them, and its
@@ -234,6 +253,30 @@ namespace UnityEngine
         {
             Advance();
             FollowParameters();
+            Sample();
+        }
+
+        // Writes the current state's clip curves to what they animate, at the state's time in its clip.
+        void Sample()
+        {
+            RuntimeAnimatorController.StateData d;
+            if (stateName == null || !controller.states.TryGetValue(StringToHash(stateName), out d))
+            {
+                return;
+            }
+            AnimationClip clip = d.clip;
+            float time = d.loop && clip.length > 0f ? stateTime % clip.length : Mathf.Min(stateTime, clip.length);
+            foreach (AnimationClip.PositionCurve c in clip.curves)
+            {
+                Transform target = c.path == "" ? transform : transform.Find(c.path);
+                if (target == null)
+                {
+                    continue;
+                }
+                Vector3 p = target.localPosition;
+                p[c.axis] = c.curve.Evaluate(time);
+                target.localPosition = p;
+            }
         }
 
         float Parameter(string name)
