@@ -61,13 +61,6 @@ public static partial class Scenes
         Leave(b, "ToNext", 7.5f, "A1_S16", -5f);
     }
 
-    // The core's companion line for an item of no use in a close-up (the scene file's one line).
-    static partial void PrepareAct1Desk(SceneBuilder b, Component c)
-    {
-        ItemManager items = c as ItemManager;
-        if (items != null && items.NoUseLiheuiDialogueList == null) items.NoUseLiheuiDialogueList = Talk(b, "ItemManager.NoUseLiheuiDialogueList");
-    }
-
     // A1_S16: its sound, and the way on to the chase.
     static void A1_S16(SceneBuilder b)
     {

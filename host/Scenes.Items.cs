@@ -190,6 +190,8 @@ public static partial class Scenes
             items.downPadding = 0.15f;
             items.ShowTime = 0.3f;
             items.DefaultID = "ItemManager.DefaultID";
+            // The companion's line for an item of no use in a close-up.
+            items.NoUseLiheuiDialogueList = Talk(b, "ItemManager.NoUseLiheuiDialogueList");
             foreach (ItemUINode node in items.nodes)
             {
                 node.gameObject.layer = LayerMask.NameToLayer("UI");

@@ -75,7 +75,8 @@ public static partial class Scenes
         Act1EndPieces(b, scene);
     }
 
-    // The story's scenes, a file each part: Scenes.PrologueEarly.cs, Scenes.PrologueLate.cs, Scenes.Act1.cs, Scenes.Act1End.cs.
+    // The story's scenes, a file each part: Scenes.PrologueEarly.cs, Scenes.PrologueLate.cs, Scenes.Act1.cs, Scenes.Act1End.cs,
+    // Scenes.Act1Desk.cs (A1_S14 to A1_S16), Scenes.Act1Chase.cs (A1_S17 to A1_S19).
     static partial void PrologueEarlyPieces(SceneBuilder b, string scene);
     static partial void PrologueLatePieces(SceneBuilder b, string scene);
     static partial void Act1Pieces(SceneBuilder b, string scene);
@@ -84,9 +85,6 @@ public static partial class Scenes
     static partial void PreparePrologueLate(SceneBuilder b, Component c);
     static partial void PrepareAct1(SceneBuilder b, Component c);
     static partial void PrepareAct1End(SceneBuilder b, Component c);
-    // Act 1's last scenes: Scenes.Act1Desk.cs (A1_S14 to A1_S16), Scenes.Act1Chase.cs (A1_S17 to A1_S19).
-    static partial void PrepareAct1Desk(SceneBuilder b, Component c);
-    static partial void PrepareAct1Chase(SceneBuilder b, Component c);
 
     static partial void TalkPieces(SceneBuilder b, string scene);
     static partial void ItemPieces(SceneBuilder b, string scene);
@@ -246,8 +244,6 @@ public static partial class Scenes
         PreparePrologueLate(b, c);
         PrepareAct1(b, c);
         PrepareAct1End(b, c);
-        PrepareAct1Desk(b, c);
-        PrepareAct1Chase(b, c);
         if (c is NotePageInterface && c.GetComponent<SpriteRenderer>() == null) c.gameObject.AddComponent<SpriteRenderer>();
         if (c is LiHeuiController && c.GetComponent<Camera>() == null) c.gameObject.AddComponent<Camera>();
         if (c is ColliderList && c.GetComponent<BoxCollider2D>() == null) c.gameObject.AddComponent<BoxCollider2D>().isTrigger = true;
