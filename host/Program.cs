@@ -86,7 +86,10 @@ public class GameHost
     void PrintHeld()
     {
         if (Typing()) return;
-        foreach (string text in held.Values) Print("text: " + text);
+        // A text mesh at alpha 0 prints when it fades in (Refaded).
+        foreach (var h in held)
+            if (h.Key is TextMesh && ((TextMesh)h.Key).color.a <= 0.001f) faded.Add((TextMesh)h.Key);
+            else Print("text: " + h.Value);
         printed.UnionWith(held.Keys.OfType<TextMesh>());
         held.Clear();
     }

@@ -187,7 +187,7 @@ public static partial class Scenes
             r.unlockItem = Item("RightDoorKey");
             r.unlockSound = Asset<AudioClip>("unlock");
         });
-        Pickup(b, "RightDoorKey", -5.5f);
+        Pickup(b, "RightDoorKey", 3f);
         Pickup(b, "Razor", -1f);
 
         // The first entry: the flash over the sleeping player, then the run to Wei.
@@ -325,6 +325,7 @@ public static partial class Scenes
             g.questionMark = b.Obj("MainGate.QuestionHint", gate.transform);
         });
         Pickup(b, "WireCutter", 0f);
+        Act1Door(b, "ToA1_S6", 5.5f, "A1_S6", 0f);
         b.Add<A1_S5_GhostLogic>("GhostLogic", l =>
         {
             l.allSavable = savable;
@@ -394,7 +395,7 @@ public static partial class Scenes
         stair.slideGateSound = Source(b, "Stair.slideGate", null, "slideGate");
         stair.farLock = b.Obj("StairGate.Lock", stair.stairInteractable.transform);
         stair.questionHint = b.Obj("StairGate.QuestionHint", stair.stairInteractable.transform);
-        stair.goUpstairOb = b.Obj("GoUpstair", null, -7f, -2f);
+        stair.goUpstairOb = Act1Door(b, "GoUpstair", -7f, "A1_S5", -5f).gameObject;
         stair.checkAnswerOb = stair.checkAnswerInteractable.gameObject;
 
         // The janitor door: the paint thinner opens it.

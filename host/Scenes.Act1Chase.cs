@@ -43,6 +43,7 @@ public static partial class Scenes
         GameObject wall = b.Obj("ToThirdFloor", null, -10f, -2f);
         b.Add<BoxCollider2D>(b.Obj("ToThirdFloorWall", wall.transform).name, c => c.size = new Vector2(0.5f, 3f));
         GameObject hallway = b.Obj("ExtendedHallway");
+        b.Obj("HallwayRest", hallway.transform, -18f, -2f).AddComponent<SpriteRenderer>();
         Leave(b, "ToBedroom", -24f, "A1_S18", -6f).transform.SetParent(hallway.transform, true);
         hallway.SetActive(false);
         b.Add<A1_S17_HallwayExtendLogic>("HallwayExtend", l =>

@@ -110,11 +110,13 @@ public static partial class Scenes
             l.unlockDoorMessage = Lines(b, "RightDoor.unlockDoorMessage");
         });
         Interactable back = Door(b, "BackDoor", -3f, Interactable.InteractType.ToObjectPosition);
+        // The back door's teleport, on an object of its own that no click reaches (its Start hooks its own Interactable).
+        b.Add<Interactable>("BackDoorTeleport").GetComponent<Collider2D>().enabled = false;
         b.Add<A1_S9_BackDoorLogic>("BackDoor", l =>
         {
             l.lockedInteractable = back;
             l.dialogue = Lines(b, "BackDoor.dialogue");
-            l.teleport = b.Add<TeleportScript>("BackDoor", t => { t.levelName = "A1_S11"; t.type = TeleportScript.PositionType.PositionX; t.positionX = -2f; b.None(t, "beforeBubbleDialogue"); });
+            l.teleport = b.Add<TeleportScript>("BackDoorTeleport", t => { t.levelName = "A1_S11"; t.type = TeleportScript.PositionType.PositionX; t.positionX = -2f; b.None(t, "beforeBubbleDialogue"); });
         });
         b.Add<A1_S9_GhostLogic>("GhostLogic", l =>
         {
@@ -124,7 +126,7 @@ public static partial class Scenes
         });
     }
 
-    // A1_S10, the health centre: its back door (opened from A1_S11), the viewer and its key.
+    // A1_S10, the health centre: its back door (opened from A1_S11); its key flag is the one Scene14's viewer sets.
     static void A1_S10(SceneBuilder b)
     {
         Act1Scene<AudioLogic_A1_S10>(b, "A1_S10", -6f, 6f);

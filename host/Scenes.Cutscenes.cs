@@ -57,6 +57,10 @@ public static partial class Scenes
                 b.Add<CameraFilterPack_AAA_Blood>("Main Camera", c => { c.LightReflect = 0.003f; c.Broken_Small = 2f; c.Broken_Medium = 3f; c.Broken_High = 4f; });
                 b.Add<CameraFilterPack_AAA_SuperComputer>("Main Camera");
                 break;
+            case "A1_S17":
+                // The camera's grab cutscene the instructor's hand starts.
+                b.Get<a1_s17_ghost_chase_logic>().grabCameraSequencer = b.Add<USSequencer>("GrabCameraSequence", s => s.Duration = 2f);
+                break;
             case DeathWorld:
                 b.Add<TwirlEffect>("Main Camera");
                 b.Add<VortexEffect>("Main Camera");

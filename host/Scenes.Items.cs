@@ -7,7 +7,7 @@ using UnityEngine;
 public static partial class Scenes
 {
     // The game's items and pages are assets: the core's register and the scenes that give or take them name the same ones.
-    static readonly string[] ItemNames = { "Key", "Notebook", "Bandage", "IronBar", "Rice", "Grass" };
+    static readonly string[] ItemNames = { "Key", "Notebook", "Bandage", "IronBar", "Rice", "Grass", "Pill" };
     static readonly string[] PageNames = { "SpyNote", "BoxPage", "IDPage", "Settings" };
 
     static ItemInterface Item(string name)
@@ -75,7 +75,8 @@ public static partial class Scenes
         }
     }
 
-    // The viewer: a close-up at x 100 with the light switch, the key behind its cover, and the view the cover hides.
+    // The viewer: a close-up at x 100 with the light switch, the key behind its cover, the view the cover hides, a pill
+    // and a lens.
     static void Viewer(SceneBuilder b, GameObject box)
     {
         Interactable viewer = Clickable(b, "Viewer", 1f, Interactable.InteractType.ToObjectPosition, Interactable.HintType.ColorChange, MainCharacterController.MoveState.FaceIn);
@@ -100,6 +101,23 @@ public static partial class Scenes
             v.keyItem = Item("Key");
             v.mysteryBoxOb = box;
             b.None(v, "curtainLogic");
+        });
+        // Below them, a pill to take and a lens looked at.
+        PuzzleInteractable pill = Part(b, puzzle, "VisionPill", -2f, -2f);
+        b.Add<PuzzleItemGrabberScript>(pill.name, g =>
+        {
+            g.puzzleInteractable = pill;
+            g.item = Item("Pill");
+            g.spriteRenderer = pill.gameObject.AddComponent<SpriteRenderer>();
+            b.None(g, "beforeGrabDialogue");
+            b.None(g, "afterGrabDialogue");
+        });
+        PuzzleInteractable lens = Part(b, puzzle, "VisionLens", 2f, -2f);
+        b.Add<PuzzleObservable>(lens.name, o =>
+        {
+            o.interactable = lens;
+            o.firstTimeCheckDatas = Talk(b, "VisionLens.firstTimeCheckDatas");
+            o.secondTimeCheckDatas = Talk(b, "VisionLens.secondTimeCheckDatas");
         });
     }
 
@@ -140,7 +158,7 @@ public static partial class Scenes
         return field.textComponent;
     }
 
-    // An item lying on the ground, taken by a click (its own taken flag, named as its Start names one without id).
+    // An item lying on the ground, taken by a click.
     static void GroundItem(SceneBuilder b, string item, float x)
     {
         Interactable i = Clickable(b, item + "Pickup", x, Interactable.InteractType.ToObjectPosition, Interactable.HintType.ColorChange, MainCharacterController.MoveState.FaceIn);
@@ -148,7 +166,6 @@ public static partial class Scenes
         {
             g.interactable = i;
             g.item = Item(item);
-            g.TakenBoolean = new SavableBoolean { id = i.name + "_Taken" };
         });
     }
 
@@ -211,6 +228,15 @@ public static partial class Scenes
         }
         // Nothing in a scene file names an object's puzzle: a drop on it is checked by none.
         if (c is Interactable) b.None(c, "puzzle");
+        // A grabber hides its own object once taken; its flag has no id in a scene file, so its Start names it by the
+        // grabber's name (the builder's type.field id would give two grabbers of a scene one flag).
+        if (c is SimpleItemGrabberScript || c is SimpleNoteGrabber || c is PuzzleItemGrabberScript || c is PuzzleNoteGrabberScript)
+        {
+            b.None(c, "ItemOb");
+            b.None(c, "NoteOb");
+            System.Reflection.FieldInfo taken = c.GetType().GetField("TakenBoolean");
+            if (taken.GetValue(c) == null) taken.SetValue(c, new SavableBoolean { id = c.name + "_Taken" });
+        }
         NotebookManager notebook = c as NotebookManager;
         if (notebook != null) Notebook(b, notebook);
     }

@@ -171,6 +171,7 @@ public static partial class Scenes
         b.Get<RayController>().interactable = talk;
         b.Obj("Ray.Sleeping", ray.transform);
         Observable sleeping = b.Add<Observable>("Ray.Sleeping", o => { o.interactable = talk; o.firstTimeCheckDatas = new List<string> { "Ray.Sleeping" }; o.secondTimeCheckDatas = new List<string> { "Ray.Sleeping again" }; });
+        sleeping.enabled = false; // on only while he sleeps (BigHallRayLogic sets it)
         USSequencer help = Sequence(b, "HelpSequence", 3f);
         BigHallRayLogic logic = b.Add<BigHallRayLogic>("Ray", r =>
         {

@@ -261,13 +261,6 @@ public class AudioLogic : AudioSceneLogic
         
     }
 	
-    // The same clip carries over: a fade-out still running from a death (KillPlayer, Respawn) is killed and the volume restored.
-    void KeepPlaying(AudioSource src)
-    {
-        src.DOKill();
-        src.volume = 1f;
-    }
-
 	//for some levels that we need to spawn the player to different places
 	public virtual void SpawnHere(){
 		

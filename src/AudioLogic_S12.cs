@@ -33,6 +33,7 @@ public class AudioLogic_S12 : AudioSceneLogic
         // stopped.
         if(!GameCore.instance.GameAudio.PresistAmbEnvir.isPlaying)
         GameCore.instance.GameAudio.playAmb("Envir",amb_HardWind,0f,true,3f);
+        else KeepPlaying(GameCore.instance.GameAudio.PresistAmbEnvir);
 
 
     }

@@ -55,12 +55,14 @@ public class AudioLogic_S13 : AudioSceneLogic
             {
                 if(!GameCore.instance.GameAudio.PresistAmbMusic.isPlaying)
                 GameCore.instance.GameAudio.playAmb("Music",amb_Scene13,0f,true,3f);
+                else KeepPlaying(GameCore.instance.GameAudio.PresistAmbMusic);
             }
 
 
         }
         if(!GameCore.instance.GameAudio.PresistAmbEnvir.isPlaying)
         GameCore.instance.GameAudio.playAmb("Envir",amb_HardWind,0f,true,3f);
+        else KeepPlaying(GameCore.instance.GameAudio.PresistAmbEnvir);
 
     }
 

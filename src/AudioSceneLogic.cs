@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Audio;
+using DG.Tweening;
 
 
 /// <summary>
@@ -36,5 +37,12 @@ public class AudioSceneLogic : MonoBehaviour
         src.clip = clip;
         }
         src.Play();
+    }
+
+    // The same clip carries over: a fade-out still running from a death (KillPlayer, Respawn) is killed and the volume restored.
+    protected void KeepPlaying(AudioSource src)
+    {
+        src.DOKill();
+        src.volume = 1f;
     }
 }

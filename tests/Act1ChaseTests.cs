@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 using State = GameStateManager.GameState;
@@ -35,9 +36,10 @@ public class Act1ChaseTests
         Assert.Equal(0f, HostRun.Find<Com.LuisPedroFonseca.ProCamera2D.ProCamera2D>().OverallOffset.x, 2);
         Assert.Contains("shown: ExtendedHallway yes", run.Run("show ExtendedHallway"));
         Assert.Contains("shown: ToThirdFloor no", run.Run("show ToThirdFloor"));
+        Assert.Equal(-28f, HostRun.Find<Com.LuisPedroFonseca.ProCamera2D.ProCamera2DNumericBoundaries>().LeftBoundary);
         Transform ghost = GameObject.Find("Ghost").transform;
         Assert.InRange(ghost.position.x, 1f, 10f);
-        string away = run.Run("hold A", "wait 15", "release A", "click ToBedroom", "wait 4");
+        string away = run.Run("hold A", "wait 15", "release A", "click ToBedroom", "wait 2");
         Assert.DoesNotContain("sound: chokedAudio", away);
         Assert.Contains("scene loaded: A1_S18", away);
     }
@@ -48,13 +50,18 @@ public class Act1ChaseTests
     public void TheGhostsFirstCatchLeadsToTheDeathWorldLaterOnesToTheLastSave()
     {
         HostRun run = new HostRun("A1_S17");
-        run.Run("wait 3", "click SavePoint", "wait 3", "key mouse", "wait 2");
+        // The wall to the third floor stops the player before the door is tried.
+        run.Run("wait 3", "hold A", "wait 2", "release A");
+        Assert.InRange(GameObject.Find("Player").transform.position.x, -10.5f, -9f);
+        run.Run("click SavePoint", "wait 3", "key mouse", "wait 2");
         float saved = GameObject.Find("Player").transform.position.x;
-        string caught = TryTheDoor(run) + run.Run("wait 5", "show Ghost", "wait 8");
+        string caught = TryTheDoor(run) + run.Run("wait 5", "show Ghost", "wait 2");
+        Assert.Equal(1f, GameCore.instance.blackCoverManager.BlackCover.color.a, 2);
+        caught += run.Run("wait 2.5");
         foreach (string seen in new[] { "sound: chokedAudio", "shown: Ghost yes, grab", "scene loaded: " + Scenes.DeathWorld })
             Assert.Contains(seen, caught);
         Assert.False(GameCore.instance.EnterDeathWorld.Value);
-        Assert.Contains("scene loaded: A1_S17", run.Run("click Respawn", "wait 16", "click Player", "wait 4"));
+        Assert.Contains("scene loaded: A1_S17", run.Run("click Respawn", "wait 16", "click Player", "wait 3"));
         Assert.Equal(saved, GameObject.Find("Player").transform.position.x, 2);
         string again = TryTheDoor(run) + run.Run("wait 8");
         Assert.Contains("scene loaded: A1_S17", again);
@@ -75,22 +82,24 @@ public class Act1ChaseTests
         Assert.Contains("text: AllChecked", Click(run, "GarbageCan"));
         Assert.Contains("shown: GoToSleep yes", run.Run("show GoToSleep"));
 
-        string paper = run.Run("click Paper", "wait 12");
+        string paper = run.Run("click Paper", "wait 7");
         foreach (string seen in new[] { "pages: PaperNote", "notebook: note, PaperNote", "snapshot: changeSnap", "items: Notebook, Necklace" })
             Assert.Contains(seen, paper);
         Assert.Contains("shown: FangRoom yes", run.Run("show FangRoom"));
+        A1_S18_paperNoteLogic swap = HostRun.Find<A1_S18_paperNoteLogic>();
+        Assert.All(swap.rendererList.Concat(swap.lightMask.Shadows), r => Assert.Same(swap.homeTexture, r.material.mainTexture));
         NotebookManager book = GameCore.instance.noteBookManager;
         Assert.Contains("sound: argue", Close(run, book));
         book.ShowNotebook();
         Assert.DoesNotContain("sound: argue", run.Run("wait 1") + Close(run, book));
 
         SpriteRenderer black = HostRun.Find<A1_S18_ray_room_logic>().blackScreen;
-        Assert.Contains("text: GoToSleep.sleepDialogue", run.Run("click GoToSleep", "wait 6", "click No", "wait 3"));
+        Assert.Contains("text: GoToSleep.sleepDialogue", run.Run("click GoToSleep", "wait 3", "click No", "wait 1"));
         Assert.Equal(State.Playing, GameStateManager.CurrentState);
         Assert.Equal(0f, black.color.a);
-        run.Run("click GoToSleep", "wait 4", "click Yes", "wait 4");
+        run.Run("click GoToSleep", "wait 2", "click Yes", "wait 3.5");
         Assert.Equal(1f, black.color.a);
-        string sleep = run.Run("wait 2", "key mouse", "wait 1.5", "key mouse", "wait 1.5", "key mouse", "wait 4");
+        string sleep = run.Run("wait 2", "key mouse", "wait 1.5", "key mouse", "wait 1.5", "key mouse", "wait 1.5");
         Assert.Contains("text: GoToSleep.afterSleepDialogue.0", sleep);
         Assert.Contains("scene loaded: A2_S0", sleep);
     }

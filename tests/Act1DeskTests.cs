@@ -15,11 +15,11 @@ public class Act1DeskTests
     static string Until(HostRun run, State state)
     {
         string output = run.Run("wait 1");
-        for (int i = 0; i < 20 && GameStateManager.CurrentState != state; i++) output += run.Run("key mouse", "wait 1.5");
+        for (int i = 0; i < 20 && GameStateManager.CurrentState != state; i++) output += run.Run("key mouse", "wait 1");
         return output;
     }
 
-    static string Step(HostRun run, string command) { return run.Run(command, "wait 3") + Until(run, State.Puzzle); }
+    static string Step(HostRun run, string command) { return run.Run(command, "wait 2.5") + Until(run, State.Puzzle); }
     static int BarOrder() { return HostRun.Find<A1_S14_BarLogic>().barSpriteRenderer.sortingOrder; }
 
     // Into the bars with Ray left of the bar, on to the desk's room and back with Ray right of it.
@@ -32,7 +32,7 @@ public class Act1DeskTests
         Assert.Contains("shown: Ghost no", enter);
         Assert.Equal(100, BarOrder());
         Assert.Contains("scene loaded: A1_S15", run.Run("click ToDesk", "wait 10"));
-        Assert.Contains("scene loaded: A1_S14", run.Run("click ToBars", "wait 8"));
+        Assert.Contains("scene loaded: A1_S14", run.Run("click ToBars", "wait 3.5"));
         Assert.Equal(-1, BarOrder());
     }
 
@@ -61,7 +61,7 @@ public class Act1DeskTests
         HostRun run = new HostRun("A1_S15");
         Assert.Contains("sound: A1_S15.Envir", run.Run("wait 3"));
         Give("Notebook", "BloodBowl");
-        run.Run("click Desk", "wait 6");
+        run.Run("click Desk", "wait 3");
         Assert.Contains("text: ItemManager.NoUseLiheuiDialogueList.0", Step(run, "drag Notebook BloodyDesk"));
         string blood = Step(run, "drag BloodBowl BloodyDesk") + run.Run("show BlockFongDoorFront");
         foreach (string seen in new[] { "sound: bloodSplatter", "items: Notebook", "text: Desk.afterSplattedBlood.0", "shown: BlockFongDoorFront yes" })
@@ -83,7 +83,7 @@ public class Act1DeskTests
         HostRun run = new HostRun("A1_S15");
         run.Run("wait 3");
         Give("Notebook", "BloodBowl");
-        run.Run("click Desk", "wait 6");
+        run.Run("click Desk", "wait 3");
         Assert.Contains("text: Desk.firstTimeCheckDesk.0", Step(run, "click BloodyDesk"));
         Step(run, "drag BloodBowl BloodyDesk");
         Assert.Contains("text: Desk.afterBloodSplattedCheckDesk.0", Step(run, "click BloodyDesk"));
@@ -103,6 +103,6 @@ public class Act1DeskTests
     {
         HostRun run = new HostRun("A1_S16");
         Assert.Contains("sound: A1_S16.Envir", run.Run("wait 3"));
-        Assert.Contains("scene loaded: A1_S17", run.Run("click ToChase", "wait 10"));
+        Assert.Contains("scene loaded: A1_S17", run.Run("click ToChase", "wait 4.5"));
     }
 }

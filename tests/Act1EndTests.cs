@@ -13,7 +13,7 @@ public class Act1EndTests
         string output = run.Run("wait 2");
         for (int i = 0; i < 30 && GameStateManager.CurrentState != state; i++)
         {
-            if (GameStateManager.CurrentState == State.Notebook) GameCore.instance.noteBookManager.Show = false;
+            if (GameStateManager.CurrentState == State.Notebook) run.Host.Click(GameCore.instance.noteBookManager.exitArea1.gameObject);
             output += run.Run("key mouse", "wait 1.5");
         }
         return output;
@@ -27,15 +27,12 @@ public class Act1EndTests
         for (int i = 0; i < 20 && GameStateManager.CurrentState == State.Playing; i++) output += run.Run("wait 0.5");
         return output + Until(run);
     }
-    static string Give(HostRun run, Interactable target, string item)
-    {
-        target.onItemInteraction(GameCore.instance.itemManager.allItems.First(i => i.name == item));
-        return Until(run);
-    }
 
     static string Items() { return string.Join(", ", GameCore.instance.itemManager.myItems.Select(i => i.name)); }
     static float Count() { return VariableManager.JsonRecord["float_A1_S13_diceCount"].f; }
 
+    // J51's first half: the dice, the sink's key (its flag read in A1_S5), the right door by drag, the back door to
+    // A1_S11, whose visit flag A1_S3 and A1_S9 read.
     [Fact]
     public void A1_S8AndS9DiceSinkKeyDoorsAndTheGhostPlacedAfterA1_S11()
     {
@@ -53,20 +50,22 @@ public class Act1EndTests
         Assert.Contains("text: Sink.afterGetKeyDialogue", Click(run, "Sink"));
         Assert.Contains("shown: Light yes, ltop_ight", run.Run("load A1_S8", "wait 3", "show Light"));
         Assert.Contains("shown: brokenMirror yes", run.Run("show brokenMirror"));
+        Assert.Contains("shown: GhostA yes", run.Run("load A1_S5", "wait 3", "show GhostA"));
 
-        run.Run("load A1_S9", "wait 3");
-        // Items given to the door through the game's item hook (the host's drag does not reach it here yet).
-        Interactable door = GameObject.Find("RightDoor").GetComponent<Interactable>();
-        Assert.Contains("text: ItemManager.DefaultID", Give(run, door, "Dice1"));
-        Assert.Contains("text: RightDoor.unlockDoorMessage", Give(run, door, "HallWayKey"));
+        Assert.Contains("shown: GhostModule no", run.Run("load A1_S9", "wait 3", "show GhostModule"));
+        Assert.Contains("text: ItemManager.DefaultID", run.Run("drag Dice1 RightDoor", "wait 4") + Until(run));
+        Assert.Contains("text: RightDoor.unlockDoorMessage", run.Run("drag HallWayKey RightDoor", "wait 4") + Until(run));
         Assert.Equal("Dice1", Items());
         Assert.Contains("shown: RightDoorOpen yes", run.Run("show RightDoorOpen"));
-        string back = Click(run, "BackDoor") + run.Run("wait 3");
+        string back = Click(run, "BackDoor") + run.Run("key mouse", "wait 3");
         Assert.Contains("text: BackDoor.dialogue", back);
         Assert.Contains("scene loaded: A1_S11", back);
 
         Assert.True(VariableManager.JsonRecord["boolean_A1_S11_haveCameHere"].b);
-        run.Run("load A1_S9", "wait 3");
+        Assert.Contains("shown: A1_S3_Ghosts yes", run.Run("load A1_S3", "wait 3", "show A1_S3_Ghosts"));
+        // The key the prologue's viewer gives (A1_S10's key flag), as that scene leaves it: the ghost module comes on.
+        new SavableBoolean { id = "A1_S10_keyGot", IsGlobal = true }.Value = true;
+        Assert.Contains("shown: GhostModule yes", run.Run("load A1_S9", "wait 3", "show GhostModule"));
         Assert.Equal(new Vector3(7.72f, 1.72f, 0f), HostRun.Find<A1_S9_GhostLogic>().ghostOb.transform.localPosition);
     }
 
@@ -91,6 +90,10 @@ public class Act1EndTests
         foreach (string seen in new[] { "text: HealthCenterDoor.openDoor", "sound: interactSound", "scene loaded: A1_S10" })
             Assert.Contains(seen, door);
         Assert.Contains("shown: BackDoorOpen yes", run.Run("show BackDoorOpen"));
+        Assert.Contains("scene loaded: A1_S11", Click(run, "BackDoorOpen"));
+        door = Click(run, "HealthCenterDoor");
+        Assert.Contains("scene loaded: A1_S10", door);
+        Assert.DoesNotContain("text: HealthCenterDoor.openDoor", door);
 
         run.Run("load A1_S12", "wait 3");
         Assert.Contains("shown: Note no", run.Run("show Note"));
@@ -111,11 +114,11 @@ public class Act1EndTests
             Assert.Contains(seen, bowl);
         Assert.Contains("shown: FarBowl no", run.Run("show FarBowl"));
 
-        // Saved (as a save point saves), continued from the title: the count, the page, the bowl kept.
-        GameCore.instance.SaveGame();
+        // Saved at the act's next save point (A1_S17's), continued from the title: the count, the page, the bowl kept.
+        Assert.Contains("sound: save", run.Run("load A1_S17", "wait 3", "click SavePoint", "wait 2", "click Yes", "wait 2"));
         run = new HostRun("MainMenu", run.SaveFolder);
-        string resumed = run.Run("wait 4", "click Continue", "wait 6", "show FarBowl");
-        foreach (string seen in new[] { "scene loaded: A1_S13", "items: Pine, EmptyBowl", "pages: DiceRecord", "shown: FarBowl no" })
+        string resumed = run.Run("wait 4", "click Continue", "wait 6", "load A1_S13", "wait 3", "show FarBowl");
+        foreach (string seen in new[] { "scene loaded: A1_S17", "items: Pine, EmptyBowl", "pages: DiceRecord", "shown: FarBowl no" })
             Assert.Contains(seen, resumed);
         Assert.Equal(3, Count());
         run.Run("load A1_S12", "wait 3");
@@ -181,11 +184,13 @@ public class Act1EndTests
         }
     }
 
-    // The demo's end: the outro, the piano at 3 s, the demo recorded done at 20 s, the logo at 24 s, the title.
+    // The demo's end (after a save at A1_S17's save point): the outro, the piano at 3 s, the demo recorded done at 20 s,
+    // the logo at 24 s, the title, whose Continue then plays.
     [Fact]
     public void OutroMarksTheDemoDoneThenReturnsToTheTitle()
     {
-        HostRun run = new HostRun("A2_S0");
+        HostRun run = new HostRun("A1_S17");
+        run.Run("wait 3", "click SavePoint", "wait 2", "click Yes", "wait 2", "load A2_S0");
         for (int i = 0; i < 10 && !run.Run("wait 0.5").Contains("sound: outro1"); i++) { }
         Assert.Contains("sound: outro2", run.Run("wait 3"));
         Assert.DoesNotContain("Set Demo Done", run.Run("wait 16"));
@@ -195,5 +200,6 @@ public class Act1EndTests
         run.Run("wait 4.2");
         Assert.Equal(1f, HostRun.Find<A2_S0_IntroLogic>().logoSprite.color.a);
         Assert.Contains("scene loaded: MainMenu", run.Run("wait 6"));
+        Assert.Contains("scene loaded: A1_S17", run.Run("wait 4", "click Continue", "wait 6"));
     }
 }

@@ -38,7 +38,14 @@ public class Act1Tests
         string lit = run.Run("click Candle", "wait 5") + Until(run, GameStateManager.GameState.Playing);
         Assert.Contains("text: Candle.beforePickupDialogue", lit);
         Assert.Contains("shown: Mirror yes", run.Run("show Mirror"));
-        Assert.Contains("text: Mirror.dialogue", run.Run("click Mirror", "wait 4"));
+        Assert.Contains("text: Mirror.dialogue", run.Run("click Mirror", "wait 4") + Until(run, GameStateManager.GameState.Playing));
+        // The right door: locked, the necklace gets the default line, the key opens it into A1_S2; back, it is open.
+        Assert.Contains("text: RightDoor.lockedDialogue", run.Run("click RightDoorLocked", "wait 6") + Until(run, GameStateManager.GameState.Playing));
+        Assert.Contains("text: ItemManager.DefaultID", run.Run("wait 4", "drag Necklace RightDoorLocked", "wait 2") + Until(run, GameStateManager.GameState.Playing));
+        string opened = run.Run("click RightDoorKey", "wait 6", "drag RightDoorKey RightDoorLocked", "wait 2") + Until(run, GameStateManager.GameState.Playing);
+        foreach (string seen in new[] { "items: Necklace, Notebook, RightDoorKey", "sound: unlock", "text: RightDoor.unlockedDialogue", "sound: doorOpen", "scene loaded: A1_S2", "sound: A1_S2.Envir" })
+            Assert.Contains(seen, opened);
+        Assert.Contains("shown: RightDoorOpen yes", run.Run("click ToA1_S1", "wait 6", "show RightDoorOpen"));
     }
 
     // The cut follows the razor along the slit: the cut's sprite steps 0 to 6 by its place, and it is done at the end.
@@ -115,7 +122,7 @@ public class Act1Tests
         run.Run("click NoteDesk", "wait 4");
         Assert.Equal(GameStateManager.GameState.Puzzle, GameStateManager.CurrentState);
         Assert.Contains("pages: PrincipalNote", run.Run("click Note", "wait 4"));
-        GameCore.instance.noteBookManager.Show = false;
+        run.Host.Click(GameCore.instance.noteBookManager.exitArea1.gameObject);
         run.Run("wait 3", "key escape", "wait 3");
         Assert.Equal(GameStateManager.GameState.Playing, GameStateManager.CurrentState);
         Assert.Contains("shown: NoteDesk.QuestionHint no", run.Run("show NoteDesk.QuestionHint"));
@@ -129,7 +136,7 @@ public class Act1Tests
     public void TheLocksWheelsStepWrapAndOpenOnlyOnTheCode()
     {
         HostRun run = new HostRun("A1_S3");
-        run.Run("wait 2", "key mouse1", "click StairGate", "wait 8");
+        Assert.Contains("sound: bulbBreak", run.Run("wait 2", "key mouse1", "click StairGate", "wait 8"));
         A1_S3_locked_stair_logic stair = HostRun.Find<A1_S3_locked_stair_logic>();
         Assert.Contains("text: Stair.notEnoughClueMessage", run.Run("click StairWheel1", "wait 2") + Until(run, GameStateManager.GameState.Puzzle));
         Assert.Equal(1f, stair.savable.Number1.Value);
@@ -150,19 +157,26 @@ public class Act1Tests
         Assert.Contains("text: Stair.unlockedMessage", open);
         Assert.Contains("sound: slideGate", open);
         Assert.Contains("shown: GoUpstair yes", run.Run("show GoUpstair"));
+        // The bulb broke on the way to the gate; walking back under it, it stays quiet.
+        Assert.DoesNotContain("bulbBreak", run.Run("hold D", "wait 2.5", "release D"));
+        Assert.True(GameCore.instance.mainCharacterController.transform.position.x > -3f);
         Assert.Contains("shown: GoUpstair yes", run.Run("load A1_S3", "wait 2", "show GoUpstair"));
+        Assert.Contains("scene loaded: A1_S5", run.Run("key mouse1", "click GoUpstair", "wait 6"));
     }
 
-    // J49, A1_S4: the phone's close-up and its first lines; a finger hole dragged to the stop turns the dial, which
+    // J49, A1_S3's principal door into A1_S4: the phone's close-up and its first lines; a finger hole dragged to the stop turns the dial, which
     // springs back; the receiver: pickup, static, lines, hang-up, jump scare, closes. The pickup, written as A1_S4's
     // phoneStopRinging (its only writer), is read in A1_S3 as A1_S4_phonePicked: the ring stops there.
     [Fact]
     public void ThePhonesDialTurnsAndItsPickupStopsTheCorridorsRing()
     {
         HostRun run = new HostRun("A1_S3");
-        Assert.Contains("sound: phoneRing", run.Run("wait 3"));
-        run = new HostRun("A1_S4");
-        Assert.Contains("text: Phone.FirstTimeDialogue", run.Run("wait 2", "click Phone", "wait 4") + Until(run, GameStateManager.GameState.Puzzle));
+        Assert.Contains("sound: phoneRing", run.Run("wait 2"));
+        // Breath held, the corridor's monster passes by; the principal's door leads to A1_S4.
+        string entered = run.Run("key mouse1", "hold D", "wait 6", "release D", "click PrincipalDoor", "wait 6");
+        Assert.Contains("scene loaded: A1_S4", entered);
+        Assert.Contains("sound: A1_S4.Envir", entered);
+        Assert.Contains("text: Phone.FirstTimeDialogue", run.Run("click Phone", "wait 8") + Until(run, GameStateManager.GameState.Puzzle));
         A1_S4_PhoneLogic phone = HostRun.Find<A1_S4_PhoneLogic>();
         Transform dial = phone.dialOb.transform;
         run.Run("drag Hole9 FingerStop");
@@ -178,12 +192,12 @@ public class Act1Tests
     }
 
     // J49, A1_S3's janitor door: another item gets the default line; the paint thinner a bubble, its sound, a fade and
-    // the open door, also on reload.
+    // the open door, also on reload. The ghosts show only after A1_S11's visit.
     [Fact]
     public void ThePaintThinnerOpensTheJanitorDoor()
     {
         HostRun run = new HostRun("A1_S3");
-        run.Run("wait 2", "key mouse1");
+        Assert.Contains("shown: A1_S3_Ghosts no", run.Run("wait 2", "key mouse1", "show A1_S3_Ghosts"));
         Give("Razor");
         Give("PaintThinner");
         Assert.Contains("text: ItemManager.DefaultID", run.Run("wait 1", "drag Razor JanitorDoorLocked", "wait 2"));
@@ -193,16 +207,24 @@ public class Act1Tests
         Assert.Contains("sound: paintThinner", used);
         Assert.DoesNotContain("PaintThinner", GameCore.instance.itemManager.myItems.Select(i => i.name));
         Assert.Contains("shown: JanitorDoorOpen yes", run.Run("show JanitorDoorOpen"));
-        Assert.Contains("shown: JanitorDoorLocked no", run.Run("load A1_S3", "wait 2", "show JanitorDoorLocked"));
+        // A1_S11's visit, saved there under its own name, shows the corridor's ghosts.
+        VariableManager.JsonRecord.SetField("boolean_A1_S11_haveCameHere", true);
+        string reloaded = run.Run("load A1_S3", "wait 2", "show JanitorDoorLocked", "show A1_S3_Ghosts");
+        Assert.Contains("shown: JanitorDoorLocked no", reloaded);
+        Assert.Contains("shown: A1_S3_Ghosts yes", reloaded);
     }
 
     // J50, A1_S5: the gate stops the walk; a click: the check bubble; another item: the default line; the wire cutter:
-    // bubble, cutter gone, cut sound, the gate open and the walk passes, also on reload.
+    // bubble, cutter gone, cut sound, the gate open and the walk passes, also on reload. A1_S8's sink key shows both ghosts.
     [Fact]
     public void TheWireCutterOpensTheMainGate()
     {
-        HostRun run = Saved("A1_S5", new string[0], "Razor");
+        HostRun run = Saved("A1_S5", new[] { "boolean_A1_S8_KeyGot" }, "Razor");
+        Assert.Contains("sound: A1_S5.Envir", run.Output.ToString());
         Assert.Contains("shown: MainGate.QuestionHint yes", run.Run("show MainGate.QuestionHint"));
+        string ghosts = run.Run("show GhostA", "show GhostB");
+        Assert.Contains("shown: GhostA yes", ghosts);
+        Assert.Contains("shown: GhostB yes", ghosts);
         run.Run("hold D", "wait 5", "release D");
         Assert.True(GameCore.instance.mainCharacterController.transform.position.x < 3f);
         Assert.Contains("text: MainGate.checkDialogue", run.Run("click MainGate", "wait 3") + Until(run, GameStateManager.GameState.Playing));
@@ -217,5 +239,8 @@ public class Act1Tests
         Assert.Contains("shown: MainGate yes, metal_doorC_open_stay", run.Run("load A1_S5", "wait 2", "show MainGate"));
         run.Run("hold D", "wait 8", "release D");
         Assert.True(GameCore.instance.mainCharacterController.transform.position.x > 4f);
+        // Past the gate the way leads on through A1_S6 and A1_S7 to A1_S8.
+        string on = run.Run("click ToA1_S6", "wait 4", "click ToA1_S7", "wait 9", "click ToA1_S8", "wait 9");
+        foreach (string scene in new[] { "A1_S6", "A1_S7", "A1_S8" }) Assert.Contains("scene loaded: " + scene, on);
     }
 }

@@ -32,6 +32,7 @@ public class CutsceneTests
         Assert.True(Part<SpriteRenderer>("PlayerShadow").enabled);
         string all = before + after;
         Assert.Equal(1, Count(all, "text: Wake up. Class is over."));
+        Assert.Equal(1, Count(all, "Debug.Log: Save Game Data"));
         Assert.Equal(0, Count(all, "text: Wake up. Class is over"));
         Assert.Equal(2, Count(all, "sound: RayHum"));
         Assert.Equal(0f, Part<USSequencer>("RayIdleSequence").RunningTime);
@@ -130,6 +131,7 @@ public class CutsceneTests
         Assert.Equal(0.003f, m.GetFloat("_Value"));
         Assert.Equal(4f, m.GetFloat("_Value4"));
         Assert.Same(Resources.Load("CameraFilterPack_AAA_Blood1"), m.GetTexture("_MainTex2"));
+        Assert.Equal(1.5f, Material<CameraFilterPack_AAA_SuperComputer>(HostRun.Find<CameraFilterPack_AAA_SuperComputer>()).GetFloat("_TimeX"), 1);
         CameraFilterPack_AAA_SuperComputer.ChangeRadius = 0.2f;
         run.Run("wait 0.04");
         Assert.Equal(0.2f, Material<CameraFilterPack_AAA_SuperComputer>(HostRun.Find<CameraFilterPack_AAA_SuperComputer>()).GetFloat("_Radius"));

@@ -70,6 +70,7 @@ public class HazardsTests
         Assert.Contains("scene loaded: Scene14_HealthCenter", output);
         Assert.Equal(saved, Player.transform.position.x, 2);
         Assert.Equal(100f, Player.HP);
+        Assert.Contains("music: music13 1", run.Run("state"));
     }
 
     [Fact]

@@ -33,6 +33,23 @@ public class ItemsTests
         Assert.Contains("items: Bandage", box);
     }
 
+    // J30: in the viewer a part looked at twice gives its first, then its repeat lines; the pill taken (popup) stays
+    // taken after a reload; the close-up is left by its edge.
+    [Fact]
+    public void CloseUpPartIsObservedTwiceAndItsItemStaysTaken()
+    {
+        HostRun run = new HostRun("Scene14_HealthCenter");
+        run.Run("wait 3", "click Viewer", "wait 3", "click Player", "wait 1", "click Switch", "wait 5", "click Curtain", "wait 3", "click Viewer", "wait 3");
+        string seen = run.Run("click VisionLens", "wait 5", "mouse 640 360", "key mouse0", "wait 2", "click VisionLens", "wait 5", "mouse 640 360", "key mouse0", "wait 2");
+        Assert.Contains("text: VisionLens.firstTimeCheckDatas.0", seen);
+        Assert.Contains("text: VisionLens.secondTimeCheckDatas.0", seen);
+        string pill = run.Run("click VisionPill", "wait 4", "mouse 5 360", "key mouse0", "wait 3");
+        foreach (string line in new[] { "sound: itemDiscovery", "text: Got", "text: Pill", "items: Pill", "cursor: Leave" }) Assert.Contains(line, pill);
+        Assert.Equal(GameStateManager.GameState.Playing, GameStateManager.CurrentState);
+        Assert.Contains("shown: VisionPill no", run.Run("load Scene14_HealthCenter", "wait 3", "click Viewer", "wait 3", "show VisionPill"));
+        Assert.Equal(GameStateManager.GameState.Puzzle, GameStateManager.CurrentState);
+    }
+
     // J26: the bar shows at the bottom and hides above; a click on the bandage shows its name and description; a click
     // while it fades in leaves it, a later one closes it.
     [Fact]
@@ -144,6 +161,8 @@ public class ItemsTests
         Assert.Equal(slot, items.nodes[1].transform.position);
         monster.transform.position = far;
         Assert.Contains("items: Grass", run.Run("drag Rice -9", "wait 1"));
+        // After each drop the drag is over: not dragging, unlocked, icons at full size.
+        Assert.False(items.Dragging || items.Locked || items.nodes.Any(n => n.Small));
         FootTailRiceOnScene rice = Object.FindObjectsOfType<FootTailRiceOnScene>().Single();
         Assert.Equal(GameCore.instance.mainCharacterController.transform.position.y - 0.5f, rice.transform.position.y, 2);
         Assert.Same(rice, monster.footTail);

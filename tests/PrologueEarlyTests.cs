@@ -66,7 +66,8 @@ public class PrologueEarlyTests
 
         Assert.DoesNotContain("pages:", run.Run("click Flower", "wait 5", "click No", "wait 1"));
         Assert.Contains("pages: FlowerPage", run.Run("click Flower", "wait 3", "click Yes", "wait 4"));
-        GameCore.instance.noteBookManager.Show = false; // (the host cannot close the notebook yet: J29's)
+        run.Run("click NotebookExitLeft", "wait 1");
+        Assert.Equal(State.Playing, GameStateManager.CurrentState);
         Assert.Contains("text: Flower.after", run.Run("load Scene2_SchoolGate", "wait 3", "click Flower", "wait 3"));
 
         run.Run("load Scene16_Storage", "wait 3");
@@ -88,6 +89,7 @@ public class PrologueEarlyTests
         Assert.Contains("items: IronBar", run.Run("click IronBar", "wait 5"));
 
         run.Run("load Scene4_BuildingToolRoom", "wait 3");
+        Assert.False(Shown("IronBar"));
         Assert.True(GameObject.Find("Lamp").GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("old_light_maintain_anim"));
         Assert.Contains("MopTrigger_Triggered\":true", VariableManager.JsonRecord.ToString());
         Assert.Contains("text: Window.Day", run.Run("click Window", "wait 4"));
@@ -156,6 +158,7 @@ public class PrologueEarlyTests
         string wake = run.Run("click Ray", "wait 8", "click Ray", "wait 6", "click Ray", "wait 3", "click Ray", "wait 4");
         Assert.Contains("text: Ray.wakeRayUp", wake);
         Assert.Contains("sound: curBGM", wake);
+        Assert.Contains("text: Ray.wakeUpFongDialogue", wake);
         Assert.Contains("text: Ray.murmur4", wake);
         run.Run("click StairDown", "wait 5"); // running now, past the chair he slept on
         Assert.Equal(-2f, GameCore.instance.mainCharacterController.transform.position.y, 1);
@@ -174,11 +177,14 @@ public class PrologueEarlyTests
         new SavableBoolean { id = "FongWaked", IsGlobal = true }.Value = true;
         run.Run("wait 1");
         Give("Necklace");
+        run.Run("wait 4");
+        Give("GateKey");
         run.Run("wait 5", "load Scene7_BigHall", "wait 3");
         Assert.Contains("text: Ray.helpFongDialogue", run.Run("click Ray", "wait 5"));
         Assert.Contains("game state: Animating", run.Run("click Ray", "wait 1", "click Ray", "wait 1"));
         Assert.Contains("text: Ray.murmur2", run.Run("wait 4", "click Ray", "wait 1"));
         Assert.Contains("TalkedCount\":2", VariableManager.JsonRecord.ToString());
+        Assert.Contains("text: I do not know what to do with that.", run.Run("drag GateKey Ray", "wait 2"));
 
         run.Run("load Scene7_BigHall", "wait 3");
         Assert.Contains("text: Ray.giveFongNecklaceDialogue", run.Run("drag Necklace Ray", "wait 4", "click Ray", "wait 2"));

@@ -13,6 +13,8 @@ public class PrologueLateTests
 
     static SavableBoolean Flag(string id) { return new SavableBoolean { id = id, IsGlobal = true }; }
 
+    static bool LampOut(int i) { return EngineHost.AllGameObjects().First(g => g.name == "Lamp" + i).GetComponent<Animator>().currentStateName == "lamp_closed"; }
+
     // J43: the river's opening from 2 s, Ray's line, the closing sequence and the fade to the bridge; there the
     // opening gives control back, the first zone turns running to walking, the collapse, then Fong hurt.
     [Fact]
@@ -76,7 +78,13 @@ public class PrologueLateTests
     {
         HostRun run = new HostRun("Scene13_ClassroomBuildingB");
         Flag("BandageGot").Value = true;
-        string dark = run.Run("wait 3", "hold D", "wait 5", "release D", "click LightSwitch", "wait 3");
+        run.Run("wait 3", "hold D");
+        int steps = 0;
+        for (; steps < 40 && !LampOut(14); steps++) run.Run("wait 0.1");
+        Assert.True(LampOut(8) && !LampOut(7)); // seven at once, then one per 0.5 s
+        run.Run("wait 0.55");
+        Assert.True(LampOut(7) && !LampOut(6));
+        string dark = run.Output.ToString() + run.Run("wait " + (4.45f - steps * 0.1f).ToString(System.Globalization.CultureInfo.InvariantCulture), "release D", "click LightSwitch", "wait 3");
         Assert.Contains("text: The lights... what happened?", dark);
         Assert.Contains("sound: ghostHand", dark);
         Assert.Contains("sound: heartBeat", dark);
@@ -122,18 +130,30 @@ public class PrologueLateTests
         Assert.Contains("sound: lockedSound", cabinet);
         Assert.Contains("text: Cabinet.beforeCheckDialogue", cabinet);
         Assert.Contains("sound: pullOpenCurtain", run.Run("click Curtain", "wait 3"));
+        // Closed again by a click on its open part (left of the viewer); closed, it is before the viewer: a click there opens it.
+        Assert.Contains("sound: pullCloseCurtain", run.Run("mouse 690 360", "key mouse", "wait 2"));
+        Assert.Contains("sound: pullOpenCurtain", run.Run("click Viewer", "wait 2"));
         run.Run("click Viewer", "wait 3");
         Assert.Equal(GameStateManager.GameState.Puzzle, GameStateManager.CurrentState);
     }
 
-    // J45: the key taken in the lit viewer, leaving it shows the ghost face, once: the switch's ghost does not follow;
-    // the Key on the box gives its page and stays for the cabinet.
+    // J45: the viewer's order (the key answers only in the light; its first look, a puzzle's dialogue, locks the switch;
+    // the cover, then the key: the box shows, the curtain closes); leaving it lit shows the ghost face, once: the
+    // switch's ghost does not follow; the Key on the box gives its page and stays for the cabinet.
     [Fact]
-    public void LeavingTheLitViewerWithTheKeyShowsTheGhostFaceOnceAndTheBoxGivesItsPage()
+    public void TheViewerGoesLightLookCoverTakeThenTheGhostFaceShowsOnceAndTheBoxGivesItsPage()
     {
         HostRun run = new HostRun("Scene14_HealthCenter");
-        run.Run("wait 3", "click Viewer", "wait 3", "click Player", "wait 1", "click Switch", "wait 5", "click Curtain", "wait 3", "click Viewer", "wait 3",
-            "click VisionSwitch", "wait 1", "click VisionKey", "wait 3", "key mouse0", "wait 2", "click VisionCover", "wait 2", "click VisionKey", "wait 4");
+        run.Run("wait 3", "click Viewer", "wait 3", "click Player", "wait 1", "click Switch", "wait 5", "click Curtain", "wait 3", "click Viewer", "wait 3");
+        Assert.DoesNotContain("KeyLines", run.Run("click VisionKey", "wait 1"));
+        Assert.Contains("text: KeyLines", run.Run("click VisionSwitch", "wait 1", "click VisionKey", "wait 2"));
+        Assert.Equal(GameStateManager.GameState.PuzzleDialogue, GameStateManager.CurrentState);
+        Assert.DoesNotContain("lightsOffSound", run.Run("key mouse0", "wait 2", "click VisionSwitch", "wait 1"));
+        string take = run.Run("click VisionCover", "wait 2", "click VisionKey", "wait 4");
+        Assert.Contains("sound: slideSound", take);
+        Assert.Contains("items: Key", take);
+        Assert.True(Shown("Box"));
+        Assert.False(Flag("S14_CurtainOpen").Value);
         Assert.False(Shown("GhostFace"));
         Assert.Contains("sound: ghostFace", run.Run("key Escape", "wait 1"));
         Assert.True(Shown("GhostFace"));
@@ -269,5 +289,8 @@ public class PrologueLateTests
         // J25's mistake: the open cabinet again gives its unlocked line, no second bandage.
         Assert.Contains("text: Cabinet.unlockedDialogue", run.Run("click Cabinet", "wait 4"));
         Assert.Equal(new[] { "Bandage" }, GameCore.instance.itemManager.myItems.Select(i => i.name));
+        // Another item on the box: the default line.
+        HostRun.Find<Scene14_BoxLogic>().boxInteractable.onItemInteraction(GameCore.instance.itemManager.myItems[0]);
+        Assert.Contains("text: ItemManager.DefaultID", run.Run("wait 3"));
     }
 }

@@ -20,7 +20,9 @@ public class SoundTests
         Assert.Contains("sound: hit", output);
         Assert.Contains("sound: heartbeat", output);
         Assert.Contains("sound: death", output);
-        Assert.Contains("scene loaded: A1_S3", output + run.Run("wait 5"));
+        output += run.Run("wait 5", "state");
+        // The respawn keeps the music and ambience a death's fade-out would stop.
+        Assert.Matches("scene loaded: A1_S3[\\s\\S]*snapshot: A1_S3[\\s\\S]*music: lowTension 1\\s+ambience: corridorWind 1", output);
     }
 
     [Fact]
@@ -34,8 +36,10 @@ public class SoundTests
         output = run.Run("click HealthCenterTeleport", "wait 12");
         Assert.Matches("sound: doorSound[\\s\\S]*scene loaded: Scene14_HealthCenter[\\s\\S]*sound: mainDoor\\s+snapshot: Scene14_HealthCenter", output);
         Assert.DoesNotContain("sound: wind", output);
+        new SavableBoolean { id = "BandageGot", IsGlobal = true }.Value = true;
         output = run.Run("click ToClassroomBuildingB", "wait 12");
         Assert.Matches("sound: healthDoor\\s+snapshot: Scene13_ClassroomBuildingB", output);
+        Assert.False(Audio.PresistAmbMusic.isPlaying);
         output = new HostRun("Scene14_HealthCenter").Run("wait 1");
         Assert.DoesNotContain("mainDoor", output);
         Assert.Contains("snapshot: Scene14_HealthCenter", output);
@@ -45,7 +49,12 @@ public class SoundTests
     public void StepsSoundByFloorAndHeldBreathLowersTheSfxBusWithABuzzBelow40()
     {
         HostRun run = new HostRun("Scene13_ClassroomBuildingB");
+        int raySteps = 0;
+        System.Action<AudioSource, AudioClip> ray = (source, clip) => { if (source.GetComponent<RayController>() != null) raySteps++; };
+        AudioSource.Started += ray;
         string output = run.Run("wait 6", "hold D", "wait 2", "release D");
+        AudioSource.Started -= ray;
+        Assert.True(raySteps > 0);
         Assert.Contains("sound: Stone step", output);
         output = run.Run("hold D", "wait 2.5", "release D");
         Assert.Contains("Change Material to Wood", output);
@@ -110,14 +119,18 @@ public class SoundTests
         float bus;
         Audio.mainMixer.GetFloat("MainSFXVol", out bus);
         Assert.Equal(0f, bus);
-        if (Grandma.actingType == GG_01_grandmaLogic.GrandmaActingType.picking_stop)
+        bool picking = Grandma.actingType == GG_01_grandmaLogic.GrandmaActingType.picking_stop;
+        if (picking)
             Assert.Equal("Grandma_pickLoopR", Grandma.grandmaAnimator.currentStateName);
         else
             Assert.True(Grandma.grandmaOB.transform.position.x < 7f);
         output = WalkToTheGrandma(run) + run.Run("wait 6");
+        Assert.Equal(picking, output.Contains("sound: grandmaPick"));
         Assert.Contains("text: Grandma.Murmurs0.1", output);
         Assert.DoesNotContain("Murmurs1", output);
+        HostRun.Find<AudioAnimation>().sound = null;
         output = run.Run("click Rice", "wait 12", "click ToGG_S0", "wait 8");
+        Assert.Equal(picking, output.Contains("No clip for animation audio!"));
         Assert.Contains("items: Rice", output);
         Assert.Contains("scene loaded: GG_S0", output);
         Assert.False(HostRun.Find<GG_S0_RiceLogic>().riceOb.activeSelf);

@@ -74,8 +74,10 @@ public class TalkTests
         string first = run.Run("wait 4", "click Locker", "wait 5");
         Assert.Contains("text: A dented locker.", first);
         Assert.DoesNotContain("Scene13_Locker", first);
-        Assert.Contains("text: Someone kicked it shut.", run.Run("key mouse", "wait 1"));
-        Assert.Contains("game state: Playing", run.Run("key mouse", "wait 1"));
+        // A click on the locker during its lines only advances them.
+        Assert.Contains("text: Someone kicked it shut.", run.Run("click Locker", "wait 1"));
+        run.Run("click Locker", "wait 1");
+        Assert.Equal(State.Playing, GameStateManager.CurrentState);
         Assert.Contains("text: Locker.secondTimeCheckDatas", run.Run("click Locker", "wait 2"));
         // Saved, then continued: still the second-time line.
         run.Run("key mouse", "wait 1", "click SavePoint", "wait 4", "click Yes", "wait 3");
@@ -154,6 +156,8 @@ public class TalkTests
         Assert.Equal(0f, hint.sr.color.a);
         run.Run("key mouse", "wait 1", "key mouse", "wait 1");
         Assert.Equal(1f, hint.sr.color.a);
+        // On the UI it sits over its point as the main camera sees it.
+        Assert.Equal(hint.OriginPos.x - Camera.main.transform.position.x, hint.transform.position.x, 1);
     }
 
     [Fact]
@@ -162,6 +166,10 @@ public class TalkTests
         HostRun run = new HostRun("Scene13_ClassroomBuildingB", null, Chinese());
         Assert.Equal(TranslationManager.LayoutType.vertical, TranslationManager.Instance.Layout);
         Assert.Contains("text: 凹陷的置物櫃。", run.Run("wait 4", "click Locker", "wait 5"));
+        run.Run("key mouse", "wait 1", "key mouse", "wait 1", "click Ray", "wait 3", "key mouse", "wait 1", "key mouse", "wait 1");
+        string portrait = run.Run("click Ray", "wait 1", "key mouse", "wait 1");
+        Assert.Contains("text: Stay close to me.", portrait);
+        Assert.Contains('\u3000', GameCore.instance.LiHueiController.RayText.textMesh.text);
         Assert.Equal("None", TranslationManager.Instance.GetPlayer());
         Assert.Equal("#Nowhere", TranslationManager.Instance.Translate("#Nowhere"));
         new HostRun("Scene13_ClassroomBuildingB");
@@ -175,15 +183,14 @@ public class TalkTests
         string routine = run.Run("wait 16");
         Assert.True(routine.IndexOf("text: Ray.Remark.There") < routine.IndexOf("text: Ray.Remark.Here"));
         RayController ray = GameCore.instance.rayControl;
-        Assert.Equal(RayController.RayState.AutoFollow, ray.rayState);
+        Assert.Contains(", AutoFollow\n", run.Run("state"));
         MainCharacterController player = GameCore.instance.mainCharacterController;
         run.Run("hold D", "wait 4");
         Assert.False(ray.FollowRun);
         Assert.InRange(Mathf.Abs(ray.transform.position.x - player.transform.position.x), 0f, 1.5f);
         run.Run("release D");
         player.UpdateLinePosition(new Vector3(-10f, -2f, 0f));
-        run.Run("wait 0.5");
-        Assert.True(ray.FollowRun);
+        Assert.Contains(", AutoFollow (running)", run.Run("wait 0.5", "state"));
         run.Run("wait 5");
         Assert.False(ray.FollowRun);
         Assert.InRange(Mathf.Abs(ray.transform.position.x - player.transform.position.x), 0f, 1.5f);
