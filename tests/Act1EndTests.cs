@@ -126,21 +126,12 @@ public class Act1EndTests
         Assert.Contains("shown: Note no", run.Run("show Note"));
     }
 
-    static string Chinese()
-    {
-        string assets = Directory.CreateTempSubdirectory().FullName, from = System.AppContext.BaseDirectory + "Assets/8_Translations/";
-        Directory.CreateDirectory(assets + "/8_Translations");
-        foreach (string f in Directory.GetFiles(from)) File.Copy(f, assets + "/8_Translations/" + Path.GetFileName(f));
-        File.WriteAllText(assets + "/8_Translations/config.json", File.ReadAllText(from + "config.json").Replace("\"selected\": \"en\"", "\"selected\": \"ch\""));
-        return assets;
-    }
-
     // J03: in "ch", the card signed and the demo finished, the title's newspaper shows the picture, the name and the
     // hobby, and its hint until clicked; a click opens the page (a click on it keeps it), a click off closes it.
     [Fact]
     public void TitleShowsTheSignedNewspaperAfterTheDemo()
     {
-        HostRun run = new HostRun("Scene12_ClassroomBuildingConnect", null, Chinese());
+        HostRun run = new HostRun("Scene12_ClassroomBuildingConnect", null, HostRun.Chinese());
         run.Run("wait 2", "click IDCard", "wait 3", "key mouse0", "wait 1", "type NameField abc", "type HobbyField run", "click SignConfirm", "wait 1");
         string title = run.Run("load A2_S0", "wait 35");
         Assert.Contains("scene loaded: MainMenu", title);
@@ -171,7 +162,7 @@ public class Act1EndTests
     [Fact]
     public void NewspaperForAGameHobbyAndNoneUnsignedOrInEnglish()
     {
-        HostRun run = new HostRun("MainMenu", null, Chinese());
+        HostRun run = new HostRun("MainMenu", null, HostRun.Chinese());
         Assert.Contains("text: NEWSEntries.3 ＡＢＣ 玩遊戲", Title(run, true, "玩遊戲"));
         for (int english = 0; english < 2; english++)
         {

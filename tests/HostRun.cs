@@ -28,4 +28,15 @@ public class HostRun
     }
 
     public static T Find<T>() where T : Object { return Object.FindObjectOfType<T>(); }
+
+    // A copy of Assets whose config selects Chinese, with the player it names.
+    public static string Chinese(string player = "None")
+    {
+        string assets = Directory.CreateTempSubdirectory().FullName, from = System.AppContext.BaseDirectory + "Assets/8_Translations/";
+        Directory.CreateDirectory(assets + "/8_Translations");
+        foreach (string f in Directory.GetFiles(from)) File.Copy(f, assets + "/8_Translations/" + Path.GetFileName(f));
+        File.WriteAllText(assets + "/8_Translations/config.json", File.ReadAllText(from + "config.json")
+            .Replace("\"selected\": \"en\"", "\"selected\": \"ch\"").Replace("\"player\": \"None\"", "\"player\": \"" + player + "\""));
+        return assets;
+    }
 }

@@ -119,11 +119,7 @@ public class ItemsTests
     [Fact]
     public void IDCardIsSignedInChineseOnly()
     {
-        string assets = Directory.CreateTempSubdirectory().FullName, from = Path.GetDirectoryName(Application.dataPath + "/");
-        Directory.CreateDirectory(assets + "/8_Translations");
-        foreach (string f in Directory.GetFiles(from + "/8_Translations")) File.Copy(f, assets + "/8_Translations/" + Path.GetFileName(f));
-        File.WriteAllText(assets + "/8_Translations/config.json", File.ReadAllText(from + "/8_Translations/config.json").Replace("\"selected\": \"en\"", "\"selected\": \"ch\""));
-        HostRun run = new HostRun("Scene12_ClassroomBuildingConnect", null, assets);
+        HostRun run = new HostRun("Scene12_ClassroomBuildingConnect", null, HostRun.Chinese());
         SignCardInteractable card = HostRun.Find<SignCardInteractable>();
         Assert.Contains("game state: SignCard", run.Run("wait 3", "click IDCard", "wait 4", "key mouse0", "wait 2"));
         run.Run("click SignCancel", "wait 3", "mouse 10 700", "key mouse0", "wait 2");

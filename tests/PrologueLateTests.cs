@@ -203,7 +203,7 @@ public class PrologueLateTests
     [Fact]
     public void TheStreamersGuestShowsTillItsNoteIsTaken()
     {
-        HostRun run = new HostRun("A1_S1", null, Config("LouPi"));
+        HostRun run = new HostRun("A1_S1", null, HostRun.Chinese("LouPi"));
         run.Run("wait 3");
         Assert.True(Shown("LouPi"));
         Assert.False(Shown("Egg"));
@@ -214,18 +214,8 @@ public class PrologueLateTests
         Assert.Contains("pages: LouPiPage, WeiPage, LouPiNote", note);
         run.Run("load A1_S1", "wait 3");
         Assert.False(Shown("LouPi"));
-        new HostRun("A1_S1", null, Config("None")).Run("wait 3");
+        new HostRun("A1_S1", null, HostRun.Chinese("None")).Run("wait 3");
         Assert.DoesNotContain(new[] { "LouPi", "MayZi", "Egg", "JieLin", "FishDry", "WuChu", "Ashin", "LittleM" }, Shown);
-    }
-
-    static string Config(string player)
-    {
-        string assets = Directory.CreateTempSubdirectory().FullName, from = AppContext.BaseDirectory + "Assets/8_Translations/";
-        Directory.CreateDirectory(assets + "/8_Translations");
-        foreach (string f in Directory.GetFiles(from)) File.Copy(f, assets + "/8_Translations/" + Path.GetFileName(f));
-        File.WriteAllText(assets + "/8_Translations/config.json", File.ReadAllText(from + "config.json")
-            .Replace("\"selected\": \"en\"", "\"selected\": \"ch\"").Replace("\"player\": \"None\"", "\"player\": \"" + player + "\""));
-        return assets;
     }
 
     // A1_S5's zone hides the window ghost for good, also after a reload.

@@ -8,16 +8,6 @@ using State = GameStateManager.GameState;
 [Collection("engine")]
 public class TalkTests
 {
-    // A copy of Assets whose config selects the other language.
-    static string Chinese()
-    {
-        string assets = Directory.CreateTempSubdirectory().FullName, from = System.AppContext.BaseDirectory + "Assets/8_Translations/";
-        Directory.CreateDirectory(assets + "/8_Translations");
-        foreach (string f in Directory.GetFiles(from)) File.Copy(f, assets + "/8_Translations/" + Path.GetFileName(f));
-        File.WriteAllText(assets + "/8_Translations/config.json", File.ReadAllText(from + "config.json").Replace("\"selected\": \"en\"", "\"selected\": \"ch\""));
-        return assets;
-    }
-
     [Fact]
     public void ClickingRayPlaysTheBubbleTalkThenThePortraitThenTheMurmur()
     {
@@ -163,7 +153,7 @@ public class TalkTests
     [Fact]
     public void InChineseBubblesAndPortraitAreVerticalAndMissingIdsShowAsThemselves()
     {
-        HostRun run = new HostRun("Scene13_ClassroomBuildingB", null, Chinese());
+        HostRun run = new HostRun("Scene13_ClassroomBuildingB", null, HostRun.Chinese());
         Assert.Equal(TranslationManager.LayoutType.vertical, TranslationManager.Instance.Layout);
         Assert.Contains("text: 凹陷的置物櫃。", run.Run("wait 4", "click Locker", "wait 5"));
         run.Run("key mouse", "wait 1", "key mouse", "wait 1", "click Ray", "wait 3", "key mouse", "wait 1", "key mouse", "wait 1");
