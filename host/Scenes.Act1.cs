@@ -234,6 +234,7 @@ public static partial class Scenes
         GameScene(b, -6f, 6f);
         Ambience<AudioLogic_A1_S2>(b, "A1_S2");
         Act1Door(b, "ToA1_S1", -5.5f, "A1_S1", 5f);
+        Act1Door(b, "ToA1_S3", 5.5f, "A1_S3", -13f);
         Interactable far = Clickable(b, "NoteDesk", 2f, Interactable.InteractType.ToObjectPosition, Interactable.HintType.ColorChange, MainCharacterController.MoveState.FaceIn);
         far.cursorType = CursorManager.CursorType.Grab;
         PuzzleInterface puzzle = Act1CloseUp(b, "NoteCloseUp", 100f);
@@ -259,7 +260,7 @@ public static partial class Scenes
     {
         GameScene(b, -6f, 6f);
         b.Get<LiHeuiController>();
-        Act1Door(b, "ToA1_S3", -5.5f, "A1_S3", 8f);
+        Act1Door(b, "ToA1_S3", -5.5f, "A1_S3", 12.5f);
         A1_S4_Savable savable = b.Add<A1_S4_Savable>("A1_S4_Savable", s => s.phoneStopRinging = Global<SavableBoolean>("A1_S4_phonePicked"));
         Interactable far = Clickable(b, "Phone", 2f, Interactable.InteractType.ToObjectPosition, Interactable.HintType.ColorChange, MainCharacterController.MoveState.FaceIn);
         // The receiver rests at y 2.8 (where the hang-up puts it back); the dial below it. Each hole lies its turn to
@@ -325,7 +326,8 @@ public static partial class Scenes
             g.questionMark = b.Obj("MainGate.QuestionHint", gate.transform);
         });
         Pickup(b, "WireCutter", 0f);
-        Act1Door(b, "ToA1_S6", 5.5f, "A1_S6", 0f);
+        Act1Door(b, "ToA1_S6", 5.5f, "A1_S6", -5f);
+        Act1Door(b, "ToA1_S3", -5.5f, "A1_S3", -7f);
         b.Add<A1_S5_GhostLogic>("GhostLogic", l =>
         {
             l.allSavable = savable;
@@ -344,15 +346,17 @@ public static partial class Scenes
         }
     }
 
-    // A1_S3's act 1 pieces: the phone's ring from the principal's door, the stair gate's lock close-up and its clues,
-    // the janitor door, the bulb, the ghosts after A1_S11.
+    // A1_S3's act 1 pieces: the phone's ring from the principal's door (past the monster's reach), the door back to
+    // A1_S2, the stair gate's lock close-up and its clues (the pages of A1_S1 and A1_S2, held on the way up), the
+    // janitor door, the bulb, the ghosts after A1_S11.
     static void Corridor(SceneBuilder b)
     {
         A1_S3_savable savable = b.Get<A1_S3_savable>();
         b.Get<LiHeuiController>();
         savable.A1_S4_phonePicked.defaultValue = false;
         savable.A1_S11_haveCameHere = Global<SavableBoolean>("A1_S11_haveCameHere");
-        TeleportScript principal = Act1Door(b, "PrincipalDoor", 9f, "A1_S4", -5f);
+        TeleportScript principal = Act1Door(b, "PrincipalDoor", 13f, "A1_S4", -5f);
+        Act1Door(b, "ToA1_S2", -13.5f, "A1_S2", 5f);
         AudioLogic_A1_S3 audio = b.Get<AudioLogic_A1_S3>();
         audio.principalDoor = audio.phoneDoor = principal.transform;
         AudioClip ring = Asset<AudioClip>("phoneRing");
@@ -385,8 +389,8 @@ public static partial class Scenes
             p.transform.position = new Vector3(p.transform.position.x, p.transform.position.y, 0f);
             p.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(0.6f, 0.6f);
         }
-        stair.diceNote = Page("DiceRecord");
-        stair.yijingNote = Page("A1_S12_Note");
+        stair.diceNote = Page("WeiPage");
+        stair.yijingNote = Page("PrincipalNote");
         stair.unlockedMessage = Remark(b, "Stair.unlockedMessage");
         stair.failedToUnlockMessage = Remark(b, "Stair.failedToUnlockMessage");
         stair.notEnoughClueMessage = Remark(b, "Stair.notEnoughClueMessage");

@@ -78,6 +78,7 @@ public static partial class Scenes
         });
         logic.liheuiDialogue = Talk(b, "Sink.liheuiDialogue", audio.startBuzzSound, logic.SwitchFangFace, logic.CrackMirror, logic.GotKeyChangeSavable);
         Leave(b, "ToHallway", 7f, "A1_S9", -7f);
+        Leave(b, "ToA1_S7", -7.5f, "A1_S7", 5f);
     }
 
     // A dice spot of A1_S8, A1_S11 or A1_S13 at x: its lines, the three dice.
@@ -109,6 +110,7 @@ public static partial class Scenes
             l.unlockItem = Item("HallWayKey");
             l.unlockDoorMessage = Lines(b, "RightDoor.unlockDoorMessage");
         });
+        Leave(b, "ToA1_S8", -7.5f, "A1_S8", 6.5f);
         Interactable back = Door(b, "BackDoor", -3f, Interactable.InteractType.ToObjectPosition);
         // The back door's teleport, on an object of its own that no click reaches (its Start hooks its own Interactable).
         b.Add<Interactable>("BackDoorTeleport").GetComponent<Collider2D>().enabled = false;
@@ -183,6 +185,7 @@ public static partial class Scenes
         b.Add<SimpleNoteGrabber>("Note", g => { g.interactable = note; g.note = Page("A1_S12_Note"); g.NoteOb = note.gameObject; });
         b.Add<A1_S12_note_logic>("NoteLogic", l => { l.noteOb = note.gameObject; l.noteGrabber = b.Get<SimpleNoteGrabber>(); });
         Leave(b, "ToGamble", 7f, "A1_S13", -7f);
+        Leave(b, "ToHallway", -7.5f, "A1_S9", 4.5f);
     }
 
     // A1_S13: the last dice spot and the gamble bowl with its close-up.
@@ -222,6 +225,7 @@ public static partial class Scenes
             foreach (string n in new[] { "1", "2", "3" }) typeof(A1_S13_GambleLogic).GetField("teethNear" + n).SetValue(l, b.Obj("TeethNear" + n, bowl.transform));
         });
         Leave(b, "ToBars", 7.5f, "A1_S14", -7f);
+        Leave(b, "ToA1_S12", -7.5f, "A1_S12", 6.5f);
     }
 
     // A2_S0, the demo's end: the outro, the demo marked done, the logo, then the title.

@@ -156,8 +156,8 @@ public static partial class Scenes
     }
 
     // The flags scenes 13 and 14 share (one id each). The core's register of the game's items and pages (what a save
-    // names) and its item bar's slots; its often used sounds (item found, page, save, the player's breath, heartbeat,
-    // hits, deaths). The yes/no bubbles: a bubble over each character, the core's pool of bubble interfaces with their
+    // names) and its item bar's slots (slot 0 the notebook's, and one for each item held at once in act 1); its often
+    // used sounds (item found, page, save, the player's breath, heartbeat, hits, deaths). The yes/no bubbles: a bubble over each character, the core's pool of bubble interfaces with their
     // Yes and No options, seen by the core's UI camera on the UI layer.
     static partial void PrepareDoors(SceneBuilder b, Component c)
     {
@@ -193,9 +193,9 @@ public static partial class Scenes
         if (items != null && items.nodes == null)
         {
             items.nodes = new List<ItemUINode>();
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < 8; i++)
             {
-                GameObject slot = b.Obj("ItemSlot" + i, items.transform, -3f + 2f * i, -4f);
+                GameObject slot = b.Obj("ItemSlot" + i, items.transform, -7f + 2f * i, -4f);
                 items.nodes.Add(b.Add<ItemUINode>(slot.name, n =>
                 {
                     n.manager = items;

@@ -21,18 +21,19 @@ public class Act1EndTests
 
     // Clicks an object, waits while the player walks there, then clicks through what it says.
     static string Click(HostRun run, string name) { return Act(run, "click " + name); }
-    static string Act(HostRun run, string command)
+    static string Act(HostRun run, string command) { return Walk(run, command) + Until(run); }
+    static string Walk(HostRun run, string command)
     {
         string output = run.Run(command);
         for (int i = 0; i < 20 && GameStateManager.CurrentState == State.Playing; i++) output += run.Run("wait 0.5");
-        return output + Until(run);
+        return output;
     }
 
     static string Items() { return string.Join(", ", GameCore.instance.itemManager.myItems.Select(i => i.name)); }
     static float Count() { return VariableManager.JsonRecord["float_A1_S13_diceCount"].f; }
 
-    // J51's first half: the dice, the sink's key (its flag read in A1_S5), the right door by drag, the back door to
-    // A1_S11, whose visit flag A1_S3 and A1_S9 read.
+    // J51's first half: the dice, the sink's key (its flag read in A1_S5), the right door by drag to A1_S12 and back,
+    // the back door to A1_S11, whose visit flag A1_S9 reads; the way back by the doors to A1_S5.
     [Fact]
     public void A1_S8AndS9DiceSinkKeyDoorsAndTheGhostPlacedAfterA1_S11()
     {
@@ -48,37 +49,44 @@ public class Act1EndTests
         Assert.True(VariableManager.JsonRecord["boolean_A1_S8_KeyGot"].b);
         Assert.Equal(128f, HostRun.Find<CameraFilterPack_TV_BrokenGlass>().Broken_Big);
         Assert.Contains("text: Sink.afterGetKeyDialogue", Click(run, "Sink"));
-        Assert.Contains("shown: Light yes, ltop_ight", run.Run("load A1_S8", "wait 3", "show Light"));
-        Assert.Contains("shown: brokenMirror yes", run.Run("show brokenMirror"));
-        Assert.Contains("shown: GhostA yes", run.Run("load A1_S5", "wait 3", "show GhostA"));
 
-        Assert.Contains("shown: GhostModule no", run.Run("load A1_S9", "wait 3", "show GhostModule"));
+        Assert.Contains("shown: GhostModule no", run.Through("ToHallway") + run.Run("show GhostModule"));
         Assert.Contains("text: ItemManager.DefaultID", run.Run("drag Dice1 RightDoor", "wait 4") + Until(run));
         Assert.Contains("text: RightDoor.unlockDoorMessage", run.Run("drag HallWayKey RightDoor", "wait 4") + Until(run));
         Assert.Equal("Dice1", Items());
         Assert.Contains("shown: RightDoorOpen yes", run.Run("show RightDoorOpen"));
+        Assert.Contains("scene loaded: A1_S12", run.Through("RightDoorOpen"));
+        Assert.Contains("scene loaded: A1_S9", run.Through("ToHallway"));
         string back = Click(run, "BackDoor") + run.Run("key mouse", "wait 3");
         Assert.Contains("text: BackDoor.dialogue", back);
         Assert.Contains("scene loaded: A1_S11", back);
 
         Assert.True(VariableManager.JsonRecord["boolean_A1_S11_haveCameHere"].b);
-        Assert.Contains("shown: A1_S3_Ghosts yes", run.Run("load A1_S3", "wait 3", "show A1_S3_Ghosts"));
         // The key the prologue's viewer gives (A1_S10's key flag), as that scene leaves it: the ghost module comes on.
         new SavableBoolean { id = "A1_S10_keyGot", IsGlobal = true }.Value = true;
-        Assert.Contains("shown: GhostModule yes", run.Run("load A1_S9", "wait 3", "show GhostModule"));
+        Assert.Contains("shown: GhostModule yes", run.Through("ToHallway") + run.Run("show GhostModule"));
         Assert.Equal(new Vector3(7.72f, 1.72f, 0f), HostRun.Find<A1_S9_GhostLogic>().ghostOb.transform.localPosition);
+        // Back by the doors: A1_S8's light and mirror as the key left them, A1_S5's ghosts, A1_S3's.
+        string washroom = run.Through("ToA1_S8") + run.Run("show Light", "show brokenMirror");
+        Assert.Contains("shown: Light yes, ltop_ight", washroom);
+        Assert.Contains("shown: brokenMirror yes", washroom);
+        Assert.Contains("shown: GhostA yes", run.Through("ToA1_S7") + run.Through("ToA1_S6") + run.Through("ToA1_S5") + run.Run("show GhostA"));
     }
 
-    // The dice count steps 0 to 3 over A1_S8, A1_S11, A1_S13 with one die held; A1_S11's door opens A1_S10's back
-    // door; the bowl's question (no: nothing; yes: the roll), its close-up; saved and continued, all kept; the note that
-    // follows the bowl in A1_S12.
+    // The dice count steps 0 to 3 over A1_S8, A1_S11, A1_S13 (reached by the doors) with one die held; A1_S11's door
+    // opens A1_S10's back door; the bowl's question (no: nothing; yes: the roll), its close-up; the note that follows the
+    // bowl in A1_S12; on by the doors to A1_S17's save point, saved and continued, all kept.
     [Fact]
     public void DiceOverThreeScenesThenTheBowlAndTheNote()
     {
         HostRun run = new HostRun("A1_S8");
         run.Run("wait 3");
         Click(run, "DiceSpot");
-        run.Run("load A1_S11", "wait 3");
+        Click(run, "Sink");
+        run.Through("ToHallway");
+        Act(run, "drag HallWayKey RightDoor");
+        Click(run, "BackDoor");
+        run.Run("key mouse", "wait 3");
         Assert.Contains("items: Dice2", Click(run, "DiceSpot"));
         Assert.Equal("Dice2", Items());
         Assert.Equal(2, Count());
@@ -95,9 +103,10 @@ public class Act1EndTests
         Assert.Contains("scene loaded: A1_S10", door);
         Assert.DoesNotContain("text: HealthCenterDoor.openDoor", door);
 
-        run.Run("load A1_S12", "wait 3");
-        Assert.Contains("shown: Note no", run.Run("show Note"));
-        run.Run("load A1_S13", "wait 3");
+        run.Through("BackDoorOpen");
+        run.Through("ToHallway");
+        Assert.Contains("shown: Note no", run.Through("RightDoorOpen") + run.Run("show Note"));
+        run.Through("ToGamble");
         Assert.Contains("text: GambleLogic.notEnoughDiceDialogue.0", run.Run("drag Dice2 FarBowl", "wait 6"));
         Until(run);
         run.Run("wait 3");
@@ -113,17 +122,19 @@ public class Act1EndTests
         foreach (string seen in new[] { "sound: diceRollSound", "text: GambleLogic.afterThrowDiceDialogue.0", "pages: DiceRecord", "items: Pine, EmptyBowl" })
             Assert.Contains(seen, bowl);
         Assert.Contains("shown: FarBowl no", run.Run("show FarBowl"));
+        Assert.Contains("pages: DiceRecord, A1_S12_Note", run.Through("ToA1_S12") + Click(run, "Note"));
+        Assert.Contains("shown: Note no", run.Run("show Note"));
 
-        // Saved at the act's next save point (A1_S17's), continued from the title: the count, the page, the bowl kept.
-        Assert.Contains("sound: save", run.Run("load A1_S17", "wait 3", "click SavePoint", "wait 2", "click Yes", "wait 2"));
+        // On to the act's next save point (A1_S17's), saved, continued from the title: the count, the pages, the bowl kept.
+        string on = run.Through("ToGamble") + run.Through("ToBars") + run.Through("ToDesk") + run.Through("ToNext") + run.Through("ToChase");
+        Assert.Contains("scene loaded: A1_S17", on);
+        Assert.Contains("sound: save", Walk(run, "click SavePoint") + run.Run("wait 2", "click Yes", "wait 2"));
         run = new HostRun("MainMenu", run.SaveFolder);
         string resumed = run.Run("wait 4", "click Continue", "wait 6", "load A1_S13", "wait 3", "show FarBowl");
-        foreach (string seen in new[] { "scene loaded: A1_S17", "items: Pine, EmptyBowl", "pages: DiceRecord", "shown: FarBowl no" })
+        foreach (string seen in new[] { "scene loaded: A1_S17", "items: Pine, EmptyBowl", "pages: DiceRecord, A1_S12_Note", "shown: FarBowl no" })
             Assert.Contains(seen, resumed);
         Assert.Equal(3, Count());
-        run.Run("load A1_S12", "wait 3");
-        Assert.Contains("pages: DiceRecord, A1_S12_Note", Click(run, "Note"));
-        Assert.Contains("shown: Note no", run.Run("show Note"));
+        Assert.Contains("shown: Note no", run.Run("load A1_S12", "wait 3", "show Note"));
     }
 
     // J03: in "ch", the card signed and the demo finished, the title's newspaper shows the picture, the name and the

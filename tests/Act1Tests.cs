@@ -113,7 +113,7 @@ public class Act1Tests
         Assert.True(GameCore.instance.mainCharacterController.transform.position.x > 4f);
     }
 
-    // J49, A1_S2: the far object opens the note's close-up; the page taken, the "?" is gone, also on reload.
+    // J49, A1_S2: the far object opens the note's close-up; the page taken, the "?" is gone, also back from A1_S3.
     [Fact]
     public void A1_S2TheDeskOpensTheNoteWhoseTakingHidesTheHint()
     {
@@ -127,11 +127,13 @@ public class Act1Tests
         Assert.Equal(GameStateManager.GameState.Playing, GameStateManager.CurrentState);
         Assert.Contains("shown: NoteDesk.QuestionHint no", run.Run("show NoteDesk.QuestionHint"));
         Assert.Equal(CursorManager.CursorType.Check, HostRun.Find<A1_S2_questionHint>().farInteractable.cursorType);
-        Assert.Contains("shown: NoteDesk.QuestionHint no", run.Run("load A1_S2", "wait 3", "show NoteDesk.QuestionHint"));
+        Assert.Contains("scene loaded: A1_S3", run.Through("ToA1_S3"));
+        Assert.Contains("scene loaded: A1_S2", run.Through("ToA1_S2"));
+        Assert.Contains("shown: NoteDesk.QuestionHint no", run.Run("show NoteDesk.QuestionHint"));
     }
 
     // The stair gate's lock: no wheel turns without both clue pages; with them a click steps a wheel, 8 wraps to 1, a
-    // wrong code does nothing and unlockNumber opens the gate for good.
+    // wrong code does nothing and unlockNumber opens the gate for good: the way up to A1_S5 and down again.
     [Fact]
     public void TheLocksWheelsStepWrapAndOpenOnlyOnTheCode()
     {
@@ -160,20 +162,22 @@ public class Act1Tests
         // The bulb broke on the way to the gate; walking back under it, it stays quiet.
         Assert.DoesNotContain("bulbBreak", run.Run("hold D", "wait 2.5", "release D"));
         Assert.True(GameCore.instance.mainCharacterController.transform.position.x > -3f);
-        Assert.Contains("shown: GoUpstair yes", run.Run("load A1_S3", "wait 2", "show GoUpstair"));
-        Assert.Contains("scene loaded: A1_S5", run.Run("key mouse1", "click GoUpstair", "wait 6"));
+        Assert.Contains("scene loaded: A1_S5", run.Run("key mouse1") + run.Through("GoUpstair"));
+        Assert.Contains("scene loaded: A1_S3", run.Through("ToA1_S3"));
+        Assert.Contains("shown: GoUpstair yes", run.Run("show GoUpstair"));
     }
 
     // J49, A1_S3's principal door into A1_S4: the phone's close-up and its first lines; a finger hole dragged to the stop turns the dial, which
     // springs back; the receiver: pickup, static, lines, hang-up, jump scare, closes. The pickup, written as A1_S4's
-    // phoneStopRinging (its only writer), is read in A1_S3 as A1_S4_phonePicked: the ring stops there.
+    // phoneStopRinging (its only writer), is read in A1_S3 as A1_S4_phonePicked: back by the door, the ring has stopped,
+    // and the player comes in out of the monster's reach.
     [Fact]
     public void ThePhonesDialTurnsAndItsPickupStopsTheCorridorsRing()
     {
         HostRun run = new HostRun("A1_S3");
         Assert.Contains("sound: phoneRing", run.Run("wait 2"));
         // Breath held, the corridor's monster passes by; the principal's door leads to A1_S4.
-        string entered = run.Run("key mouse1", "hold D", "wait 6", "release D", "click PrincipalDoor", "wait 6");
+        string entered = run.Run("key mouse1", "hold D", "wait 6", "release D") + run.Through("PrincipalDoor");
         Assert.Contains("scene loaded: A1_S4", entered);
         Assert.Contains("sound: A1_S4.Envir", entered);
         Assert.Contains("text: Phone.FirstTimeDialogue", run.Run("click Phone", "wait 8") + Until(run, GameStateManager.GameState.Puzzle));
@@ -188,11 +192,14 @@ public class Act1Tests
             "text: Phone.afterPickUpDialogue2", "sound: hangUpSound", "sound: jumpScare" })
             Assert.Contains(seen, picked);
         Assert.False(phone.phonePuzzle.gameObject.activeInHierarchy);
-        Assert.DoesNotContain("phoneRing", run.Run("load A1_S3", "wait 3"));
+        string back = run.Through("ToA1_S3") + run.Run("wait 3", "state");
+        Assert.DoesNotContain("phoneRing", back);
+        Assert.DoesNotContain("Exception", back);
+        Assert.Contains("HP 100", back);
     }
 
     // J49, A1_S3's janitor door: another item gets the default line; the paint thinner a bubble, its sound, a fade and
-    // the open door, also on reload. The ghosts show only after A1_S11's visit.
+    // the open door, also back from A1_S2. The ghosts show only after A1_S11's visit.
     [Fact]
     public void ThePaintThinnerOpensTheJanitorDoor()
     {
@@ -209,13 +216,14 @@ public class Act1Tests
         Assert.Contains("shown: JanitorDoorOpen yes", run.Run("show JanitorDoorOpen"));
         // A1_S11's visit, saved there under its own name, shows the corridor's ghosts.
         VariableManager.JsonRecord.SetField("boolean_A1_S11_haveCameHere", true);
-        string reloaded = run.Run("load A1_S3", "wait 2", "show JanitorDoorLocked", "show A1_S3_Ghosts");
+        Assert.Contains("scene loaded: A1_S2", run.Through("ToA1_S2"));
+        string reloaded = run.Through("ToA1_S3") + run.Run("show JanitorDoorLocked", "show A1_S3_Ghosts");
         Assert.Contains("shown: JanitorDoorLocked no", reloaded);
         Assert.Contains("shown: A1_S3_Ghosts yes", reloaded);
     }
 
     // J50, A1_S5: the gate stops the walk; a click: the check bubble; another item: the default line; the wire cutter:
-    // bubble, cutter gone, cut sound, the gate open and the walk passes, also on reload. A1_S8's sink key shows both ghosts.
+    // bubble, cutter gone, cut sound, the gate open and the walk passes, also back from A1_S6. A1_S8's sink key shows both ghosts.
     [Fact]
     public void TheWireCutterOpensTheMainGate()
     {
@@ -236,11 +244,12 @@ public class Act1Tests
         Assert.Contains("shown: MainGate yes, metal_doorC_open", run.Run("show MainGate"));
         run.Run("hold D", "wait 5", "release D");
         Assert.True(GameCore.instance.mainCharacterController.transform.position.x > 4f);
-        Assert.Contains("shown: MainGate yes, metal_doorC_open_stay", run.Run("load A1_S5", "wait 2", "show MainGate"));
-        run.Run("hold D", "wait 8", "release D");
-        Assert.True(GameCore.instance.mainCharacterController.transform.position.x > 4f);
+        Assert.Contains("scene loaded: A1_S6", run.Through("ToA1_S6"));
+        Assert.Contains("shown: MainGate yes, metal_doorC_open_stay", run.Through("ToA1_S5") + run.Run("show MainGate"));
+        run.Run("hold A", "wait 5", "release A");
+        Assert.True(GameCore.instance.mainCharacterController.transform.position.x < 2f);
         // Past the gate the way leads on through A1_S6 and A1_S7 to A1_S8.
-        string on = run.Run("click ToA1_S6", "wait 4", "click ToA1_S7", "wait 9", "click ToA1_S8", "wait 9");
+        string on = run.Through("ToA1_S6") + run.Through("ToA1_S7") + run.Through("ToA1_S8");
         foreach (string scene in new[] { "A1_S6", "A1_S7", "A1_S8" }) Assert.Contains("scene loaded: " + scene, on);
     }
 }

@@ -27,6 +27,14 @@ public class HostRun
         return Output.ToString().Substring(from);
     }
 
+    // Clicks a door, then waits while the player walks there and the next scene fades in.
+    public string Through(string door)
+    {
+        string output = Run("click " + door);
+        for (int i = 0; i < 60 && !output.Contains("scene loaded"); i++) output += Run("wait 0.5");
+        return output + Run("wait 2");
+    }
+
     public static T Find<T>() where T : Object { return Object.FindObjectOfType<T>(); }
 
     // A copy of Assets whose config selects Chinese, with the player it names.

@@ -67,18 +67,18 @@ public class ItemsTests
         Assert.Equal(GameStateManager.GameState.Playing, GameStateManager.CurrentState);
     }
 
-    // Slot 0 is the notebook's: other items start from slot 1.
+    // Slot 0 is the notebook's: other items start from slot 1, and a fourth one still shows.
     [Fact]
     public void SlotZeroIsKeptForTheNotebook()
     {
         HostRun run = new HostRun("Scene14_HealthCenter");
         ItemManager items = GameCore.instance.itemManager;
-        items.myItems.Add(items.allItems.First(i => i.name == "Bandage"));
-        run.Run("wait 1");
+        items.myItems.AddRange(new[] { "Bandage", "Key", "IronBar", "Pill" }.Select(n => items.allItems.First(i => i.name == n)));
+        Assert.Contains("bar: Bandage, Key, IronBar, Pill", run.Run("wait 1", "mouse 400 10", "wait 1"));
         Assert.False(items.nodes[0].Sprite.enabled);
         Assert.Equal("Bandage", items.nodes[1].itemInterface.name);
         items.myItems.Insert(0, items.notebook);
-        run.Run("wait 1");
+        Assert.Contains("bar: Notebook, Bandage, Key, IronBar, Pill", run.Run("wait 1"));
         Assert.Equal(new[] { "Notebook", "Bandage" }, items.nodes.Take(2).Select(n => n.itemInterface.name));
     }
 
