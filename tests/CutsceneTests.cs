@@ -21,8 +21,8 @@ public class CutsceneTests
         string before = run.Run("wait 3", "wait 3");
         Assert.Contains("sound: WakeUpMusic", before);
         Assert.Contains("sound: ChairCreak", before);
-        Assert.Contains("text: #Scene1.WakeUp", before);
-        Assert.DoesNotContain("Wake up. Class is over.", before);
+        Assert.DoesNotContain("#Scene1", before);
+        Assert.Equal(1, Count(before, "text: Wake up. Class is over."));
         Assert.Equal(new Vector3(2f, -1f, 0f), GameObject.Find("ChalkDust(Clone)").transform.position);
         Assert.False(Part<SpriteRenderer>("PlayerShadow").enabled);
         string after = run.Run("key mouse", "wait 8", "state");
@@ -31,7 +31,7 @@ public class CutsceneTests
         Assert.Contains("isIntroEnded\":true", after);
         Assert.True(Part<SpriteRenderer>("PlayerShadow").enabled);
         string all = before + after;
-        Assert.Equal(1, Count(all, "text: Wake up. Class is over."));
+        Assert.Equal(2, Count(all, "text: Wake up. Class is over."));
         Assert.Equal(1, Count(all, "Debug.Log: Save Game Data"));
         Assert.Equal(0, Count(all, "text: Wake up. Class is over"));
         Assert.Equal(2, Count(all, "sound: RayHum"));
