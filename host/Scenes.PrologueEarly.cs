@@ -16,10 +16,10 @@ public static partial class Scenes
                 // The class dream: a cutscene that plays by itself (music, the instructor's voice), then Wei wakes in Scene 1.
                 b.Add<Scene0_hideHandLogic>("HideHand", h => h.fakeHand = b.Obj("FakeHand", null, 1f, -1f));
                 b.Add<WeisClassLogic>("WeisClass");
-                AudioLogic_S00 s00 = b.Add<AudioLogic_S00>("AudioLogic_S00", a => a.instructorSound = b.Add<AudioSource>("Instructor", s => { s.playOnAwake = false; s.volume = 0f; }));
+                AudioLogic_S00 s00 = b.Add<AudioLogic_S00>("AudioLogic_S00", a => a.instructorSound = b.Add<AudioSource>("Instructor", s => { s.clip = Asset<AudioClip>("instructorSound"); s.loop = true; s.volume = 0f; }));
                 USSequencer lesson = Sequence(b, "ClassSequence", 10f);
                 Event<USSendMessageEvent>(b, lesson, "PlayBGM", 0.5f, e => { e.receiver = s00.gameObject; e.action = "playBGM"; });
-                Event<USSendMessageEvent>(b, lesson, "Instructor", 2f, e => { e.receiver = s00.gameObject; e.action = "turnOnInstructor"; });
+                Event<USSendMessageEvent>(b, lesson, "TurnOnInstructor", 2f, e => { e.receiver = s00.gameObject; e.action = "turnOnInstructor"; });
                 Event<USSendMessageChangeSceneEvent>(b, lesson, "ToWeiClassroom", 9f, e =>
                 {
                     e.levelName = "Scene1_WeiClassroom";
@@ -51,6 +51,7 @@ public static partial class Scenes
                     f.newPage = Page("FlowerPage");
                     b.None(f, "savable2");
                 });
+                b.Obj("flowerDead").SetActive(false);
                 Interactable box = Spot(b, "MetalBox", 2f);
                 USSequencer openGate = Sequence(b, "OpenGateSequence", 5f);
                 TeleportScript way = Way(b, "ToCorridor", 6.5f, "Scene3_Corridor", 5f);
@@ -80,7 +81,7 @@ public static partial class Scenes
                     f.newPage = Page("FlowerPage");
                     b.None(f, "savable");
                 });
-                b.Obj("FlowerDead").SetActive(false);
+                b.Obj("flowerDead").SetActive(false);
                 break;
             case "Scene10_BigHallStorage":
                 Storage(b);

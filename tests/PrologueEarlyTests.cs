@@ -13,10 +13,12 @@ public class PrologueEarlyTests
         HostRun run = new HostRun("MainMenu");
         string dream = run.Run("wait 4", "click Start", "wait 6");
         Assert.Contains("scene loaded: Scene0_Classroom", dream);
+        Assert.Contains("sound: instructorSound", dream);
         Assert.Equal(State.Animating, GameStateManager.CurrentState);
         float x = PlayerX;
         Assert.Contains("sound: bgm_Scene0_Theme", dream + run.Run("click Path.End", "wait 1"));
         Assert.Equal(x, PlayerX, 2);
+        Assert.Equal(0.5f, HostRun.Find<AudioLogic_S00>().instructorSound.volume);
 
         string wake = run.Run("wait 14", "click FakeWei", "wait 12");
         Assert.Contains("scene loaded: Scene1_WeiClassroom", wake);
@@ -64,6 +66,8 @@ public class PrologueEarlyTests
         Assert.False(Shown("IronGate"));
         Assert.True(Shown("coverOpen"));
 
+        Assert.Contains("shown: flowerDead no", run.Run("show flowerDead"));
+        Assert.Contains("shown: flowerDead no", run.Run("load Scene16_Storage", "wait 3", "show flowerDead", "load Scene2_SchoolGate", "wait 3"));
         Assert.DoesNotContain("pages:", run.Run("click Flower", "wait 5", "click No", "wait 1"));
         Assert.Contains("pages: FlowerPage", run.Run("click Flower", "wait 3", "click Yes", "wait 4"));
         run.Run("click NotebookExitLeft", "wait 1");
