@@ -115,7 +115,7 @@ public static partial class Scenes
             g.grandMomTriggerOB = grandMom.transform.parent.gameObject;
             g.grandmMomTrigger = grandMom;
             for (int i = 0; i < 15; i++) g.LampAnimatorList.Add(b.Add<Animator>("Lamp" + i));
-            for (int i = 0; i < 9; i++) g.LampSoundList.Add(b.Add<AudioSource>("Lamp" + i, a => a.playOnAwake = false));
+            for (int i = 0; i < 9; i++) g.LampSoundList.Add(b.Add<AudioSource>("Lamp" + i, a => { a.playOnAwake = false; a.clip = Asset<AudioClip>("LampShut" + i); }));
             g.switchInteractable = lightSwitch;
             g.switchObservableBefore = b.Add<Observable>(b.Obj("LightSwitch.Before", lightSwitch.transform).name, o => o.interactable = lightSwitch);
             g.switchObservableAfter = b.Add<Observable>(b.Obj("LightSwitch.After", lightSwitch.transform).name, o => o.interactable = lightSwitch);

@@ -94,6 +94,7 @@ public class DoorsTests
         Assert.True(zone.activeInHierarchy);
         string fired = run.Run("hold A", "wait 3", "release A", "wait 5");
         Assert.Contains("text: The lights... what happened?", fired);
+        Assert.All(Enumerable.Range(0, 9), i => Assert.Contains("sound: LampShut" + i, fired));
         Assert.False(zone.activeInHierarchy);
 
         // A one-time zone (the night corridor's, shown with the bandage) stays spent after a reload.
