@@ -70,6 +70,21 @@ public class SoundTests
         Assert.Equal(0f, bus);
     }
 
+    // J35: the breath held, the SFX bus follows the core's curve (the catalogue's runs straight from -80 dB at no breath to 0 dB at 70).
+    [Fact]
+    public void HeldBreathsSfxBusFollowsTheCurve()
+    {
+        HostRun run = new HostRun("Scene14_HealthCenter");
+        run.Run("wait 3", "key mouse1");
+        float bus;
+        foreach (string wait in new[] { "wait 6", "wait 4" })
+        {
+            run.Run(wait);
+            Audio.mainMixer.GetFloat("MainSFXVol", out bus);
+            Assert.Equal(-80f + 80f * Player.BreathValue / 70f, bus, 1f);
+        }
+    }
+
     static LittleCanMonsterController Monster { get { return HostRun.Find<LittleCanMonsterController>(); } }
     static GG_01_grandmaLogic Grandma { get { return HostRun.Find<GG_01_grandmaLogic>(); } }
 

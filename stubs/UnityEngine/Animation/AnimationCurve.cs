@@ -32,7 +32,7 @@ namespace UnityEngine
     [Serializable]
     public class AnimationCurve
     {
-        readonly List<Keyframe> keyList = new List<Keyframe>();
+        List<Keyframe> keyList = new List<Keyframe>();
 
         public AnimationCurve()
         {
