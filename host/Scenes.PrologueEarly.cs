@@ -132,9 +132,11 @@ public static partial class Scenes
             l.rainCoatInteractable.enabled = false;
             l.rainCoatCollider = l.rainCoatInteractable.GetComponent<BoxCollider2D>();
             l.playerAnimator = b.Get<MainCharacterController>().animator = b.Add<Animator>("Player");
+            l.playerAnimator.controller.AddStateEndMessage("TurnOnLight", "TurnOnLight");
             l.openLampPos = b.Obj("Lamp.Stand", null, 2.5f, -2f).transform;
             foreach (string field in new[] { "postInteractable", "stoveInteractable", "KauMailNoteInteractable" }) b.None(l, field);
         });
+        b.Add<AudioActorAnim>("Player");
         PlayerTouchTrigger mop = Trigger(b, "MopTrigger", -2f);
         mop.transform.parent.gameObject.SetActive(true);
         b.Add<Scene4BroomLogic>("Mop", m => { m.trigger = mop; m.mopAnimator = b.Add<Animator>("Mop"); });

@@ -87,7 +87,7 @@ public class PrologueEarlyTests
         Assert.Contains("text: IronBar.firstTimeCheckDatas", dark);
         Assert.DoesNotContain("items: IronBar", dark);
         Assert.False(Shown("MopTrigger"));
-        run.Run("click IronBar", "wait 1", "click Lamp", "wait 8");
+        Assert.Contains("sound: LightSwitch", run.Run("click IronBar", "wait 1", "click Lamp", "wait 8"));
         Assert.Equal(State.Playing, GameStateManager.CurrentState);
         Assert.Contains("lightOn\":true", VariableManager.JsonRecord.ToString());
         Assert.Contains("items: IronBar", run.Run("click IronBar", "wait 5"));
