@@ -28,6 +28,14 @@ public static partial class Scenes
             a.controller.SetStateClip("grab", 2f, false);
             a.controller.defaultState = "walk";
         });
+        // Its body's walk cycle: a step on the glass each cycle (the clip's event).
+        b.Add<instructorGlassSoundScript>(b.Obj("instructor", ghost.transform).name, g => g.glassSteps = new[] { Asset<AudioClip>("glassStep1"), Asset<AudioClip>("glassStep2") });
+        b.Add<Animator>("instructor", a =>
+        {
+            a.controller.SetStateClip("walk", 0.8f, true);
+            a.controller.AddStateEndMessage("walk", "playGlassSound");
+            a.controller.defaultState = "walk";
+        });
         b.Add<a1_s17_ghost_chase_logic>("ChaseLogic", l =>
         {
             l.ghostOb = ghost;

@@ -31,7 +31,7 @@ public class Act1ChaseTests
         HostRun run = new HostRun("A1_S17");
         Assert.Contains("sound: A1_S17.Envir", run.Run("wait 3"));
         string door = TryTheDoor(run);
-        foreach (string seen in new[] { "text: TutorDoor.tryOpenDoorDialogue", "sound: chantingSound", "sound: instructorBGM", "game state: Playing" })
+        foreach (string seen in new[] { "text: TutorDoor.tryOpenDoorDialogue", "sound: chantingSound", "sound: glassStep", "sound: instructorBGM", "game state: Playing" })
             Assert.Contains(seen, door);
         Assert.Equal(0f, HostRun.Find<Com.LuisPedroFonseca.ProCamera2D.ProCamera2D>().OverallOffset.x, 2);
         Assert.Contains("shown: ExtendedHallway yes", run.Run("show ExtendedHallway"));
