@@ -210,7 +210,9 @@ public class ItemUINode : MonoBehaviour
             {
                 if(itemInterface.dragToScene != null)
                 {
-                    Vector3 pos = transform.position;
+                    // The release point on the scene: where the icon is in the UI camera's view, seen
+                    // through the main camera.
+                    Vector3 pos = GameCore.instance.mainCameraControl.camera.ViewportToWorldPoint(manager.uicamera.WorldToViewportPoint(transform.position));
                     // The icon goes back to its slot at once; the release point kept in pos
                     // decides where the item appears if the puzzle check passes.
                     transform.position = InitPos;

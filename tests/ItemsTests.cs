@@ -172,6 +172,18 @@ public class ItemsTests
         Assert.Empty(Object.FindObjectsOfType<AiGrass>());
     }
 
+    // J28, with the camera away from 0: grass and rice dropped on the ground land at the points they are dropped on.
+    [Fact]
+    public void DroppedItemsLandWhereTheyAreDropped()
+    {
+        HostRun run = new HostRun("A1_S3");
+        run.Run("wait 2", "click RicePickup", "wait 6", "click GrassPickup", "wait 6");
+        Assert.True(Camera.main.transform.position.x < -1f);
+        run.Run("drag Grass 4", "drag Rice -1", "wait 0.5");
+        Assert.Equal(4f, Object.FindObjectsOfType<AiGrass>().Single().transform.position.x, 1);
+        Assert.Equal(-1f, Object.FindObjectsOfType<FootTailRiceOnScene>().Single().transform.position.x, 1);
+    }
+
     // PuzzleItemCheckAction: in a puzzle a part that takes items passes and another not; in play an object's own
     // handler runs (the icon goes back), an object without one gets the default line, bare ground nothing.
     [Fact]
