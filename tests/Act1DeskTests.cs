@@ -54,7 +54,7 @@ public class Act1DeskTests
     }
 
     // The notebook before the blood does nothing; the blood blocks the doors until the notebook gives the page;
-    // the desk's state is kept on return.
+    // the desk's state is kept on return from A1_S14.
     [Fact]
     public void A1_S15TheBloodThenTheNotebookGiveTheDeskNote()
     {
@@ -72,7 +72,9 @@ public class Act1DeskTests
         run.Host.Click(GameCore.instance.noteBookManager.exitArea1.gameObject);
         Assert.Contains("shown: BlockFongDoorBack no", run.Run("wait 2", "show BlockFongDoorBack"));
         Assert.Equal(State.Puzzle, GameStateManager.CurrentState);
-        Assert.Contains("shown: BloodOnDesk yes", run.Run("load A1_S15", "wait 3", "show BloodOnDesk", "show BlockFongDoorFront"));
+        run.Run("key escape", "wait 3");
+        Assert.Contains("scene loaded: A1_S14", run.Through("ToBars"));
+        Assert.Contains("shown: BloodOnDesk yes", run.Through("ToDesk") + run.Run("show BloodOnDesk"));
         Assert.Equal(1f, HostRun.Find<A1_S15_BloodyDeskLogic>().bloodSpriteRenderer.color.a);
     }
 
