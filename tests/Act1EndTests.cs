@@ -66,7 +66,7 @@ public class Act1EndTests
         new SavableBoolean { id = "A1_S10_keyGot", IsGlobal = true }.Value = true;
         Assert.Contains("shown: GhostModule yes", run.Through("ToHallway") + run.Run("show GhostModule"));
         Assert.Equal(new Vector3(7.72f, 1.72f, 0f), HostRun.Find<A1_S9_GhostLogic>().ghostOb.transform.localPosition);
-        // Back by the doors: A1_S8's light and mirror as the key left them, A1_S5's ghosts, A1_S3's.
+        // Back by the doors: A1_S8's light and mirror as the key left them, A1_S5's ghosts.
         string washroom = run.Through("ToA1_S8") + run.Run("show Light", "show brokenMirror");
         Assert.Contains("shown: Light yes, ltop_ight", washroom);
         Assert.Contains("shown: brokenMirror yes", washroom);
