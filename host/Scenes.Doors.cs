@@ -157,8 +157,9 @@ public static partial class Scenes
 
     // The flags scenes 13 and 14 share (one id each). The core's register of the game's items and pages (what a save
     // names) and its item bar's slots (slot 0 the notebook's, and one for each item held at once in act 1); its often
-    // used sounds (item found, page, save, the player's breath, heartbeat, hits, deaths). The yes/no bubbles: a bubble over each character, the core's pool of bubble interfaces with their
-    // Yes and No options, seen by the core's UI camera on the UI layer.
+    // used sounds (item found, page, save, the player's breath, heartbeat, hits, deaths). The yes/no bubbles: a bubble
+    // over each character, the core's pool of bubble interfaces with their Yes and No options, seen by the core's UI
+    // camera on the UI layer.
     static partial void PrepareDoors(SceneBuilder b, Component c)
     {
         if ((c is MainCharacterController || c is RayController) && c.GetComponent<BubbleDialogueController>() == null)
