@@ -9,6 +9,7 @@ public class EngineCollection { }
 public class HostRun
 {
     public readonly StringWriter Output = new StringWriter();
+    readonly TextWriter writer; // Output under one lock: the save's continuation prints from the thread pool.
     public readonly GameHost Host;
     public readonly string SaveFolder;
 
@@ -16,15 +17,17 @@ public class HostRun
     public HostRun(string scene, string saveFolder = null, string assets = null)
     {
         SaveFolder = saveFolder ?? Directory.CreateTempSubdirectory().FullName;
-        Host = new GameHost(Output, SaveFolder, assets);
+        writer = TextWriter.Synchronized(Output);
+        Host = new GameHost(writer, SaveFolder, assets);
         Host.Load(scene);
     }
 
     public string Run(params string[] commands)
     {
-        int from = Output.ToString().Length;
+        int from;
+        lock (writer) from = Output.ToString().Length;
         foreach (string c in commands) Host.Command(c);
-        return Output.ToString().Substring(from);
+        lock (writer) return Output.ToString().Substring(from);
     }
 
     // Clicks a door, then waits while the player walks there and the next scene fades in.
