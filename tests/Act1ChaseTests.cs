@@ -106,9 +106,9 @@ public class Act1ChaseTests
 
     static string Close(HostRun run, NotebookManager book)
     {
-        int from = run.Output.ToString().Length;
+        int from = run.Text.Length;
         run.Host.Click(book.exitArea1.gameObject);
         run.Run("wait 2");
-        return run.Output.ToString().Substring(from);
+        return run.Text.Substring(from);
     }
 }

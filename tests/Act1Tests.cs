@@ -228,7 +228,7 @@ public class Act1Tests
     public void TheWireCutterOpensTheMainGate()
     {
         HostRun run = Saved("A1_S5", new[] { "boolean_A1_S8_KeyGot" }, "Razor");
-        Assert.Contains("sound: A1_S5.Envir", run.Output.ToString());
+        Assert.Contains("sound: A1_S5.Envir", run.Text);
         Assert.Contains("shown: MainGate.QuestionHint yes", run.Run("show MainGate.QuestionHint"));
         string ghosts = run.Run("show GhostA", "show GhostB");
         Assert.Contains("shown: GhostA yes", ghosts);

@@ -8,8 +8,8 @@ public class EngineCollection { }
 // Runs the host as a player would: a scene, then typed commands; collects what it prints.
 public class HostRun
 {
-    public readonly StringWriter Output = new StringWriter();
-    readonly TextWriter writer; // Output under one lock: the save's continuation prints from the thread pool.
+    readonly StringWriter output = new StringWriter();
+    readonly TextWriter writer; // output under one lock: the save's continuation prints from the thread pool.
     public readonly GameHost Host;
     public readonly string SaveFolder;
 
@@ -17,18 +17,20 @@ public class HostRun
     public HostRun(string scene, string saveFolder = null, string assets = null)
     {
         SaveFolder = saveFolder ?? Directory.CreateTempSubdirectory().FullName;
-        writer = TextWriter.Synchronized(Output);
+        writer = TextWriter.Synchronized(output);
         Host = new GameHost(writer, SaveFolder, assets);
         Host.Load(scene);
     }
 
     public string Run(params string[] commands)
     {
-        int from;
-        lock (writer) from = Output.ToString().Length;
+        int from = Text.Length;
         foreach (string c in commands) Host.Command(c);
-        lock (writer) return Output.ToString().Substring(from);
+        return Text.Substring(from);
     }
+
+    // All the run has printed, read under the writes' lock.
+    public string Text { get { lock (writer) return output.ToString(); } }
 
     // Clicks a door, then waits while the player walks there and the next scene fades in.
     public string Through(string door)

@@ -94,7 +94,7 @@ public class ItemsTests
         HostRun.Find<Scene13_GhostLogoic>().spyNote.SetActive(true);
         run.Host.Click(HostRun.Find<SimpleNoteGrabber_Floor>().gameObject);
         Assert.Contains("text: SpyNote", run.Run("wait 6"));
-        Assert.Contains("notebook: clue, SpyNote", run.Output.ToString());
+        Assert.Contains("notebook: clue, SpyNote", run.Text);
         string browse = Clicks(run, book.labels[0].collider, book.leftPageArea, book.leftPageArea, book.rightPageArea, book.exitArea1);
         Assert.Equal(new[] { "note, BoxPage", "note, IDPage", "note, BoxPage", "closed" }, browse.Split('\n').Where(l => l.StartsWith("notebook: ")).Select(l => l.Substring(10)));
         Assert.Contains("sound: save", run.Run("wait 2", "click SavePoint", "wait 3", "click Yes", "wait 2"));
@@ -105,13 +105,13 @@ public class ItemsTests
 
     static string Clicks(HostRun run, params Collider2D[] targets)
     {
-        int from = run.Output.ToString().Length;
+        int from = run.Text.Length;
         foreach (Collider2D c in targets)
         {
             run.Host.Click(c.gameObject);
             run.Run("wait 1");
         }
-        return run.Output.ToString().Substring(from);
+        return run.Text.Substring(from);
     }
 
     // J31, in Chinese with no player named: cancel keeps the card; "abc" and "go 1" confirmed are saved full-width, the

@@ -84,7 +84,7 @@ public class PrologueLateTests
         Assert.True(LampOut(8) && !LampOut(7)); // seven at once, then one per 0.5 s
         run.Run("wait 0.55");
         Assert.True(LampOut(7) && !LampOut(6));
-        string dark = run.Output.ToString() + run.Run("wait " + (4.45f - steps * 0.1f).ToString(System.Globalization.CultureInfo.InvariantCulture), "release D", "click LightSwitch", "wait 3");
+        string dark = run.Text + run.Run("wait " + (4.45f - steps * 0.1f).ToString(System.Globalization.CultureInfo.InvariantCulture), "release D", "click LightSwitch", "wait 3");
         Assert.Contains("text: The lights... what happened?", dark);
         Assert.Contains("sound: ghostHand", dark);
         Assert.Contains("sound: heartBeat", dark);
@@ -208,7 +208,7 @@ public class PrologueLateTests
         Assert.True(Shown("LouPi"));
         Assert.False(Shown("Egg"));
         run.Run("wait 14");
-        Assert.Contains("pages: LouPiPage", run.Output.ToString());
+        Assert.Contains("pages: LouPiPage", run.Text);
         for (int i = 0; i < 40 && GameStateManager.CurrentState != GameStateManager.GameState.Playing; i++) run.Run("key mouse", "wait 1.5");
         string note = run.Run("click LouPiNote", "wait 8");
         Assert.Contains("pages: LouPiPage, WeiPage, LouPiNote", note);
