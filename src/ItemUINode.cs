@@ -328,6 +328,11 @@ public class ItemUINode : MonoBehaviour
         {
             if (GameStateManager.CurrentState == GameStateManager.GameState.Playing)
             {
+                // An invalid drop turns the icon white again while the inventory is showing.
+                if (manager.Showed)
+                {
+                    Sprite.DOColor(new Color(1f, 1f, 1f, 1f), 0.05f);
+                }
                 transform.position = InitPos;
                 manager.Locked = false;
                 return;

@@ -112,9 +112,8 @@ public class NotePageInterface : MonoBehaviour {
 				DisplayName = TranslationManager.Instance.Translate(DisplayID);
 			}
 			
-			// When the layout is horizontal and HorizontalLayout is not set, this line throws. The
-			// catch below then stops the rest of the loading.
-			if(TranslationManager.Instance.Layout == TranslationManager.LayoutType.horizontal && HorizontalLayout.TitleMesh != null){
+			// Pages without a horizontal layout have no title mesh to translate.
+			if(TranslationManager.Instance.Layout == TranslationManager.LayoutType.horizontal && HorizontalLayout != null && HorizontalLayout.TitleMesh != null){
 				if(TitleID != null && TitleID.StartsWith("#")){
 					HorizontalLayout.TitleMesh.text = TranslationManager.Instance.Translate(TitleID);
 				}
@@ -161,7 +160,7 @@ public class NotePageInterface : MonoBehaviour {
 				DisplayID = TranslationManager.Instance.AddSentences("Notebook",name, DisplayName);
 			}
 		}
-		if(TranslationManager.Instance.Layout == TranslationManager.LayoutType.horizontal && HorizontalLayout.TitleMesh != null){
+		if(TranslationManager.Instance.Layout == TranslationManager.LayoutType.horizontal && HorizontalLayout != null && HorizontalLayout.TitleMesh != null){
 			if(TitleID != null && TitleID.StartsWith("#")){
 				TranslationManager.Instance.UpdateSentence("Notebook",TitleID, HorizontalLayout.TitleMesh.text);
 			}else{

@@ -119,6 +119,16 @@ public class CutsceneTests
         Assert.Equal(new Color(0, 0, 0, 0), cover.BlackCover.color);
     }
 
+    // J54: on a UI text the blend mode takes the font's material, not the plain UI one.
+    [Fact]
+    public void BlendModeOnATextTakesTheFontMaterial()
+    {
+        new HostRun("MainMenu").Run("wait 1");
+        UnityEngine.UI.Text label = new GameObject("Label").AddComponent<UnityEngine.UI.Text>();
+        label.gameObject.AddComponent<BlendModeEffect>().BlendMode = BlendMode.Multiply;
+        Assert.Equal("BlendModes/UIDefaultFont/Grab/Multiply", label.material.name);
+    }
+
     // Image effects run once a frame on enabled cameras only, with their settings.
     [Fact]
     public void EffectsRenderEachFrameOnEnabledCameras()

@@ -147,7 +147,7 @@ public class ItemsTests
         LittleCanMonsterController monster = HostRun.Find<LittleCanMonsterController>();
         run.Run("wait 0.5");
         Vector3 far = monster.transform.position + new Vector3(30f, 0f, 0f), slot = items.nodes[1].transform.position;
-        // Mistakes: onto the monster (frozen, as a close-up freezes it) or the bar's strip: the icon returns.
+        // Mistakes: onto the monster (frozen, as a close-up freezes it) or the bar's strip: the icon returns, white again.
         LittleCanMonsterController.forceIdle();
         monster.transform.position = GameCore.instance.mainCharacterController.transform.position - new Vector3(4f, 0f, 0f);
         string missed = run.Run("wait 2.5", "drag Rice LittleCan", "drag Rice ItemSlot3", "wait 1");
@@ -155,6 +155,7 @@ public class ItemsTests
         Assert.DoesNotContain("items: Grass", missed);
         Assert.Empty(Object.FindObjectsOfType<FootTailRiceOnScene>());
         Assert.Equal(slot, items.nodes[1].transform.position);
+        Assert.Equal(Color.white, items.nodes[1].Sprite.color);
         monster.transform.position = far;
         Assert.Contains("items: Grass", run.Run("drag Rice -9", "wait 1"));
         // After each drop the drag is over: not dragging, unlocked, icons at full size.

@@ -31,6 +31,28 @@ public class TranslationTests
         Assert.Equal(new List<string> { "#unknown" }, reread.TranslateSequence("#unknown"));
     }
 
+    // J29 in the horizontal layout: a page without a layout of that kind saves its own meshes' texts to the table, and
+    // a page of that id reads them back into its meshes.
+    [Fact]
+    public void PageWithoutAHorizontalLayoutSavesAndReadsItsTexts()
+    {
+        EmptyTable();
+        new HostRun("Scene14_HealthCenter", null, Application.dataPath).Run("wait 1");
+        NotePageInterface page = Page("Torn page"), copy = Page("");
+        page.UpdateTranslation();
+        copy.TextsID = page.TextsID;
+        copy.CheckDic();
+        Assert.Equal("Torn page", copy.allTextMeshes[0].text);
+    }
+
+    static NotePageInterface Page(string text)
+    {
+        NotePageInterface page = new GameObject("Diary").AddComponent<NotePageInterface>();
+        page.allTextMeshes.Add(new GameObject("Line").AddComponent<TextMesh>());
+        page.allTextMeshes[0].text = text;
+        return page;
+    }
+
     // A translation manager over an Assets folder of its own that holds only the config (no tables yet).
     internal static TranslationManager EmptyTable()
     {

@@ -71,9 +71,9 @@ namespace BlendModes
 		public ObjectType ObjectType {
 			get {
 				// The first match wins, so an object with several of these components is classed
-				// by the earliest check.
-				if (GetComponent<MaskableGraphic>()) return ObjectType.UIDefault;
+				// by the earliest check; a Text is also a MaskableGraphic, so it is checked first.
 				if (GetComponent<Text>()) return ObjectType.UIDefaultFont;
+				if (GetComponent<MaskableGraphic>()) return ObjectType.UIDefault;
 				if (GetComponent<SpriteRenderer>()) return ObjectType.SpriteDefault;
 				if (GetComponent<MeshRenderer>()) return ObjectType.MeshDefault;
 				if (GetComponent<ParticleSystem>()) return ObjectType.ParticleDefault;
