@@ -40,6 +40,13 @@ public class A1_S18_paperNoteLogic : MonoBehaviour
                 // This callback runs when the note closes; it restores the music, hides the note,
                 // fades in the argument audio and lifts the black cover.
                 GameCore.instance.noteBookManager.AddNoteBookPage(notePage, null, true, NotebookManager.NotebookMode.note, delegate{
+                    // A note closed before the swap ran swaps now, while the notebook still hides the
+                    // scene, so the cover's order is saved before it is restored.
+                    if (IsInvoking("sneakyChangeScene"))
+                    {
+                        CancelInvoke("sneakyChangeScene");
+                        sneakyChangeScene();
+                    }
                     GameCore.instance.GameAudio.playAmb("Music",audioLogic.curMusicAmbAudio,0,false,0,null);
                     noteObject.SetActive(false);
                     argueAudio.Play();

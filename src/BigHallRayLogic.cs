@@ -300,9 +300,9 @@ public class BigHallRayLogic : MonoBehaviour {
         GameStateManager.CurrentState = GameStateManager.GameState.Animating;
         this.afterGetNecklaceSequence.Stop();
         this.afterGetNecklaceSequence.Play();
-        // The finish handler is added each time this runs and never removed, so after several
-        // talks one playback schedules AfterGettingNecklace once for each earlier call.
-        afterGetNecklaceSequence.PlaybackFinished += delegate (USSequencer sequencer)
+        // The finish handler is assigned rather than added, so after several talks one playback
+        // still schedules AfterGettingNecklace once.
+        afterGetNecklaceSequence.PlaybackFinished = delegate (USSequencer sequencer)
         {
             GameStateManager.CurrentState = GameStateManager.GameState.Playing;
             Invoke("AfterGettingNecklace", 0.5f);

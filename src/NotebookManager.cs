@@ -178,7 +178,7 @@ public class NotebookManager : MonoBehaviour {
 		if (pages.Count > 0) {
 
 			if (currentPagePrefab != null)
-				Destroy (currentPagePrefab);
+				Destroy (currentPagePrefab.gameObject);
 
 			currentPagePrefab = Instantiate (pages [currentPageIndex].gameObject).GetComponent<NotePageInterface> ();
 			currentPagePrefab.transform.parent = backgroundSprite.gameObject.transform;
@@ -259,7 +259,7 @@ public class NotebookManager : MonoBehaviour {
 
 	void JumpToLastNotePage(){
 		if (currentPagePrefab != null)
-			Destroy (currentPagePrefab);
+			Destroy (currentPagePrefab.gameObject);
 
 		pages = notebookDic[currentMode].pages;
 		currentPageIndex = notebookDic [currentMode].pages.Count - 1;

@@ -19,9 +19,9 @@ public class Scene11_FongHurt : MonoBehaviour
                 rayController.enabled = false;
                 sequence.Stop();
                 sequence.Play();
-                // A handler is added on every trigger and none is ever removed, so repeated
-                // triggers stack more callbacks on PlaybackFinished.
-                sequence.PlaybackFinished += delegate (JaltaVan.USSequencer sequence2)
+                // The handler is assigned rather than added, so repeated triggers leave one
+                // callback on PlaybackFinished.
+                sequence.PlaybackFinished = delegate (JaltaVan.USSequencer sequence2)
                 {
                     GameStateManager.CurrentState = GameStateManager.GameState.Animating;
                     GameCore.instance.mainCharacterController.ForceAnimationState(MainCharacterController.MoveState.FaceLeft);

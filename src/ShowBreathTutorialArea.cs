@@ -8,14 +8,14 @@ public class ShowBreathTutorialArea : MonoBehaviour
 {
 
 	/// <summary>
-	/// Any collider sets the flag, not only the hero; overlapping colliders can clear it on the
-	/// first exit.
+	/// Only the hero's collider sets or clears the flag.
 	/// </summary>
 	void OnTriggerExit2D (Collider2D other)
 
 	{
 
-		PlayerIn = false;
+		if (other == GameCore.instance.mainCharacterController.collider2d)
+			PlayerIn = false;
 
 	}
 
@@ -23,7 +23,8 @@ public class ShowBreathTutorialArea : MonoBehaviour
 
 	{
 
-		PlayerIn = true;
+		if (other == GameCore.instance.mainCharacterController.collider2d)
+			PlayerIn = true;
 
 	}
 
