@@ -19,15 +19,18 @@ public class AudioLightFlicker : MonoBehaviour
 
     public void AudioTurnLightOn()
     {
-        // With an ambience source set, that loop plays and LightOnClip plays without any null
-        // check. Otherwise the clip plays only if both the clip and the source are set.
+        // With an ambience source set, that loop plays, and LightOnClip too if the one-shot source is
+        // set. Otherwise the clip plays only if both the clip and the source are set.
         if (LightAmbience != null)
         {
             LightAmbience.Play();
-            // Random pitch within ±10% so repeated switches sound different.
-            LightAudioSource.pitch = UnityEngine.Random.Range(0.9f, 1.1f);
-            LightAudioSource.volume = LightOnVol;
-            LightAudioSource.PlayOneShot(LightOnClip);
+            if (LightAudioSource != null)
+            {
+                // Random pitch within ±10% so repeated switches sound different.
+                LightAudioSource.pitch = UnityEngine.Random.Range(0.9f, 1.1f);
+                LightAudioSource.volume = LightOnVol;
+                LightAudioSource.PlayOneShot(LightOnClip);
+            }
         }
         else if (LightOnClip != null && LightAudioSource != null)
         {

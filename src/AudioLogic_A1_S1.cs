@@ -32,7 +32,9 @@ public class AudioLogic_A1_S1 : AudioLogic
            
 
 
-        }else if (!savable.throatSlitted.Value)
+        }
+        // A first visit primes the cutting sound too, since the throat can be cut on that visit.
+        if (!savable.throatSlitted.Value)
         {
            
             //it is paused and play later on

@@ -355,6 +355,10 @@ public class GameAudio : MonoBehaviour {
         FadeSound(fadeIn, BGMScheduledToPlay, PresistBGM, delay, vol, fadeTime, 
             () => {
                 Debug.Log("Done Fading!");
+                if(callback != null)
+                {
+                    callback();
+                }
             });
     }
 
@@ -536,6 +540,11 @@ public class GameAudio : MonoBehaviour {
         }
         else
         {
+            // A start or stop made now cancels one still waiting on this source.
+            if (fadeIn || clearClip)
+            {
+                Scheduled(audioSrc) = false;
+            }
             if (fadeIn)
             {
                 audioSrc.Play();
@@ -557,7 +566,7 @@ public class GameAudio : MonoBehaviour {
     }
 
     // The field that says a start (or stop) of this source is pending: set while it waits, cleared when it comes or a
-    // stop cancels it.
+    // start or stop made meantime cancels it; a waiting one goes ahead only while it is still set.
     ref bool Scheduled(AudioSource src)
     {
         if (src == PresistAmbMusic) return ref ambMusicScheduledToPlay;
@@ -596,6 +605,10 @@ public class GameAudio : MonoBehaviour {
         {
             Scheduled(src) = true;
             yield return new WaitForSeconds(delay);
+            if (!Scheduled(src))
+            {
+                yield break;
+            }
         }
             src.Stop();
             Scheduled(src) = false;
@@ -605,6 +618,10 @@ public class GameAudio : MonoBehaviour {
     IEnumerator fadeDelay(bool fadeIn, bool scheduled, AudioSource src, float delay, float toVol, float fadeTime, Action callback = null, bool clearClip = false)
     {
         yield return new WaitForSeconds(delay);
+        if (!Scheduled(src))
+        {
+            yield break;
+        }
         if (fadeIn)
         {
             src.Play();

@@ -48,6 +48,18 @@ public class Act1Tests
         Assert.Contains("shown: RightDoorOpen yes", run.Run("click ToA1_S1", "wait 6", "show RightDoorOpen"));
     }
 
+    // On the first visit too, the razor moved along the slit is heard cutting.
+    [Fact]
+    public void OnTheFirstVisitTheRazorsCutIsHeard()
+    {
+        HostRun run = new HostRun("A1_S1");
+        run.Run("wait 14");
+        Until(run, GameStateManager.GameState.Playing);
+        Give("Razor");
+        run.Run("click WeiBody", "wait 4", "drag Razor Slit", "wait 2", "drag Slit Neck");
+        Assert.True(HostRun.Find<AudioLogic_A1_S1>().cuttingSrc.time > 0f);
+    }
+
     // The cut follows the razor along the slit: the cut's sprite steps 0 to 6 by its place, and it is done at the end.
     [Fact]
     public void TheRazorCutsAlongTheSlitAndASavedCutShowsWhereTheBowlIsFilled()

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -189,6 +190,19 @@ public class SoundTests
         output = run.Run("wait 2");
         Assert.DoesNotContain("No active BGM", output);
         Assert.False(Audio.PresistBGM.isPlaying);
+        // A fading stop cancels it too; a play cancels a stop still waiting; a fade's end is told to its caller.
+        Audio.playBGM(Audio.PresistAmbMusic.clip, 1f);
+        Audio.stopBGM(0f, true, 0.5f);
+        run.Run("wait 2");
+        Assert.False(Audio.PresistBGM.isPlaying);
+        Audio.playBGM(Audio.PresistAmbMusic.clip);
+        Audio.stopBGM(1f);
+        Audio.playBGM(Audio.PresistAmbMusic.clip);
+        bool faded = false;
+        Audio.FadeBGM(false, 0.5f, 0f, 0.5f, () => faded = true);
+        run.Run("wait 2");
+        Assert.True(Audio.PresistBGM.isPlaying);
+        Assert.True(faded);
     }
 
     [Fact]
