@@ -184,9 +184,11 @@ public class AudioLogic_Ghost : MonoBehaviour {
     public void ghostPlaySound(AudioClip curClip, float vol=1.0f, bool randPitch = false)
     {
 
-        // The same clip already playing is not swapped. This compares clip names, not state names.
+        // The same clip already playing is not swapped, only set back to its volume, which an attack
+        // mutes. This compares clip names, not state names.
         if (curAudioSrc != null && curAudioSrc.isPlaying && curClip.name == curAudioSrc.clip.name)
         {
+            curAudioSrc.volume = vol;
             return;
         }
 

@@ -147,6 +147,8 @@ public class GenericRayBehaviorLogic : MonoBehaviour {
 
     public void Stop()
     {
+        // A Resume still waiting would play the routine again.
+        CancelInvoke();
         Counter = 0;
         NodeIndex = 0;
         SentenceIndex = 0;
@@ -156,8 +158,9 @@ public class GenericRayBehaviorLogic : MonoBehaviour {
     }
 
     public void PlayNext() {
-        // On the first play NodeIndex is left as is, so a saved index from Start is honoured.
-        if (state==RayGenericBehaviorState.uninit)
+        // On the first play NodeIndex is left as is, so a saved index from Start is honoured; after a
+        // Stop it is 0, so the first node plays again.
+        if (state==RayGenericBehaviorState.uninit || state==RayGenericBehaviorState.stopped)
         {
             SentenceIndex = 0;
         }

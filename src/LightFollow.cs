@@ -9,6 +9,7 @@ public class LightFollow : MonoBehaviour {
 	[HideInInspector]
 	public Transform followTargetRay;
 
+	[SerializeField]
 	private Vector3 Offset = new Vector3 (-0.45f, 0.37f, 0);
 
 	// Use this for initialization
@@ -47,7 +48,7 @@ public class LightFollow : MonoBehaviour {
 			if(followTargetRay == null){
 				followTargetRay = GameCore.instance.mainCharacterController.transform;
 			}
-			destination = followTargetCandle;
+			destination = followTargetRay;
 
 			transform.position = LerpRatio * Time.deltaTime * (destination.position + new Vector3(0, Offset.y, 0))
 					+ (1 - LerpRatio * Time.deltaTime) * transform.position;

@@ -82,6 +82,10 @@ public class LittleCanMonsterController : MonsterInterface
 	public override void Stun ()
 	{
 		base.Stun ();
+		// A chase is called off first, so the camera and the tension music it engaged are released.
+		if (currentState == MonsterState.Chase) {
+			CancelChase ();
+		}
 		Run = false;
 		Moving = false;
 		currentState = MonsterState.Stun;
@@ -139,6 +143,7 @@ public class LittleCanMonsterController : MonsterInterface
 	public override void SetFootTail(FootTailRiceOnScene footTailRice){
 		// Bait is ignored while chasing, and CancelChase resumes it later through footTail.
 		if (currentState == MonsterState.Chase) {
+			footTail = footTailRice;
 			return;
 		}
 		base.SetFootTail (footTailRice);
@@ -196,7 +201,8 @@ public class LittleCanMonsterController : MonsterInterface
 	}
 
 	void StartChase(){
-		if (currentState != MonsterState.Chase) {
+		// A stunned monster starts no chase.
+		if (currentState != MonsterState.Chase && currentState != MonsterState.Stun) {
 			if(!GameCore.instance.mainCharacterController.IsAlive){
 				return;
 			}

@@ -207,6 +207,9 @@ public class RayController : MonoBehaviour {
 		float dis = targetX - transform.position.x;
 		FollowRun = run;
 		if (!Online) {
+			// A walk still on its way is dropped with its callback, as ForceIdle does.
+			if (tween != null)
+				tween.Kill ();
 			// Duration is distance over the scaled speed, e.g. 3 units at speed 1.5 takes 2
 			// seconds.
 			float dur = Mathf.Abs (dis);
@@ -216,7 +219,7 @@ public class RayController : MonoBehaviour {
 			if (dis > 0) {
 				FaceRight ();
 				animator.SetBool ("Moving", true);
-				animator.SetFloat("AnimationSpeed", walkAnimationSpeed);
+				animator.SetFloat("AnimationSpeed", run ? runAnimationSpeed : walkAnimationSpeed);
 				tween = transform.DOMoveX (targetX, dur / s).SetEase (Ease.Linear).OnComplete (() => {
 					animator.SetBool ("Moving", false);
 					rayState = RayState.Idle;
@@ -226,7 +229,7 @@ public class RayController : MonoBehaviour {
 			} else if (dis < 0) {
 				FaceLeft ();
 				animator.SetBool ("Moving", true);
-				animator.SetFloat("AnimationSpeed", walkAnimationSpeed);
+				animator.SetFloat("AnimationSpeed", run ? runAnimationSpeed : walkAnimationSpeed);
 				tween = transform.DOMoveX (targetX, dur / s).SetEase (Ease.Linear).OnComplete (() => {
 					animator.SetBool ("Moving", false);
 					rayState = RayState.Idle;
@@ -234,6 +237,7 @@ public class RayController : MonoBehaviour {
 					if (callback != null) callback ();
 				});
 			} else {
+				ForceIdle ();
 				if (callback != null)
 					callback ();
 			}

@@ -113,6 +113,38 @@ public class SoundTests
         Assert.NotEqual(x, Monster.transform.position.x);
     }
 
+    // An attack mutes the chase's loop; the player out of reach, the chase is heard again.
+    [Fact]
+    public void AfterAnAttackTheChaseIsHeardAgain()
+    {
+        HostRun run = new HostRun("A1_S3");
+        run.Run("wait 3", "hold D");
+        for (int i = 0; i < 30 && Monster.MyAnimationState != "LittleCan_atk"; i++) run.Run("wait 0.1");
+        run.Run("release D");
+        Player.UpdateLinePosition(Player.transform.position + new Vector3(4f, 0f, 0f));
+        run.Run("wait 0.5");
+        Assert.Equal("run", Monster.MyAnimationState);
+        Assert.Contains(Monster.GetComponents<AudioSource>(), s => s.isPlaying && s.clip != null && s.clip.name == "ghostChase" && s.volume == 1f);
+    }
+
+    // Grass stuns a chasing monster: the chase is called off (the camera's panic and the tension music with it), and a
+    // stunned monster starts none, though the player is in sight.
+    [Fact]
+    public void GrassCallsOffAChaseAndAStunnedMonsterStartsNone()
+    {
+        HostRun run = new HostRun("A1_S3");
+        GameCore.instance.itemManager.myItems.Add(GameCore.instance.itemManager.allItems.First(i => i.name == "Grass"));
+        run.Run("wait 3", "drag Grass -9", "wait 0.5");
+        Assert.Equal(LittleCanMonsterController.MonsterState.Chase, Monster.currentState);
+        Vector3 grass = HostRun.Find<AiGrass>().transform.position;
+        Monster.transform.position = grass + new Vector3(0.1f, 0f, 0f);
+        Player.UpdateLinePosition(grass + new Vector3(2f, 0f, 0f));
+        string output = run.Run("wait 1");
+        Assert.Equal(LittleCanMonsterController.MonsterState.Stun, Monster.currentState);
+        Assert.False(GameCore.instance.mainCameraControl.MonsterEngaged);
+        Assert.DoesNotContain("sound: gasp", output);
+    }
+
     // Walks right (the hill is walked, not run) until the grandma starts murmuring, then stops.
     static string WalkToTheGrandma(HostRun run)
     {

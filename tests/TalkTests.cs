@@ -227,6 +227,39 @@ public class TalkTests
         Assert.Equal(0f, ray.CurrentProgress, 1);
     }
 
+    // Stopped, Ray's routine no longer waits to resume (as after a talk); played, it starts from its first remark.
+    [Fact]
+    public void AStoppedRoutinePlaysAgainFromItsFirstRemark()
+    {
+        HostRun run = new HostRun("Scene13_ClassroomBuildingB");
+        run.Run("wait 16");
+        GenericRayBehaviorLogic routine = HostRun.Find<GenericRayBehaviorLogic>();
+        routine.Stop();
+        routine.Resume(1f);
+        routine.Stop();
+        Assert.DoesNotContain("Ray.Remark", run.Run("wait 3"));
+        routine.Play();
+        string again = run.Run("wait 16");
+        Assert.Contains("text: Ray.Remark.There", again);
+        Assert.True(again.IndexOf("text: Ray.Remark.There") < again.IndexOf("text: Ray.Remark.Here"));
+    }
+
+    // Off the path, a new walk drops the one on its way and its callback.
+    [Fact]
+    public void OffThePathANewWalkReplacesTheOneOnItsWay()
+    {
+        HostRun run = new HostRun("A1_S4");
+        run.Run("wait 3");
+        RayController ray = GameCore.instance.rayControl;
+        string done = "";
+        ray.WalkToTarget(4f, () => done += "first");
+        run.Run("wait 1");
+        ray.WalkToTarget(-8f, () => done += "second");
+        run.Run("wait 12");
+        Assert.Equal("second", done);
+        Assert.Equal(-8f, ray.transform.position.x, 1);
+    }
+
     [Fact]
     public void ShuffledRemarksReachEveryPlace()
     {
