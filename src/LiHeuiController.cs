@@ -109,6 +109,7 @@ public class LiHeuiController : MonoBehaviour
     System.Action _done;
     GameStateManager.GameState preState;
     bool isPaused = false;
+    bool nextOnResume = false;
 
     /// <summary>
     /// Puzzle variant: it shows the puzzle background and sets the PuzzleDialogue state. The
@@ -174,20 +175,20 @@ public class LiHeuiController : MonoBehaviour
 
     public void NextNode()
     {
-        // While paused the call is dropped, not queued. Resume calls NextNode again, so any
+        // While paused the call is only noted, not run. Resume then calls NextNode, so any
         // advance that arrives during a pause is carried out once on resume.
-        if (isPaused) { return; }
+        if (isPaused) { nextOnResume = true; return; }
         // finish
         if (nodeIndex >= currentNodes.Count)
         {
-            if (_done != null)
-            {
-                CloseLiHeui(() => {
-                    var done = _done;
-                    _done = null;
+            CloseLiHeui(() => {
+                var done = _done;
+                _done = null;
+                if (done != null)
+                {
                     done();
-                });
-            }
+                }
+            });
             return;
         }
 
@@ -389,8 +390,7 @@ public class LiHeuiController : MonoBehaviour
                 currentNode.advanced.Events.OnStart.Invoke();
             }
             var node = currentNode;
-            // With no clip the node still moves on only when it is non-blocking. A blocking node
-            // with no clip never calls NextNode, and the list stops here.
+            // With no clip there is nothing to wait for, so even a blocking node moves on at once.
             if (node.advanced.SoundsOption.Sound == null)
             {
                 Debug.Log("No AudioClip Attached!");
@@ -413,7 +413,7 @@ public class LiHeuiController : MonoBehaviour
                     }
                 };
             }
-            if (!node.advanced.SoundsOption.Block)
+            if (!node.advanced.SoundsOption.Block || node.advanced.SoundsOption.Sound == null)
             {
                 NextNode();
             }
@@ -428,7 +428,11 @@ public class LiHeuiController : MonoBehaviour
     public void Resume()
     {
         isPaused = false;
-        NextNode();
+        if (nextOnResume)
+        {
+            nextOnResume = false;
+            NextNode();
+        }
     }
 
     
@@ -527,20 +531,20 @@ public class LiHeuiController : MonoBehaviour
     bool OnMission = false;
 
     /// <summary>
-    /// The text rest positions are captured on every start, even a rejected one, so a clear always
-    /// returns text to where it was when the scene opened.
+    /// The text rest positions are captured when a scene opens, not on a rejected start, so a clear
+    /// always returns text to where it was when the scene opened.
     /// </summary>
     public void StartLiHeui(System.Action OnFadeDone = null, RayEmotionEnum emotionRayStartLiHeui = RayEmotionEnum.SmileFront)
     {
-        RayTextInitPos = RayText.transform.position;
-        PlayerTextInitPos = PlayerText.transform.position;
-        PuzzleTextInitPos = PuzzleText.transform.position;
         // Only one scene can be open. A second start logs and returns without calling OnFadeDone.
         if (OnMission)
         {
             Debug.LogError("Start LiHeui Twice?");
             return;
         }
+        RayTextInitPos = RayText.transform.position;
+        PlayerTextInitPos = PlayerText.transform.position;
+        PuzzleTextInitPos = PuzzleText.transform.position;
         OnMission = true;
         LiHueiCamera.enabled = true;
         gameObject.SetActive(true);
