@@ -21,8 +21,9 @@ public class BubbleDialogueController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// An idle dialogue is fetched only when OnMission changes from false to true. Turning it off
-	/// hides the bubble, and turning it on starts 1.2 seconds of talking.
+	/// An idle dialogue is fetched when OnMission changes from false to true (or by Update, when
+	/// OnMission was set true without one). Turning it off hides the bubble, and turning it on
+	/// starts 1.2 seconds of talking.
 	/// </summary>
 	public void SetOnMission(bool enabled)
 	{
@@ -79,6 +80,8 @@ public class BubbleDialogueController : MonoBehaviour {
 	void Update () {
 
 		if(OnMission){
+			if(dialogue == null)
+				dialogue = GameCore.instance.dialogueManager.GetIdleDialogue();
 			dialogue.ShowingOption = ShowOption;
 			// Text that is empty or only whitespace hides the bubble instead of showing it.
 			if(Dialogue.Trim().Length == 0)

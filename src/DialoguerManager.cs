@@ -124,13 +124,14 @@ public class DialoguerManager : MonoBehaviour
                 {
                     if (_optionListener != null)
                     {
-                        // The next node is shown before the listener runs. The listener is cleared
-                        // first, so one StartBubbleDialogue call notifies it only once.
-                        bubbleIndex++;
-                        BubblePrompt();
+                        // The next node is shown before the listener runs. The listener is taken and
+                        // cleared first, so one StartBubbleDialogue call notifies it only once, and a
+                        // sequence that the done callback starts keeps its own listener.
                         System.Action<bool> op = _optionListener;
                         _optionListener = null;
                         dialogue.optionResult = result;
+                        bubbleIndex++;
+                        BubblePrompt();
                         op(result);
                     }
 

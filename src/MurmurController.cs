@@ -31,6 +31,7 @@ public class MurmurController : MonoBehaviour {
 	
 	public void Cancel(){
 		dialogueController.SetOnMission(false);
+		CancelInvoke();
 	}
 	
 	/// <summary>

@@ -30,14 +30,15 @@ public class TextDialogueInterface : MonoBehaviour {
 	private Vector3 _offset;
 
 	/// <summary>
-	/// Stores the target and side, then positions the bubble immediately. Update repositions it
-	/// only while OnMission is true.
+	/// Stores the target and side, then positions the bubble immediately when there is a target.
+	/// Update repositions it only while OnMission is true.
 	/// </summary>
 	public void AutoFollow(Transform FollowTarget=null, DialoguerManager.Side side=DialoguerManager.Side.BasedOnPlayer)
 	{
 		this._followTarget = FollowTarget;
 		this._side = side;
-		UpdateUIPos ();
+		if (_followTarget != null)
+			UpdateUIPos ();
 	}
 
 	private string _text;
@@ -148,7 +149,7 @@ public class TextDialogueInterface : MonoBehaviour {
 		else if (TranslationManager.Instance.Layout==TranslationManager.LayoutType.vertical)
 		{
 			string[] sText = text.Split("\n"[0]);
-			sprite.sprite=spriteType[sText.Length - 1];
+			sprite.sprite=spriteType[Mathf.Min(sText.Length, spriteType.Count) - 1];
 			Clear ();
 			// Lines beyond RowLength and characters beyond LineLength are dropped.
 			for (int i = 0; i < RowLength&&i<sText.Length; i++) {

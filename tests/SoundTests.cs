@@ -168,6 +168,17 @@ public class SoundTests
         Assert.Contains("text: Grandma.Murmurs0.0", run.Run("wait 1"));
     }
 
+    // A murmur cancelled during its first line shows no later line, and its end starts no next talk.
+    [Fact]
+    public void ACancelledMurmurShowsNoMoreLines()
+    {
+        HostRun run = new HostRun(Scenes.DeathWorld);
+        run.Run("wait 3");
+        Assert.Contains("text: Grandma.Murmurs1.0", WalkToTheGrandma(run));
+        Grandma.murmurController.Cancel();
+        Assert.DoesNotContain("Murmurs", run.Run("wait 15"));
+    }
+
     [Fact]
     public void AnArrivalKeepsTheSameMusicCrossfadesOtherAmbienceAndRestoresAMutedSfxBusAndAStopCancelsAPendingStart()
     {

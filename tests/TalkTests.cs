@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using Node = LiHeuiController.LiHeuiDialogueNode;
 using State = GameStateManager.GameState;
 
 [Collection("engine")]
@@ -12,11 +13,14 @@ public class TalkTests
     public void ClickingRayPlaysTheBubbleTalkThenThePortraitThenTheMurmur()
     {
         HostRun run = new HostRun("Scene13_ClassroomBuildingB");
+        int ended = 0;
+        HostRun.Find<GenericRayTalkLogic>().dialogues[0].events.onEnd.AddListener(() => ended++);
         string talk = run.Run("wait 4", "click Ray", "wait 3");
         Assert.Contains("text: Ray, are you all right?", talk);
         Assert.Contains("text: I am fine.", run.Run("key mouse"));
         Assert.DoesNotContain("game state: Playing", run.Run("key mouse", "wait 1"));
         Assert.Contains("game state: Playing", run.Run("key mouse", "wait 1"));
+        Assert.Equal(1, ended);
 
         string portrait = run.Run("click Ray", "wait 1", "key mouse", "wait 1");
         Assert.Single(portrait.Split('\n'), l => l.StartsWith("text: Ray: Stay"));
@@ -111,6 +115,50 @@ public class TalkTests
         Assert.Single(heard);
         Assert.Equal(22, events);
         Assert.True(GameCore.instance.mainCharacterController.GetComponent<BubbleDialogueController>().OnMission);
+        // A done callback that asks again: each sequence's listener hears its own answer.
+        List<bool> again = new List<bool>();
+        dialogue.StartBubbleDialogue(question, () => dialogue.StartBubbleDialogue(question, null, again.Add), heard.Add);
+        run.Run("wait 1", "click Yes", "wait 1", "click No", "wait 0.5");
+        Assert.Equal(new[] { false, true }, heard);
+        Assert.Equal(new[] { false }, again);
+    }
+
+    // A bubble switched on through its field shows; in Chinese a line with more lines than bubble sprites too. A bubble
+    // told to follow no one stays where it is.
+    [Fact]
+    public void ABubbleOnThroughItsFieldShowsMoreLinesThanSpritesInChinese()
+    {
+        HostRun run = new HostRun("Scene13_ClassroomBuildingB", null, HostRun.Chinese());
+        run.Run("wait 4");
+        BubbleDialogueController bubble = GameCore.instance.mainCharacterController.GetComponent<BubbleDialogueController>();
+        bubble.Dialogue = "一\n二\n三\n四";
+        bubble.OnMission = true;
+        Assert.Contains("text: 一 二 三", run.Run("wait 1"));
+        GameCore.instance.dialogueManager.ForObservationDialogue.AutoFollow();
+    }
+
+    // A portrait list played without a callback closes at its end; a blocking sound with no clip goes on; a resume
+    // with no advance held back (none before any list, one while a line types) neither fails nor skips a line.
+    [Fact]
+    public void APortraitListWithoutCallbackGoesOnPastASoundlessBlockingNodeAndClosesAtItsEnd()
+    {
+        HostRun run = new HostRun("Scene13_ClassroomBuildingB");
+        run.Run("wait 4");
+        LiHeuiController liheui = GameCore.instance.LiHueiController;
+        liheui.Resume();
+        List<Node> nodes = GameObject.Find("Ray.Portrait").GetComponent<LiHeuiDialogueList>().Dialogues;
+        nodes.Insert(0, new Node { commandType = Node.LiHeuiType.PlaySound, advanced = new LiHeuiController.LiHeuAdvanced
+        {
+            SoundsOption = new LiHeuiController.LiHeuiSoundOption { Block = true }, Events = new LiHeuiController.LiHeuiSpecialEvent(),
+        } });
+        liheui.PlayList(nodes);
+        run.Run("wait 1");
+        liheui.Pause();
+        liheui.Resume();
+        Assert.Contains("text: Ray: Stay close to me.", run.Run("wait 2"));
+        Assert.Contains("text: Wei: I will.", run.Run("key mouse", "wait 3"));
+        run.Run("key mouse", "wait 2");
+        Assert.False(liheui.gameObject.activeSelf);
     }
 
     // LiHeuiDemo's editor buttons: from play only, its portrait list, then play again; the coded dialogue a tap a line.
