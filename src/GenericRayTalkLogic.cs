@@ -72,6 +72,7 @@ public class GenericRayTalkLogic : MonoBehaviour
         public bool RayFollow = true;
     }
 
+    [System.Serializable]
     public class Events
     {
         public UnityEvent onStart;
@@ -154,6 +155,11 @@ public class GenericRayTalkLogic : MonoBehaviour
             closeDialogue();
 
             GameStateManager.CurrentState = GameStateManager.GameState.Dialogue;
+
+            if (currentNode.events != null && currentNode.events.onStart != null)
+            {
+                currentNode.events.onStart.Invoke();
+            }
 
             if (currentNode.talkType == RayTalkType.LihueiDialogue)
             {
