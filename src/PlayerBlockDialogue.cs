@@ -30,7 +30,8 @@ public class PlayerBlockDialogue : MonoBehaviour
         GameCore.instance.dialogueManager.StartBubbleDialogue(beforeBubble, () =>
         {
             GameStateManager.CurrentState = GameStateManager.GameState.Animating;
-            // If the move fails, the second bubble never plays and _done is never called.
+            // If the move fails, the second bubble does not play; control goes back at once, unless
+            // something else has changed the state since.
             GameCore.instance.playerCommander.MoveToPosition(new Vector3(GameCore.instance.mainCharacterController.transform.position.x + MoveOffsetX, 0, 0), (bool success) =>
             {
                 if (success)
@@ -43,6 +44,14 @@ public class PlayerBlockDialogue : MonoBehaviour
                             this._done();
                         }
                     }, null, false, bubbleRemainTime);
+                }
+                else if (GameStateManager.CurrentState == GameStateManager.GameState.Animating)
+                {
+                    GameStateManager.CurrentState = GameStateManager.GameState.Playing;
+                    if (this._done != null)
+                    {
+                        this._done();
+                    }
                 }
             });
         }, null, false, bubbleRemainTime);

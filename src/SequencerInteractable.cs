@@ -69,8 +69,8 @@ public class SequencerInteractable : MonoBehaviour
                 GameCore.instance.playerCommander.MoveToPosition(triggerPosition.position, (success) =>
                 {
 
-                    // On a failed walk nothing else runs here: the state set to Animating above is
-                    // not reset back to Playing in this branch.
+                    // On a failed walk the cutscene does not play, and the state set to Animating
+                    // above goes back to Playing unless something else has changed it since.
                     if (success)
                     {
 
@@ -107,6 +107,10 @@ public class SequencerInteractable : MonoBehaviour
                             }
                         };
                      }
+                    else if (disableMainCharacter && GameStateManager.CurrentState == GameStateManager.GameState.Animating)
+                    {
+                        GameStateManager.CurrentState = GameStateManager.GameState.Playing;
+                    }
 
 	            }, false);
             

@@ -111,6 +111,13 @@ public class Act1Tests
         run = Saved("A1_S1", new[] { S1 + "comeInBefore", S1 + "CheckedWei" }, "Notebook");
         Assert.DoesNotContain("GoSeeWei", run.Run("hold D", "wait 3", "release D", "wait 2"));
         Assert.True(GameCore.instance.mainCharacterController.transform.position.x > 4f);
+
+        // No step back at the path's left end: control comes back without the second bubble.
+        GameCore.instance.mainCharacterController.SetProgress(0f);
+        HostRun.Find<PlayerBlockDialogue>().Play();
+        string stuck = run.Run("wait 4");
+        Assert.DoesNotContain("GoSeeWei.afterBubble", stuck);
+        Assert.Equal(GameStateManager.GameState.Playing, GameStateManager.CurrentState);
     }
 
     // J49, A1_S2: the far object opens the note's close-up; the page taken, the "?" is gone, also back from A1_S3.

@@ -82,6 +82,19 @@ public class CutsceneTests
         Assert.InRange(Part<USSequencer>("BlackboardSequence").RunningTime, 0.05f, 0.3f);
     }
 
+    // A walk to the cutscene cut short on the way (the player made idle) gives control back; the cutscene does not play.
+    [Fact]
+    public void ACutShortWalkToACutsceneGivesControlBack()
+    {
+        HostRun run = new HostRun("Scene12_ClassroomBuildingConnect");
+        run.Run("wait 3", "click Blackboard");
+        for (int i = 0; i < 40 && GameStateManager.CurrentState != GameStateManager.GameState.Animating; i++) run.Run("wait 0.05");
+        GameCore.instance.mainCharacterController.ForceIdle();
+        run.Run("wait 1");
+        Assert.Equal(GameStateManager.GameState.Playing, GameStateManager.CurrentState);
+        Assert.False(Part<USSequencer>("BlackboardSequence").IsPlaying);
+    }
+
     // J55: the cover's four events in order around a door's fade (its fade-out 1.2 s after the load); a ChangeScene
     // event's delay (1 s) keeps the cover black that long more.
     [Fact]
