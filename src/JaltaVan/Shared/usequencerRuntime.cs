@@ -67,6 +67,10 @@ namespace JaltaVan.Shared
         
         public static IOpen CreateOpen()
         {
+            if( Application.platform == RuntimePlatform.OSXEditor || Application.platform == RuntimePlatform.OSXPlayer )
+                return new OSXOpen();
+            if( Application.platform == RuntimePlatform.LinuxEditor || Application.platform == RuntimePlatform.LinuxPlayer )
+                return new LinuxOpen();
             return new WinOpen();
         }
     }

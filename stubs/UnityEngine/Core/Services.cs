@@ -104,7 +104,7 @@ namespace UnityEngine
         public static void DrawRay(Vector3 a, Vector3 d, Color c = default(Color)) { }
     }
 
-    public enum RuntimePlatform { WindowsPlayer, OSXPlayer, LinuxPlayer, WindowsEditor }
+    public enum RuntimePlatform { WindowsPlayer, OSXPlayer, LinuxPlayer, WindowsEditor, OSXEditor, LinuxEditor }
 
     public static partial class Application
     {
