@@ -37,6 +37,13 @@ public class ParseManager : MonoBehaviour
             isAsyncing = true;
             query.FindAsync().ContinueWith(t =>
             {
+                // A failed lookup ends the pending state; the next Save looks the row up again.
+                if (t.IsFaulted || t.IsCanceled)
+                {
+                    Debug.Log("Parse Query Error");
+                    isAsyncing = false;
+                    return;
+                }
                 IEnumerable<ParseObject> results = t.Result;
                 IEnumerator<ParseObject> resultsEnum = results.GetEnumerator();
                 // MoveNext is called once and its result is not checked; on an empty result
@@ -79,11 +86,24 @@ public class ParseManager : MonoBehaviour
             isAsyncing = true;
             newPlayerRow.SaveAsync().ContinueWith(t =>
             {
+                // A failed save or re-query ends the pending state; the next Save looks the row up again.
+                if (t.IsFaulted || t.IsCanceled)
+                {
+                    Debug.Log("Parse Create Fail");
+                    isAsyncing = false;
+                    return;
+                }
                 // The row is queried again after saving instead of reusing newPlayerRow, so
                 // playerParseObject holds the fetched object.
                 var query = ParseObject.GetQuery("PlayerTrackingData").WhereEqualTo(IDString, playerID);
                 query.FindAsync().ContinueWith(m =>
                 {
+                    if (m.IsFaulted || m.IsCanceled)
+                    {
+                        Debug.Log("Parse Create Fail");
+                        isAsyncing = false;
+                        return;
+                    }
                     IEnumerable<ParseObject> results = m.Result;
                     IEnumerator<ParseObject> resultsEnum = results.GetEnumerator();
                     resultsEnum.MoveNext();
@@ -225,6 +245,13 @@ public class ParseManager : MonoBehaviour
         {
             // The save is chained to run when the pending query or save ends.
             parseAsyncEndEvent += SaveToParse;
+        }
+        else if (playerParseObject == null)
+        {
+            // The row's lookup failed: it is looked up again, with this save chained to it in place
+            // of those chained to the failed one (each save sends the whole list).
+            parseAsyncEndEvent = SaveToParse;
+            GetPlayerTrackingData();
         }
         else
         {

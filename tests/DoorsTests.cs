@@ -154,4 +154,23 @@ public class DoorsTests
         IEnumerable<ParseObject> rows = ParseObject.GetQuery("PlayerTrackingData").WhereEqualTo("PlayerID", SystemInfo.deviceUniqueIdentifier).FindAsync().Result;
         Assert.Contains(rows, r => ((List<string>)r["TrackingList"]).Any(e => e.Contains(marker + "\",\"DataValue\":2")));
     }
+
+    [Fact]
+    public void ALogSavedAfterTheRowsLookupFailedIsSentOnceTheServerAnswers()
+    {
+        Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
+        string marker = "offline " + System.Guid.NewGuid();
+        Later server = new Later();
+        ParseManager log = new ParseManager();
+        // The device's row is looked up with no network; saved once the network is back.
+        ParseObject.Reachable = false;
+        Task.Factory.StartNew(log.InitManager, System.Threading.CancellationToken.None, TaskCreationOptions.None, server);
+        server.RunAll();
+        ParseObject.Reachable = true;
+        ParseManager.SetData(marker, 1);
+        Task.Factory.StartNew(log.Save, System.Threading.CancellationToken.None, TaskCreationOptions.None, server);
+        server.RunAll();
+        IEnumerable<ParseObject> rows = ParseObject.GetQuery("PlayerTrackingData").WhereEqualTo("PlayerID", SystemInfo.deviceUniqueIdentifier).FindAsync().Result;
+        Assert.Contains(rows, r => ((List<string>)r["TrackingList"]).Any(e => e.Contains(marker)));
+    }
 }

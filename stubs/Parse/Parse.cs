@@ -13,6 +13,9 @@ namespace Parse
 
         readonly Dictionary<string, object> fields = new Dictionary<string, object>();
 
+        // Whether the server can be reached: while not, finds and saves fail as they do with no network.
+        public static bool Reachable = true;
+
         public ParseObject(string className)
         {
             ClassName = className;
@@ -37,6 +40,10 @@ namespace Parse
 
         public Task SaveAsync()
         {
+            if (!Reachable)
+            {
+                return Task.FromException(new System.IO.IOException("No connection to the server"));
+            }
             lock (server)
             {
                 List<Dictionary<string, object>> rows;
@@ -143,6 +150,10 @@ namespace Parse
 
         public Task<IEnumerable<T>> FindAsync()
         {
+            if (!ParseObject.Reachable)
+            {
+                return Task.FromException<IEnumerable<T>>(new System.IO.IOException("No connection to the server"));
+            }
             IEnumerable<T> results = Rows(ParseObject.Fetch(className, constraints).Cast<T>().ToList());
             return Task.FromResult(results);
         }
