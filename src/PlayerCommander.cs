@@ -19,6 +19,8 @@ public class PlayerCommander : MonoBehaviour
     /// </summary>
     Action _animateDoneState = null;
     bool _needToReturnState;
+    // True from an animation's start until its AnimateDone.
+    bool _animating;
     public float _offset;
 
     /// <summary>
@@ -80,8 +82,14 @@ public class PlayerCommander : MonoBehaviour
         // Any pending move callback is resolved with false before the animation takes over.
         CancelMission();
 
+        // An earlier animation's completion still pending is dropped, and the state from before
+        // that animation is kept.
+        StopCoroutine("PlayDelayAnimation");
+        CancelInvoke("AnimateDone");
 		// The state is saved here so AnimateDone can restore it when needToReturnState is true.
-		previousState = GameStateManager.CurrentState;
+		if (!_animating)
+			previousState = GameStateManager.CurrentState;
+        _animating = true;
 
 		GameStateManager.CurrentState = GameStateManager.GameState.Animating;
         _animateDoneState = animateDone;
@@ -115,6 +123,7 @@ public class PlayerCommander : MonoBehaviour
 
     public void AnimateDone()
     {
+        _animating = false;
         if (_needToReturnState)
         {
             GameStateManager.CurrentState = previousState;

@@ -146,6 +146,23 @@ public class WalkTests
         Assert.Contains("text: Cabinet.beforeCheckDialogue", run.Run("wait 0.5"));
     }
 
+    // An animation started while another's end is pending ends with its own clip, and the state from before both returns.
+    [Fact]
+    public void AnAnimationStartedOverAnotherEndsWithItsOwnClipAndGivesControlBack()
+    {
+        HostRun run = new HostRun("Scene14_HealthCenter");
+        run.Run("wait 3");
+        int done = 0;
+        GameCore.instance.playerCommander.PlayerPlayAnimation("CheckR", () => done = 1);
+        run.Run("wait 0.6");
+        GameCore.instance.playerCommander.PlayerPlayAnimation("CheckU", () => done = 2);
+        run.Run("wait 0.6");
+        Assert.Equal(0, done);
+        run.Run("wait 0.6");
+        Assert.Equal(2, done);
+        Assert.Equal(GameStateManager.GameState.Playing, GameStateManager.CurrentState);
+    }
+
     // Player and Ray standing closer than asked step apart to that distance; farther apart, they only turn.
     [Fact]
     public void PlayerAndRayKeepTheirDistanceToTalk()
