@@ -114,7 +114,10 @@ public class TouchController : MonoBehaviour
 		this.Released.Released += (sender, e) => 
 		{
 			if(GameStateManager.CurrentState != GameStateManager.GameState.Playing)
+			{
+				PressedMoving = false;
 				return;
+			}
 
 			if(PressedMoving)
 			{

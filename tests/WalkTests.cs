@@ -38,6 +38,17 @@ public class WalkTests
         Assert.Equal(MainCharacterController.MoveState.Idle, Player.CurrentState);
     }
 
+    // A hold let go while the quit dialog is open ends there: back in play, the player does not walk on toward the pointer.
+    [Fact]
+    public void AHoldLetGoWhileTheQuitDialogIsOpenEndsThere()
+    {
+        HostRun run = new HostRun("Scene13_ClassroomBuildingB");
+        run.Run("wait 3", "mouse 100 650", "hold mouse", "wait 0.5", "key Escape", "release mouse", "wait 1", "key Escape", "wait 1");
+        float x = Player.transform.position.x;
+        run.Run("wait 1");
+        Assert.Equal(x, Player.transform.position.x, 2);
+    }
+
     [Fact]
     public void HoverHintsAnObjectAndSetsTheCursorAndLeavingUndoesBoth()
     {
