@@ -229,13 +229,13 @@ public class TranslationManager {
 					if (id.StartsWith ("#")) {
 						// Dictionary.Add throws on a duplicate id, including the same id on two
 						// sheets.
-						dic.Add (id, row.GetCell (1).ToString());
+						dic.Add (id, row.GetCell (1, MissingCellPolicy.CREATE_NULL_AS_BLANK).ToString());
 					} else if (id.StartsWith ("@")) {
-						List<ICell> cells = row.Cells;
 						String content = string.Empty;
-						for( int k=1; k<cells.Count; k++ ){
-							// Blank cells stay in the sequence: a node's place (a pause, a sound) keeps its index.
-							content = content + row.GetCell(k).ToString ()+"@";
+						// LastCellNum is one past the last cell's column, so a cell missing in between counts too.
+						for( int k=1; k<row.LastCellNum; k++ ){
+							// Blank or missing cells stay in the sequence: a node's place (a pause, a sound) keeps its index.
+							content = content + row.GetCell(k, MissingCellPolicy.CREATE_NULL_AS_BLANK).ToString ()+"@";
 						}
 						dic.Add ( id, content );
 					}

@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
+using NPOI.HSSF.UserModel;
+using NPOI.SS.UserModel;
 using UnityEngine;
 using Xunit;
 
@@ -29,6 +31,27 @@ public class TranslationTests
         Assert.Equal("It is locked.", reread.Translate(id));
         Assert.Equal(new List<string> { "Hello.", "Who is there?" }, reread.TranslateSequence(seq));
         Assert.Equal(new List<string> { "#unknown" }, reread.TranslateSequence("#unknown"));
+    }
+
+    // A cell left out of the table reads empty: a sequence keeps that place and reads the cells after it.
+    [Fact]
+    public void ACellLeftOutOfTheTableReadsEmpty()
+    {
+        TranslationManager manager = EmptyTable();
+        string seq = manager.AddSequenceSentence("Hall", "talk", new List<string> { "Hello.", "...", "Who is there?" });
+        string id = manager.AddSentences("Hall", "door", "It is locked.");
+        string file = Application.dataPath + "/8_Translations/en.xls";
+        HSSFWorkbook book;
+        using (FileStream fs = File.OpenRead(file)) book = new HSSFWorkbook(fs);
+        ISheet sheet = book.GetSheet("Hall");
+        sheet.GetRow(1).RemoveCell(sheet.GetRow(1).GetCell(2));
+        sheet.GetRow(2).RemoveCell(sheet.GetRow(2).GetCell(1));
+        using (FileStream fs = File.Create(file)) book.Write(fs);
+
+        TranslationManager reread = new TranslationManager();
+        reread.LoadingTranslationFiles();
+        Assert.Equal(new List<string> { "Hello.", "", "Who is there?" }, reread.TranslateSequence(seq));
+        Assert.Equal("", reread.Translate(id));
     }
 
     // A translation manager over an Assets folder of its own that holds only the config (no tables yet).
