@@ -15,8 +15,8 @@ public class TitleCanvasFade : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        canvasGroup.alpha = 0;
         this.canvasGroup = GetComponent<CanvasGroup>();
+        canvasGroup.alpha = 0;
         this.ShowUI(ShowTitleTime);
 
     }

@@ -47,6 +47,22 @@ public class StartTests
         Assert.DoesNotContain("scene loaded: Scene0_Classroom", output);
     }
 
+    // A title fades in its own canvas group, whether the field is left empty or names another group.
+    [Fact]
+    public void ATitleFadesInItsOwnCanvasGroup()
+    {
+        HostRun run = new HostRun("MainMenu");
+        CanvasGroup other = new GameObject("Other").AddComponent<CanvasGroup>();
+        CanvasGroup[] titles = { new GameObject("Title1").AddComponent<CanvasGroup>(), new GameObject("Title2").AddComponent<CanvasGroup>() };
+        titles[0].gameObject.AddComponent<TitleCanvasFade>();
+        titles[1].gameObject.AddComponent<TitleCanvasFade>().canvasGroup = other;
+        run.Run("wait 0.5");
+        Assert.All(titles, t => Assert.Equal(0f, t.alpha));
+        Assert.Equal(1f, other.alpha);
+        run.Run("wait 3");
+        Assert.All(titles, t => Assert.Equal(1f, t.alpha));
+    }
+
     [Fact]
     public void ContinueLoadsTheSavedSceneAtTheSavedPosition()
     {
