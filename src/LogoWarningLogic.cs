@@ -72,6 +72,8 @@ public class LogoWarningLogic : MonoBehaviour {
 	
 	public void ShowWarning()
 	{
+		// Clicks wait while the warning fades in, so the skip path does not show it a second time.
+		logoState = LogoState.switching;
 		fxPro.enabled = true;
 		Logo.SetActive (false);
 		// Brightness is restored because the skip path leaves it at 0.

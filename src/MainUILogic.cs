@@ -30,18 +30,18 @@ public class MainUILogic : MonoBehaviour {
 	
 	public bool animating = false;
 	/// <summary>
-	/// The record is cleared before the guards, so it runs even when a click is ignored during an
-	/// animation or transition.
+	/// The record is cleared after the guards, so a click ignored during an animation or transition
+	/// keeps it.
 	/// </summary>
 	public void OnGameStartClick(){
 		
-		VariableManager.killRecord();
 		if(animating){
 			return;
 		}
 		if(DemoNEWSManager.demoState != DemoNEWSManager.DemoState.Normal){
 			return;
 		}
+		VariableManager.killRecord();
 		// This flag blocks all other menu clicks until the scene loads. Nothing here resets it
 		// after a click.
 		animating = true;

@@ -61,8 +61,8 @@ public class TouchController : MonoBehaviour
             return Vector3.zero;
         Camera camera = GameCore.instance.mainCameraControl.camera;
 		return camera.ScreenToWorldPoint(
-			new Vector3(ScreenTap.ScreenPosition.x,
-				ScreenTap.ScreenPosition.y,
+			new Vector3(screen.x,
+				screen.y,
 				GameCore.instance.mainCharacterController.transform.position.z - camera.transform.position.z ));
     }
 
