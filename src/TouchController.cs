@@ -61,8 +61,8 @@ public class TouchController : MonoBehaviour
             return Vector3.zero;
         Camera camera = GameCore.instance.mainCameraControl.camera;
 		return camera.ScreenToWorldPoint(
-			new Vector3(ScreenTap.ScreenPosition.x,
-				ScreenTap.ScreenPosition.y,
+			new Vector3(screen.x,
+				screen.y,
 				GameCore.instance.mainCharacterController.transform.position.z - camera.transform.position.z ));
     }
 
@@ -114,7 +114,10 @@ public class TouchController : MonoBehaviour
 		this.Released.Released += (sender, e) => 
 		{
 			if(GameStateManager.CurrentState != GameStateManager.GameState.Playing)
+			{
+				PressedMoving = false;
 				return;
+			}
 
 			if(PressedMoving)
 			{

@@ -38,6 +38,17 @@ public class WalkTests
         Assert.Equal(MainCharacterController.MoveState.Idle, Player.CurrentState);
     }
 
+    // A hold let go while the quit dialog is open ends there: back in play, the player does not walk on toward the pointer.
+    [Fact]
+    public void AHoldLetGoWhileTheQuitDialogIsOpenEndsThere()
+    {
+        HostRun run = new HostRun("Scene13_ClassroomBuildingB");
+        run.Run("wait 3", "mouse 100 650", "hold mouse", "wait 0.5", "key Escape", "release mouse", "wait 1", "key Escape", "wait 1");
+        float x = Player.transform.position.x;
+        run.Run("wait 1");
+        Assert.Equal(x, Player.transform.position.x, 2);
+    }
+
     [Fact]
     public void HoverHintsAnObjectAndSetsTheCursorAndLeavingUndoesBoth()
     {
@@ -144,6 +155,23 @@ public class WalkTests
         Assert.Equal(3f, Player.transform.position.x, 1);
         Assert.DoesNotContain("text: Cabinet.beforeCheckDialogue", output + run.Run("wait 0.8"));
         Assert.Contains("text: Cabinet.beforeCheckDialogue", run.Run("wait 0.5"));
+    }
+
+    // An animation started while another's end is pending ends with its own clip, and the state from before both returns.
+    [Fact]
+    public void AnAnimationStartedOverAnotherEndsWithItsOwnClipAndGivesControlBack()
+    {
+        HostRun run = new HostRun("Scene14_HealthCenter");
+        run.Run("wait 3");
+        int done = 0;
+        GameCore.instance.playerCommander.PlayerPlayAnimation("CheckR", () => done = 1);
+        run.Run("wait 0.6");
+        GameCore.instance.playerCommander.PlayerPlayAnimation("CheckU", () => done = 2);
+        run.Run("wait 0.6");
+        Assert.Equal(0, done);
+        run.Run("wait 0.6");
+        Assert.Equal(2, done);
+        Assert.Equal(GameStateManager.GameState.Playing, GameStateManager.CurrentState);
     }
 
     // Player and Ray standing closer than asked step apart to that distance; farther apart, they only turn.
