@@ -200,7 +200,7 @@ public static partial class Scenes
             i.mainCamera = b.Obj("Main Camera");
             i.crazyFlashAnimation = Asset<AnimationClip>("crazyFlash");
             i.crazyFlashAnimation.length = 3f;
-            i.fongRunSequence = b.Add<JaltaVan.USSequencer>("FongRun", s => s.Duration = 3f);
+            i.fongRunSequence = b.Add<WellFired.USSequencer>("FongRun", s => s.Duration = 3f);
             i.necklaceItem = Item("Necklace");
             i.audioLogic = audio;
             i.drainBloodLogic = drain;

@@ -1,7 +1,7 @@
 // The scene files' part for cutscenes (uSequencer timelines and their events), screen effects and small helpers; see Scenes.cs.
 using System;
 using BlendModes;
-using JaltaVan;
+using WellFired;
 using UnityEngine;
 
 public static partial class Scenes

@@ -2,7 +2,7 @@
 // big hall and its outside and storage); see Scenes.cs.
 using System.Collections.Generic;
 using Com.LuisPedroFonseca.ProCamera2D;
-using JaltaVan;
+using WellFired;
 using SWS;
 using UnityEngine;
 

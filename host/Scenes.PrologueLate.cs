@@ -2,7 +2,7 @@
 // flood and logo) and the small pieces of act 1 that their scripts tie; see Scenes.cs.
 using System.Collections.Generic;
 using System.Linq;
-using JaltaVan;
+using WellFired;
 using UnityEngine;
 
 public static partial class Scenes

@@ -177,7 +177,7 @@ public static partial class Scenes
             s.fakeWei = b.Obj("FakeWei");
             s.fakeWei.AddComponent<Animator>();
         });
-        b.Add<JaltaVan.USSequencer>("WakeUpSequence", s => s.Duration = 8f);
+        b.Add<WellFired.USSequencer>("WakeUpSequence", s => s.Duration = 8f);
     }
 
     // What every game scene holds: the persistent core, a walk path, the player, the camera and the companion.

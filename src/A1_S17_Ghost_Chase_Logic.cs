@@ -1,7 +1,7 @@
 using UnityEngine;
 using Com.LuisPedroFonseca.ProCamera2D;
 using DG.Tweening;
-using JaltaVan;
+using WellFired;
 
 /// <summary>
 /// Runs the scene 17 chase: a door attempt sets off the ghost, the ghost's speed depends on its

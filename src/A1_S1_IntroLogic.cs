@@ -18,7 +18,7 @@ public class A1_S1_IntroLogic : MonoBehaviour
 
     public AnimationClip crazyFlashAnimation;
 
-    public JaltaVan.USSequencer fongRunSequence;
+    public WellFired.USSequencer fongRunSequence;
 
     public GameObject trueRayOb;
     public Com.LuisPedroFonseca.ProCamera2D.ProCamera2DShake cameraShaker;
@@ -160,7 +160,7 @@ public class A1_S1_IntroLogic : MonoBehaviour
 
         // This adds a new handler on every call, so calling this method twice would run the finish
         // steps twice.
-        fongRunSequence.PlaybackFinished+=delegate(JaltaVan.USSequencer sequence){
+        fongRunSequence.PlaybackFinished+=delegate(WellFired.USSequencer sequence){
             GameCore.instance.mainCharacterController.UpdateLinePosition();
             animator.SetBool("Animate",false);
             GameCore.instance.mainCharacterController.ForceAnimationState(MainCharacterController.MoveState.FaceIn);

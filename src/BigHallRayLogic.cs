@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using DG.Tweening;
 using Yarn.Unity;
-using JaltaVan;
+using WellFired;
 using DarkTonic.MasterAudio;
 
 public class BigHallRayLogic : MonoBehaviour {

@@ -1,5 +1,5 @@
 using UnityEngine;
-using JaltaVan;
+using WellFired;
 
 public class BridgeBreakLogic : MonoBehaviour {
 

@@ -1,6 +1,6 @@
 using UnityEngine;
 using DG.Tweening;
-using JaltaVan;
+using WellFired;
 using MainCharacterData;
 using SWS;
 using Cinemachine;

@@ -1,5 +1,5 @@
 using UnityEngine;
-using JaltaVan;
+using WellFired;
 
 /// <summary>
 /// Plays a uSequencer sequence in a loop at start.

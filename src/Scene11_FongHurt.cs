@@ -1,5 +1,5 @@
 using UnityEngine;
-using JaltaVan;
+using WellFired;
 
 public class Scene11_FongHurt : MonoBehaviour
 {
@@ -21,7 +21,7 @@ public class Scene11_FongHurt : MonoBehaviour
                 sequence.Play();
                 // The handler is assigned rather than added, so repeated triggers leave one
                 // callback on PlaybackFinished.
-                sequence.PlaybackFinished = delegate (JaltaVan.USSequencer sequence2)
+                sequence.PlaybackFinished = delegate (WellFired.USSequencer sequence2)
                 {
                     GameStateManager.CurrentState = GameStateManager.GameState.Animating;
                     GameCore.instance.mainCharacterController.ForceAnimationState(MainCharacterController.MoveState.FaceLeft);

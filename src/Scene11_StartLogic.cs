@@ -1,5 +1,5 @@
 using UnityEngine;
-using JaltaVan;
+using WellFired;
 using DG.Tweening;
 
 /// <summary>

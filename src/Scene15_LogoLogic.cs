@@ -5,7 +5,7 @@ using UnityEngine;
 /// when playback finishes.
 /// </summary>
 public class Scene15_LogoLogic : MonoBehaviour {
-	public JaltaVan.USSequencer sequence;
+	public WellFired.USSequencer sequence;
 	// Use this for initialization
 	void Start () {
 		GameCore.instance.OnLevelStarted.AddListener (()=>{
@@ -20,7 +20,7 @@ public class Scene15_LogoLogic : MonoBehaviour {
 	{
 		sequence.Stop ();
 		sequence.Play ();
-		sequence.PlaybackFinished += (JaltaVan.USSequencer u) => {
+		sequence.PlaybackFinished += (WellFired.USSequencer u) => {
 			GameCore.instance.BackToTitle();
 		};
 	}

@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class Scene19_Logic : MonoBehaviour {
 	public Transform readyPos;
-	public JaltaVan.USSequencer floodSequencer;
+	public WellFired.USSequencer floodSequencer;
 	public Animator rayAnimator;
 	public RayController rayController;
 	// Use this for initialization

@@ -7,7 +7,7 @@ public class Scene1_IntroLogic : MonoBehaviour {
 	public Scene1_WeiClassroomSavables savables;
 	public GameObject player;
 	public GameObject fakeWei;
-	public JaltaVan.USSequencer wakeUpSequence;
+	public WellFired.USSequencer wakeUpSequence;
 	public Com.LuisPedroFonseca.ProCamera2D.ProCamera2D proCamera2d;
 	public GameObject mainCamera;
 	// Use this for initialization
@@ -40,7 +40,7 @@ public class Scene1_IntroLogic : MonoBehaviour {
 	{
 		wakeUpSequence.Stop ();
 		// Subscribed before Play so the finish event cannot be missed.
-		wakeUpSequence.PlaybackFinished += (JaltaVan.USSequencer sequence) => {
+		wakeUpSequence.PlaybackFinished += (WellFired.USSequencer sequence) => {
 			GameCore.instance.blackCoverManager.FadeInBlackCover(0.5f,()=>{
 				proCamera2d.enabled = true;
 				player.SetActive (true);

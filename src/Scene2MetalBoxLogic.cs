@@ -12,7 +12,7 @@ public class Scene2MetalBoxLogic : MonoBehaviour {
 	public BubbleDialogueList firstCheckDialogue;
 	public BubbleDialogueList afterOpenBoxDialogue;
 	public BubbleDialogueList afterOpenIronGateDialogue;
-	public JaltaVan.USSequencer openGateSequence;
+	public WellFired.USSequencer openGateSequence;
 	public ItemInterface openGateItem;
 	public GameObject IronGate;
 	public Interactable goOutDoorInteract;

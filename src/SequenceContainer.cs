@@ -5,7 +5,7 @@ using System.Collections.Generic;
 /// Holds a list of sequencers set in the Inspector; the list is empty by default, never null.
 /// </summary>
 public class SequenceContainer : MonoBehaviour {
-	public List<JaltaVan.USSequencer> container=new List<JaltaVan.USSequencer>();
+	public List<WellFired.USSequencer> container=new List<WellFired.USSequencer>();
 	// Use this for initialization
 	void Start () {
 	

@@ -5,7 +5,7 @@ using UnityEngine.Events;
 
 
 
-using JaltaVan;
+using WellFired;
 
 
 

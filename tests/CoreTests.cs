@@ -65,7 +65,7 @@ public class CoreTests
     {
         new HostRun("Scene1_WeiClassroom");
         Scene1_IntroLogic intro = HostRun.Find<Scene1_IntroLogic>();
-        Assert.Same(GameObject.Find("WakeUpSequence").GetComponent<JaltaVan.USSequencer>(), intro.wakeUpSequence);
+        Assert.Same(GameObject.Find("WakeUpSequence").GetComponent<WellFired.USSequencer>(), intro.wakeUpSequence);
         Assert.Same(Camera.main.GetComponent<Com.LuisPedroFonseca.ProCamera2D.ProCamera2D>(), intro.proCamera2d);
         ItemManager items = GameCore.instance.itemManager;
         Assert.NotSame(items.itemNotification, items.itemNotificationForHorizontalLanguage);

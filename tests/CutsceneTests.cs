@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using BlendModes;
-using JaltaVan;
+using WellFired;
 using UnityEngine;
 using Xunit;
 

@@ -22,7 +22,7 @@ public class PrologueLateTests
     {
         HostRun run = new HostRun("Scene11_River");
         run.Run("wait 2");
-        JaltaVan.USSequencer opening = GameObject.Find("OpeningSequence").GetComponent<JaltaVan.USSequencer>();
+        WellFired.USSequencer opening = GameObject.Find("OpeningSequence").GetComponent<WellFired.USSequencer>();
         Assert.True(opening.IsPlaying);
         Assert.InRange(opening.RunningTime, 2f, 3f);
         Assert.Contains("text: StartLogic.afterSequenceLiHeui", run.Run("wait 7"));

@@ -1,9 +1,9 @@
-// Stand-in for uSequencer's shared helpers (namespace JaltaVan.Shared): the interfaces src/JaltaVan/Shared implements and the process runner it starts.
+// Stand-in for uSequencer's shared helpers (namespace WellFired.Shared): the interfaces src/WellFired/Shared implements and the process runner it starts.
 using System;
 using System.Diagnostics;
 using UnityEngine;
 
-namespace JaltaVan.Shared
+namespace WellFired.Shared
 {
     public interface IIOHelper
     {

@@ -1,10 +1,10 @@
-// Stand-in for uSequencer's runtime (namespace JaltaVan): a sequencer plays a timeline in the player loop, firing its child events when the running time reaches them and driving timeline properties.
+// Stand-in for uSequencer's runtime (namespace WellFired): a sequencer plays a timeline in the player loop, firing its child events when the running time reaches them and driving timeline properties.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
-namespace JaltaVan
+namespace WellFired
 {
     [AttributeUsage(AttributeTargets.Class)]
     public class USequencerEventAttribute : Attribute

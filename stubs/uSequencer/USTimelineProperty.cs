@@ -1,10 +1,10 @@
-// Stand-in for uSequencer's property timeline (namespace JaltaVan): keyed values of a component's property, interpolated over time and applied while the sequencer plays.
+// Stand-in for uSequencer's property timeline (namespace WellFired): keyed values of a component's property, interpolated over time and applied while the sequencer plays.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 
-namespace JaltaVan
+namespace WellFired
 {
     public class USTimelineProperty : MonoBehaviour
     {

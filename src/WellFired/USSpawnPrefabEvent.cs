@@ -1,6 +1,6 @@
 using UnityEngine;
 
-namespace JaltaVan
+namespace WellFired
 {
     /// <summary>
     /// Instantiates spawnPrefab once when fired. A missing prefab is logged and then skipped.

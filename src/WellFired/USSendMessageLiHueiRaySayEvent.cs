@@ -1,7 +1,7 @@
 using EasyEditor;
 using UnityEngine;
 
-namespace JaltaVan
+namespace WellFired
 {
     /// <summary>
     /// Makes LiHueiController say a line with the emotion Emo, passing 10 as the last argument.

@@ -1,7 +1,7 @@
 using EasyEditor;
 using UnityEngine;
 
-namespace JaltaVan
+namespace WellFired
 {
     /// <summary>
     /// Shows a line of dialogue on a character and, when asked to, pauses the sequence until the

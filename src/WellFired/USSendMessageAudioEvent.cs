@@ -1,6 +1,6 @@
 using UnityEngine;
 
-namespace JaltaVan
+namespace WellFired
 {
     /// <summary>
     /// Plays clip either as background music through GameCore or on audioSrc. triggerEvent is

@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
-namespace JaltaVan
+namespace WellFired
 {
     /// <summary>
     /// Invokes whatever listeners are wired to triggerEvent in the inspector. An unassigned event

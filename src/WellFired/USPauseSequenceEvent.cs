@@ -1,6 +1,6 @@
 using UnityEngine;
 
-namespace JaltaVan
+namespace WellFired
 {
     /// <summary>
     /// Pauses the target sequence when fired. If no sequence is assigned, it only logs a warning

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-namespace JaltaVan
+namespace WellFired
 {
     /// <summary>
     /// Stops the target sequence when fired. If no sequence is assigned, it logs a warning and does

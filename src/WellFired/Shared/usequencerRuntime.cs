@@ -2,9 +2,9 @@ using System;
 using System.IO;
 using System.Xml.Serialization;
 using UnityEngine;
-using JaltaVan;
+using WellFired;
 
-namespace JaltaVan.Shared
+namespace WellFired.Shared
 {
     public class IOHelper : IIOHelper
     {
@@ -15,7 +15,7 @@ namespace JaltaVan.Shared
     }
 }
 
-namespace JaltaVan.Shared
+namespace WellFired.Shared
 {
     using System;
     using System.Linq;
@@ -34,7 +34,7 @@ namespace JaltaVan.Shared
     }
 }
 
-namespace JaltaVan.Shared
+namespace WellFired.Shared
 {
     using System;
     using System.Linq;
@@ -52,7 +52,7 @@ namespace JaltaVan.Shared
     }
 }
 
-namespace JaltaVan.Shared
+namespace WellFired.Shared
 {
     using System;
     using System.Linq;
@@ -76,7 +76,7 @@ namespace JaltaVan.Shared
     }
 }
 
-namespace JaltaVan.Shared
+namespace WellFired.Shared
 {
     using System;
     using System.Linq;
@@ -94,7 +94,7 @@ namespace JaltaVan.Shared
     }
 }
 
-namespace JaltaVan.Shared
+namespace WellFired.Shared
 {
     using System;
     
@@ -124,7 +124,7 @@ namespace JaltaVan.Shared
         }
     }
 }
-namespace JaltaVan {
+namespace WellFired {
   /// <summary>
   /// For the first 5 seconds of updates, the playback rate drops by 1 per second, so a rate of 1
   /// ends near -4. After that the rate is left alone.
@@ -152,7 +152,7 @@ public class BasicCharacterControllerGUI : MonoBehaviour {
     GUILayout.TextArea( "Move into the RED trigger volume to trigger the small sequence." );
   }
 }
-namespace JaltaVan {
+namespace WellFired {
   public class BasicCharacterControls : MonoBehaviour {
     public USSequencer cutscene;
     public float strength = 10;
@@ -182,7 +182,7 @@ namespace JaltaVan {
     }
   }
 }
-namespace JaltaVan {
+namespace WellFired {
   /// <summary>
   /// Also runs in the editor, so the color shows without Play mode. It overwrites the ambient light
   /// every frame.
@@ -196,7 +196,7 @@ namespace JaltaVan {
     }
   }
 }
-namespace JaltaVan {
+namespace WellFired {
   /// <summary>
   /// Plays the sequence once, delay seconds after updates begin. If no sequence is assigned, this
   /// is logged at Start and nothing plays.

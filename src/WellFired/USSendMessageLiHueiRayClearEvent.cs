@@ -1,6 +1,6 @@
 using UnityEngine;
 
-namespace JaltaVan
+namespace WellFired
 {
     /// <summary>
     /// Clears LiHueiController's ray speech when fired. GameCore.instance and its LiHueiController

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-namespace JaltaVan
+namespace WellFired
 {
     /// <summary>
     /// When fired, calls StartLiHeui with startEmo as the starting emotion and null as the first

@@ -1,7 +1,7 @@
 using EasyEditor;
 using UnityEngine;
 
-namespace JaltaVan
+namespace WellFired
 {
     /// <summary>
     /// Builds a scene change request from the inspector fields and hands it to GameCore, along with

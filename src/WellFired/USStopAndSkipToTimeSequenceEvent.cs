@@ -1,6 +1,6 @@
 using UnityEngine;
 
-namespace JaltaVan
+namespace WellFired
 {
     /// <summary>
     /// Stops the target sequence and moves its timeline to timeToSkipTo. If no sequence is
