@@ -58,10 +58,10 @@ public class A1_S1_IntroLogic : MonoBehaviour
                 allSavable.comeInBefore.Value = true;
                 // Both callbacks are scheduled for the flash clip's length, so the flash ends
                 // exactly as the run sequence starts.
-                float tt= crazyFlashAnimation.length;
+                float flashLength= crazyFlashAnimation.length;
 
-                Invoke("crazyFlashEnded",tt);
-                Invoke("activeMainCamera",tt);
+                Invoke("crazyFlashEnded",flashLength);
+                Invoke("activeMainCamera",flashLength);
 
 
                 candle.SetActive(false);

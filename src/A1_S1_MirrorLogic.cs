@@ -9,7 +9,7 @@ public class A1_S1_MirrorLogic : MonoBehaviour
     {
         // Plays the mirror remark every time the mirror is used, with no completion callback.
         mirror.interaction+=delegate {
-            GameCore.instance.LiHueiController.PlayList(dialogue,(System.Action)null);
+            GameCore.instance.LiHueiController.PlayList(dialogue,null);
         };
     }
 

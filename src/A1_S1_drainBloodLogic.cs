@@ -77,7 +77,7 @@ public class A1_S1_drainBloodLogic : MonoBehaviour
             if(item == razorItem)
             {
                 LerpingCamera = true;
-                float yRatio = (float)screenPos.y /Screen.height;
+                float yRatio = screenPos.y /Screen.height;
                 float ratio = 0;
                 if(yRatio<YRatioBottom)
                 {
@@ -275,9 +275,9 @@ public class A1_S1_drainBloodLogic : MonoBehaviour
                     Vector3 newPos = Vector3.Lerp(slitPosMin.transform.position,slitPosMax.transform.position,ratio);
                     // The 0 to 1 progress maps to sprite indices 0 to 6, so slitTransitionList
                     // needs at least seven sprites.
-                    int eeee = (int)((float)7*ratio);
+                    int spriteIndex = (int)(7*ratio);
 
-                    cutSpriteRenderer.sprite = slitTransitionList[eeee];
+                    cutSpriteRenderer.sprite = slitTransitionList[spriteIndex];
 
                     slitRazer.transform.position = newPos;
                     slitRazer.transform.localEulerAngles = new Vector3(0,0,0);
