@@ -148,17 +148,15 @@ public class a1_s17_ghost_chase_logic : MonoBehaviour
 
         // For example, a 2 unit gap gives 2/4 = 0.5, which lerps to a speed of 0.64; a gap of 4 or
         // more gives 0.78.
-        float speedfromSub = (ghostOb.transform.position.x - fangTransform.position.x) / 4f;
+        float gapRatio = (ghostOb.transform.position.x - fangTransform.position.x) / 4f;
 
-        if (speedfromSub > 1f)
+        if (gapRatio > 1f)
         {
-            speedfromSub = 1f;
+            gapRatio = 1f;
         }
 
 
-        float calculatedSpeed = Mathf.Lerp(0.5f, 0.78f, speedfromSub);
-
-        instructorAnimator.speed = calculatedSpeed;
+        instructorAnimator.speed = Mathf.Lerp(0.5f, 0.78f, gapRatio);
     }
 
     public void enableGhost()
@@ -187,8 +185,7 @@ public class a1_s17_ghost_chase_logic : MonoBehaviour
 
 
         // Any horizontal gap under 1.5 units counts as caught, whatever the vertical distance.
-        float calculatedDistance = Mathf.Abs(ghostOb.transform.position.x - fangTransform.position.x);
-        if (calculatedDistance < 1.5f)
+        if (Mathf.Abs(ghostOb.transform.position.x - fangTransform.position.x) < 1.5f)
         {
             // The grab state check keeps grabPlayer from running again on each later frame while
             // grab plays.

@@ -111,7 +111,7 @@ public class A1_S3_locked_stair_logic : MonoBehaviour
 
 
 
-        stairInteractable.onItemInteraction += (ItemInterface) =>
+        stairInteractable.onItemInteraction += (item) =>
         {
             if (enabled)
             {

@@ -185,7 +185,7 @@ public class A1_S4_PhoneLogic : MonoBehaviour
 
             // Angle is unsigned; the z sign of the cross product gives the direction, so clockwise
             // drags add to nowRotate.
-            float angleC = Vector2.Angle(lastMousePos, posV);
+            float angle = Vector2.Angle(lastMousePos, posV);
 
 
             Vector3 dir = Vector3.Cross(new Vector3(lastMousePos.x, lastMousePos.y, 0), new Vector3(posV.x, posV.y, 0));
@@ -193,7 +193,7 @@ public class A1_S4_PhoneLogic : MonoBehaviour
 
             if (!cancelingRotate)
             {
-                nowRotate += angleC * -dir.z;
+                nowRotate += angle * -dir.z;
             }
 
 
