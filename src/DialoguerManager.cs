@@ -46,10 +46,10 @@ public class DialoguerManager : MonoBehaviour
     {
         Debug.Log("Bubble:" + bubbleIndex);
         BubbleDialogueController playerBubble = GameCore.instance.mainCharacterController.GetComponent<BubbleDialogueController>();
-        BubbleDialogueController nanaBubble = null;
+        BubbleDialogueController rayBubble = null;
         if (GameCore.instance.rayControl != null)
         {
-            nanaBubble = GameCore.instance.rayControl.GetComponent<BubbleDialogueController>();
+            rayBubble = GameCore.instance.rayControl.GetComponent<BubbleDialogueController>();
         }
 
         // This only logs, so the next line throws when the player has no BubbleDialogueController.
@@ -59,9 +59,9 @@ public class DialoguerManager : MonoBehaviour
         }
 
         playerBubble.ShowOption = false;
-        if (nanaBubble != null)
+        if (rayBubble != null)
         {
-            nanaBubble.ShowOption = false;
+            rayBubble.ShowOption = false;
         }
 
 
@@ -69,18 +69,18 @@ public class DialoguerManager : MonoBehaviour
         {
             // The callback is cleared before it is called, so a callback that starts a new
             // sequence keeps its own callback.
-            System.Action playerBubbleCallback = bubbleCallback;
+            System.Action callback = bubbleCallback;
             bubbleCallback = null;
             playerBubble.SetOnMission(false);
 
-            if (nanaBubble != null)
+            if (rayBubble != null)
             {
-                nanaBubble.SetOnMission(false);
+                rayBubble.SetOnMission(false);
             }
 
-            if (playerBubbleCallback != null)
+            if (callback != null)
             {
-                playerBubbleCallback();
+                callback();
             }
 
             _skippable = true;
@@ -93,21 +93,21 @@ public class DialoguerManager : MonoBehaviour
             {
                 playerBubble.SetOnMission(true);
                 playerBubble.SetDialogueText(currentnode.content);
-                if (nanaBubble != null)
+                if (rayBubble != null)
                 {
-                    nanaBubble.SetOnMission(false);
+                    rayBubble.SetOnMission(false);
                 }
                 playerBubble.ShowOption = currentnode.advance.ShowYesNoOption;
                 playerBubble.side = currentnode.side;
             } else if (currentnode.speaker == BubbleDialogueList.Speaker.Ray)
             {
-                if (nanaBubble != null)
+                if (rayBubble != null)
                 {
-                    nanaBubble.SetOnMission(true);
-                    nanaBubble.SetDialogueText(currentnode.content);
+                    rayBubble.SetOnMission(true);
+                    rayBubble.SetDialogueText(currentnode.content);
                     playerBubble.SetOnMission(false);
-                    nanaBubble.ShowOption = currentnode.advance.ShowYesNoOption;
-                    nanaBubble.side = currentnode.side;
+                    rayBubble.ShowOption = currentnode.advance.ShowYesNoOption;
+                    rayBubble.side = currentnode.side;
                 } else
                 {
                     Debug.LogError("There is no BubbleDialogueController on Ray");
@@ -127,12 +127,12 @@ public class DialoguerManager : MonoBehaviour
                         // The next node is shown before the listener runs. The listener is taken and
                         // cleared first, so one StartBubbleDialogue call notifies it only once, and a
                         // sequence that the done callback starts keeps its own listener.
-                        System.Action<bool> op = _optionListener;
+                        System.Action<bool> listener = _optionListener;
                         _optionListener = null;
                         dialogue.optionResult = result;
                         bubbleIndex++;
                         BubblePrompt();
-                        op(result);
+                        listener(result);
                     }
 
                     // custom method callback
@@ -364,11 +364,11 @@ public class DialoguerManager : MonoBehaviour
             }
             // The callback is cleared before it is called, so a dialogue started inside it keeps
             // its new callback.
-            System.Action op = _dialogueDone;
+            System.Action done = _dialogueDone;
             _dialogueDone = null;
-            if (op != null)
+            if (done != null)
             {
-                op();
+                done();
             }
         }
     }
@@ -387,11 +387,11 @@ public class DialoguerManager : MonoBehaviour
             {
                 GameCore.instance.mainCharacterController.talkedHeadController.Talking = false;
             }
-            System.Action op = _dialogueDone;
+            System.Action done = _dialogueDone;
             _dialogueDone = null;
-            if (op != null)
+            if (done != null)
             {
-                op();
+                done();
             }
         }
     }
