@@ -226,10 +226,10 @@ public class GenericRayTalkLogic : MonoBehaviour
  
                 currentNode.murmurData.data.CheckDic();
 
-                BubbleDialogueController bbdc = GameCore.instance.rayControl.GetComponent<BubbleDialogueController>();
-                bbdc.SetOnMission(true);
-                bbdc.side = currentNode.murmurData.data.side;
-                bbdc.SetDialogueText(currentNode.murmurData.data.data);
+                BubbleDialogueController rayBubble = GameCore.instance.rayControl.GetComponent<BubbleDialogueController>();
+                rayBubble.SetOnMission(true);
+                rayBubble.side = currentNode.murmurData.data.side;
+                rayBubble.SetDialogueText(currentNode.murmurData.data.data);
 
                 // Murmurs do not hold the player. The bubble closes by itself after murmurTime
                 // seconds, while the talk finishes right away.
@@ -246,8 +246,8 @@ public class GenericRayTalkLogic : MonoBehaviour
     /// </summary>
     public void closeDialogue()
     {
-        BubbleDialogueController bbdc = GameCore.instance.rayControl.GetComponent<BubbleDialogueController>();
-        bbdc.SetOnMission(false);
+        BubbleDialogueController rayBubble = GameCore.instance.rayControl.GetComponent<BubbleDialogueController>();
+        rayBubble.SetOnMission(false);
     }
 
 

@@ -32,10 +32,10 @@ public class TalkedHead : MonoBehaviour {
 	{
 		this.sr.sortingOrder=10;
 		transform.parent=GameObject.Find("neck").transform.GetChild(0).transform;
-		var caja=transform.GetChild(0);
-		caja.localPosition=Vector3.zero;
-		caja.localEulerAngles=Vector3.zero;
-		caja.localScale=Vector3.one;
+		var child=transform.GetChild(0);
+		child.localPosition=Vector3.zero;
+		child.localEulerAngles=Vector3.zero;
+		child.localScale=Vector3.one;
 		transform.localPosition=new Vector3(.04f,.11f,0);
 		transform.localEulerAngles=Vector3.zero;
 		transform.localScale=Vector3.one;
