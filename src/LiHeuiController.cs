@@ -489,10 +489,10 @@ public class LiHeuiController : MonoBehaviour
         if (TextOnUILayer)
         {
             transform.position = GameCore.instance.UICamera.transform.position;
-            int newLayerMask = LayerMask.NameToLayer("UI");
-            PlayerText.gameObject.layer = newLayerMask;
-            PuzzleText.gameObject.layer = newLayerMask;
-            RayText.gameObject.layer = newLayerMask;
+            int uiLayer = LayerMask.NameToLayer("UI");
+            PlayerText.gameObject.layer = uiLayer;
+            PuzzleText.gameObject.layer = uiLayer;
+            RayText.gameObject.layer = uiLayer;
         }
         // Only the scene instance registers itself as the shared controller. Instances created
         // from code stay private.
