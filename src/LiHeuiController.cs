@@ -611,7 +611,7 @@ public class LiHeuiController : MonoBehaviour
 
     public Tween LiheuiTween;
 
-    public void RaySay(string data, System.Action AnimateDone = null, RayEmotionEnum emotion = RayEmotionEnum.Last, float WordSpeed = 10)//<-- 句子媽
+    public void RaySay(string data, System.Action AnimateDone = null, RayEmotionEnum emotion = RayEmotionEnum.Last, float WordSpeed = DefaultWordSpeed)//<-- 句子媽
     {
         if (TranslationManager.Instance.Layout == TranslationManager.LayoutType.horizontal && AutoBreakHorizontal)
             data = TranslationManager.AutoFormat(data, EnglishLength);
@@ -781,7 +781,7 @@ public class LiHeuiController : MonoBehaviour
     /// Unlike RaySay, this neither touches the portrait nor shifts the position for horizontal
     /// centring.
     /// </summary>
-    public void PuzzleSay(string data, System.Action AnimateDone = null, float WordSpeed = 10)
+    public void PuzzleSay(string data, System.Action AnimateDone = null, float WordSpeed = DefaultWordSpeed)
     {
         if (TranslationManager.Instance.Layout == TranslationManager.LayoutType.horizontal && AutoBreakHorizontal)
             data = TranslationManager.AutoFormat(data, EnglishLength);
@@ -844,7 +844,7 @@ public class LiHeuiController : MonoBehaviour
         }
     }
 
-    public void PlayerSay(string data, System.Action AnimateDone = null, float WordSpeed = 10)//<-- user的對白
+    public void PlayerSay(string data, System.Action AnimateDone = null, float WordSpeed = DefaultWordSpeed)//<-- user的對白
     {
         if (TranslationManager.Instance.Layout == TranslationManager.LayoutType.horizontal && AutoBreakHorizontal)
             data = TranslationManager.AutoFormat(data, EnglishLength);
@@ -910,7 +910,7 @@ public class LiHeuiController : MonoBehaviour
     /// The wait for a tap starts only after typing finishes, so a tap during typing does not
     /// complete this step.
     /// </summary>
-    public void RaySayWithInputWait(string data, System.Action InputDone, RayEmotionEnum emotion = RayEmotionEnum.Last, float WordSpeed = 10)
+    public void RaySayWithInputWait(string data, System.Action InputDone, RayEmotionEnum emotion = RayEmotionEnum.Last, float WordSpeed = DefaultWordSpeed)
     {
         RaySay(data, () =>
         {
@@ -925,7 +925,7 @@ public class LiHeuiController : MonoBehaviour
         }, emotion, WordSpeed);
     }
 
-    public void PlayerSayWithInputWait(string data, System.Action InputDone = null, float WordSpeed = 10)
+    public void PlayerSayWithInputWait(string data, System.Action InputDone = null, float WordSpeed = DefaultWordSpeed)
     {
         PlayerSay(data, () =>
         {
@@ -940,7 +940,7 @@ public class LiHeuiController : MonoBehaviour
         }, WordSpeed);
     }
 
-    public void PuzzleSayWithInputWait(string data, System.Action InputDone = null, float WordSpeed = 10)
+    public void PuzzleSayWithInputWait(string data, System.Action InputDone = null, float WordSpeed = DefaultWordSpeed)
     {
         PuzzleSay(data, () =>
         {
