@@ -45,7 +45,7 @@ public class BubbleDialogueController : MonoBehaviour {
 				talking = false;
 			}
 		}else{
-			talkCount = 1.2f;
+			talkCount = DialoguerManager.BubbleTalkTime;
 			talking = true;
 		}
 	}
@@ -104,7 +104,7 @@ public class BubbleDialogueController : MonoBehaviour {
 			if(oldText != Dialogue)
 			{
 				oldText = Dialogue;
-				talkCount = 1.2f;
+				talkCount = DialoguerManager.BubbleTalkTime;
 				talking = true;
 			}
 

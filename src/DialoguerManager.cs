@@ -31,7 +31,7 @@ public class DialoguerManager : MonoBehaviour
     /// A new sequence replaces the previous callback and listener without calling them. Invoke
     /// defers the first node instead of running it inside this call.
     /// </summary>
-    public void StartBubbleDialogue(BubbleDialogueList newdialogue, System.Action done = null, System.Action<bool> optionListener = null, bool skippable = true, float autoskipTime = 1f)
+    public void StartBubbleDialogue(BubbleDialogueList newdialogue, System.Action done = null, System.Action<bool> optionListener = null, bool skippable = true, float autoskipTime = Autoskiptime)
     {
         bubbleCallback = done;
         _optionListener = optionListener;
@@ -396,7 +396,7 @@ public class DialoguerManager : MonoBehaviour
         }
     }
 
-    public float _autoskipTime = 1f;
+    public float _autoskipTime = Autoskiptime;
 
     // Use this for initialization
     void Start()
