@@ -169,13 +169,13 @@ public class AudioLogic_Ghost : MonoBehaviour {
         if (curAudioSrc != null)
         {
             // Captured locally because curAudioSrc is reassigned before the fade completes.
-            AudioSource tempAudioSrc = curAudioSrc;
+            AudioSource fadingSrc = curAudioSrc;
             curAudioSrc.DOFade(0.0f, 0.25f).OnComplete(delegate ()
             {
-                tempAudioSrc.Stop();
-                tempAudioSrc.clip = null;
+                fadingSrc.Stop();
+                fadingSrc.clip = null;
                 // The source rejoins the pool only after its 0.25 s fade-out.
-                ghostSoundPool.Add(tempAudioSrc);
+                ghostSoundPool.Add(fadingSrc);
             });
 
         }

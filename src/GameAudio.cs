@@ -288,10 +288,10 @@ public class GameAudio : MonoBehaviour {
             // The finish callback fires earlySound seconds before the clip ends. For example, a
             // 3.0 s clip with earlySound 0.5 fires at 2.5 s. A negative earlySound pushes it past
             // the end.
-            float removeFlag = sound.length - earlySound;
+            float finishDelay = sound.length - earlySound;
             // Invoke looks the method up by name, so renaming playOneShotCallBack breaks this call
             // without any compile error.
-            Invoke("playOneShotCallBack", removeFlag);
+            Invoke("playOneShotCallBack", finishDelay);
 
             return newResult;
         }
@@ -317,8 +317,8 @@ public class GameAudio : MonoBehaviour {
 
             previousBackUpSFXResult = newResult;
 
-            float removeFlag = sound.length - earlySound;
-            Invoke("playBackUpOneShotCallBack", removeFlag);
+            float finishDelay = sound.length - earlySound;
+            Invoke("playBackUpOneShotCallBack", finishDelay);
 
             return newResult;
         }
@@ -476,7 +476,7 @@ public class GameAudio : MonoBehaviour {
         audioSrcPool[0].Play();
         audioSrcPool[0].DOFade(1f, fadeTime);
 
-        AudioSource tempAudioSrc = PresistAmbMusic;
+        AudioSource outgoingSrc = PresistAmbMusic;
 
         // Anything holding the old PresistAmbMusic reference from here on is holding the outgoing
         // source, which ends up back in the pool.
@@ -485,12 +485,12 @@ public class GameAudio : MonoBehaviour {
 
         // The fade-out closure captures the outgoing source, so it still recycles the right one if
         // another crossfade starts before this one finishes.
-        tempAudioSrc.DOFade(0f, fadeTime).OnComplete(() =>
+        outgoingSrc.DOFade(0f, fadeTime).OnComplete(() =>
         {
-            tempAudioSrc.clip = null;
-            tempAudioSrc.Stop();
-            audioSrcPool.Add(tempAudioSrc);
-            tempAudioSrc.enabled = false;
+            outgoingSrc.clip = null;
+            outgoingSrc.Stop();
+            audioSrcPool.Add(outgoingSrc);
+            outgoingSrc.enabled = false;
         });
     }
 
@@ -513,17 +513,17 @@ public class GameAudio : MonoBehaviour {
         audioSrcPool[0].Play();
         audioSrcPool[0].DOFade(1f, fadeTime);
 
-        AudioSource tempAudioSrc = PresistAmbEnvir;
+        AudioSource outgoingSrc = PresistAmbEnvir;
 
         PresistAmbEnvir = audioSrcPool[0];
         audioSrcPool.RemoveAt(0);
 
-        tempAudioSrc.DOFade(0f, fadeTime).OnComplete(() =>
+        outgoingSrc.DOFade(0f, fadeTime).OnComplete(() =>
         {
-            tempAudioSrc.clip = null;
-            tempAudioSrc.Stop();
-            audioSrcPool.Add(tempAudioSrc);
-            tempAudioSrc.enabled = false;
+            outgoingSrc.clip = null;
+            outgoingSrc.Stop();
+            audioSrcPool.Add(outgoingSrc);
+            outgoingSrc.enabled = false;
         });
     }
 
