@@ -58,8 +58,7 @@ public class AudioLogic_A1_S3 : AudioLogic
         float inRangeA = Mathf.Abs(CurrentInput - InputRangeA);
         float inRangeStep = inRangeA / rangeA;
 
-        float currentOutput = OutPutRangeA * (1.0f - inRangeStep) + OutPutRangeB * inRangeStep;
-        return currentOutput;
+        return OutPutRangeA * (1.0f - inRangeStep) + OutPutRangeB * inRangeStep;
     }
 
     void Update()
@@ -77,11 +76,9 @@ public class AudioLogic_A1_S3 : AudioLogic
             {
                 // From 23 m down to 3 m the pan moves from hard left to centre, and the volume
                 // rises from 0.1 to 0.4.
-                float pan = Calculate(23.0f, 3.0f, -1.0f, 0.0f, distance);
-                GameCore.instance.GameAudio.PresistSFX.panStereo = pan;
+                GameCore.instance.GameAudio.PresistSFX.panStereo = Calculate(23.0f, 3.0f, -1.0f, 0.0f, distance);
                 //calculate the corresponding value
-                float volume = Calculate(23.0f, 3.0f, 0.1f, 0.4f, distance);
-                GameCore.instance.GameAudio.PresistSFX.volume = volume;
+                GameCore.instance.GameAudio.PresistSFX.volume = Calculate(23.0f, 3.0f, 0.1f, 0.4f, distance);
             }
         }
 

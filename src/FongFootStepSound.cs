@@ -283,8 +283,7 @@ public class FongFootStepSound : MonoBehaviour
                 }
                 // Below 40 the buzz rises as breath runs out: at 0 the curve is read at 0, giving
                 // the loudest buzz, and at 40 it is read at 1.
-                float buzzVol = Mathf.Lerp(0.5f,0f,GameCore.instance.GameAudio.breathSoundCurve.Evaluate(breatheValue/40f));
-                buzzSrc.volume = buzzVol;
+                buzzSrc.volume = Mathf.Lerp(0.5f,0f,GameCore.instance.GameAudio.breathSoundCurve.Evaluate(breatheValue/40f));
             }
             else
             {
@@ -293,8 +292,7 @@ public class FongFootStepSound : MonoBehaviour
             }
          // From 0 to 70 the SFX mix maps from -80 to 0 dB through the same curve; at 35 the curve
          // is read at 0.5.
-         float val = Mathf.Lerp(-80f,0f,GameCore.instance.GameAudio.breathSoundCurve.Evaluate(breatheValue/70f));
-        GameCore.instance.GameAudio.mainMixer.SetFloat("MainSFXVol", val);
+        GameCore.instance.GameAudio.mainMixer.SetFloat("MainSFXVol", Mathf.Lerp(-80f,0f,GameCore.instance.GameAudio.breathSoundCurve.Evaluate(breatheValue/70f)));
         }
             
         

@@ -71,8 +71,7 @@ public class GenericRayBehaviorLogic : MonoBehaviour {
         Temps.AddRange(RayTalkPool.RayTalkPools);
         for (int i = 0; i < RayTalkPool.RayTalkPools.Count; i++)
         {
-            var RanNode = Temps[i];
-            CurrentPools.Insert(Random.Range(0, CurrentPools.Count + 1), RanNode);
+            CurrentPools.Insert(Random.Range(0, CurrentPools.Count + 1), Temps[i]);
         }
     }
 

@@ -60,8 +60,7 @@ public class LightFollow : MonoBehaviour {
 	public void SetDefault()
 	{
 		MainCharacterController mc = FindObjectOfType<MainCharacterController>();
-		Transform ray = mc.transform.FindChild ("Ray");
-		followTargetCandle = ray;
+		followTargetCandle = mc.transform.FindChild ("Ray");
 		transform.parent = mc.transform.parent;
 
 		// SetDefault narrows the horizontal offset to -0.1.

@@ -10,9 +10,7 @@ public class glass_broken : MonoBehaviour
 
     void Start()
     {
-        GameObject pillar = this.gameObject;
-        SpriteRenderer pillarRenderer = pillar.GetComponent<SpriteRenderer>();
-        pillarRenderer.enabled = InitEnable;
+        GetComponent<SpriteRenderer>().enabled = InitEnable;
     }
 
     void Update()
@@ -28,9 +26,7 @@ public class glass_broken : MonoBehaviour
         Debug.Log(col.name + " Enter!");
         if (col.name == "instructor")
         {
-            GameObject pillar = this.gameObject;
-            SpriteRenderer pillarRenderer = pillar.GetComponent<SpriteRenderer>();
-            pillarRenderer.enabled = true;
+            GetComponent<SpriteRenderer>().enabled = true;
         }
     }
 }

@@ -16,7 +16,7 @@ public class instructorGlassSoundScript : MonoBehaviour {
 
     void Start () {
 
-	    for(int sre = 0; sre < poolSize; sre++)
+	    for(int i = 0; i < poolSize; i++)
         {
             var newSrc = GameCore.instance.GameAudio.audioSrcIni(this.gameObject, false);
             srcPool.Add(newSrc);
@@ -30,8 +30,7 @@ public class instructorGlassSoundScript : MonoBehaviour {
         // later.
         if(srcPool.Count < 1)
         {
-            var newA = GameCore.instance.GameAudio.audioSrcIni(this.gameObject, false);
-            srcPool.Add(newA);
+            srcPool.Add(GameCore.instance.GameAudio.audioSrcIni(this.gameObject, false));
         }
         srcPool[0].enabled = true;
         // A pitch between 0.95 and 1.05 keeps repeated steps from sounding identical.
