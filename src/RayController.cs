@@ -212,7 +212,7 @@ public class RayController : MonoBehaviour {
 				tween.Kill ();
 			// Duration is distance over the scaled speed, e.g. 3 units at speed 1.5 takes 2
 			// seconds.
-			float dur = Mathf.Abs (dis);
+			float distance = Mathf.Abs (dis);
 			float s = run ? ScaledSizedRunSpeed : ScaledSizedSpeed;
 
 			animator.SetBool("RunOrWalk", FollowRun);
@@ -220,7 +220,7 @@ public class RayController : MonoBehaviour {
 				FaceRight ();
 				animator.SetBool ("Moving", true);
 				animator.SetFloat("AnimationSpeed", run ? runAnimationSpeed : walkAnimationSpeed);
-				tween = transform.DOMoveX (targetX, dur / s).SetEase (Ease.Linear).OnComplete (() => {
+				tween = transform.DOMoveX (targetX, distance / s).SetEase (Ease.Linear).OnComplete (() => {
 					animator.SetBool ("Moving", false);
 					rayState = RayState.Idle;
 					FollowRun = false;
@@ -230,7 +230,7 @@ public class RayController : MonoBehaviour {
 				FaceLeft ();
 				animator.SetBool ("Moving", true);
 				animator.SetFloat("AnimationSpeed", run ? runAnimationSpeed : walkAnimationSpeed);
-				tween = transform.DOMoveX (targetX, dur / s).SetEase (Ease.Linear).OnComplete (() => {
+				tween = transform.DOMoveX (targetX, distance / s).SetEase (Ease.Linear).OnComplete (() => {
 					animator.SetBool ("Moving", false);
 					rayState = RayState.Idle;
 					FollowRun = false;
