@@ -371,7 +371,7 @@ public class LittleCanMonsterController : MonsterInterface
 					footTail.tailCounter += Time.deltaTime;
 					// The counter lives on the bait, so eating time adds up across visits. The
 					// bait is destroyed after 30 seconds of eating.
-					if (footTail.tailCounter > 30) {
+					if (footTail.tailCounter > FootTailRiceOnScene.tailTime) {
 						//destroy foot tail
 						Destroy (footTail.gameObject);
 						//Back to Haunting
