@@ -19,14 +19,14 @@ public class MonsterManager : MonoBehaviour {
 	/// Returns null when no monsters are registered. On equal distance, the monster listed first
 	/// wins.
 	/// </summary>
-	public MonsterInterface GetTheNearestMonster(Vector3 v3){
+	public MonsterInterface GetTheNearestMonster(Vector3 position){
 		if(allMonsters.Count == 0){
 			return null;
 		}
 		MonsterInterface nearestData = allMonsters[0];
-		float nearestDis = (v3 - nearestData.transform.position).magnitude;
+		float nearestDis = (position - nearestData.transform.position).magnitude;
 		foreach(MonsterInterface testData in allMonsters){
-			float testDis = (v3 - testData.transform.position).magnitude;
+			float testDis = (position - testData.transform.position).magnitude;
 			if(testDis < nearestDis){
 				nearestDis = testDis;
 				nearestData = testData;
