@@ -26,16 +26,16 @@ public class TouchController : MonoBehaviour
 	public LayerMask InteractableLayer;
 	public Vector3 clickedWolrdPos = Vector3.zero;
 	private System.Action OnClickedInputWaiting;
-	private System.Action temp;
+	private System.Action delayedInput;
 
 	/// <summary>
-	/// The callback waits in temp for 0.3 seconds before it becomes the pending tap handler, so the
+	/// The callback waits in delayedInput for 0.3 seconds before it becomes the pending tap handler, so the
 	/// tap that led to this call is not taken as the awaited input. While either field is set,
 	/// presses do not start hold-moving and taps skip normal handling.
 	/// </summary>
 	public void WaitForInput(System.Action Clicked)
 	{
-		this.temp = Clicked;
+		this.delayedInput = Clicked;
 		this.Invoke("ClickDelay",0.3f);
 	}
 
@@ -43,8 +43,8 @@ public class TouchController : MonoBehaviour
 	/// Called by name through Invoke, so renaming it silently breaks WaitForInput.
 	/// </summary>
 	private void ClickDelay(){
-		this.OnClickedInputWaiting = this.temp;
-		this.temp = null;
+		this.OnClickedInputWaiting = this.delayedInput;
+		this.delayedInput = null;
 	}
 
 	bool PressedMoving = false;
@@ -102,7 +102,7 @@ public class TouchController : MonoBehaviour
 			if(GameStateManager.CurrentState != GameStateManager.GameState.Playing)
 				return;
 
-			if(OnClickedInputWaiting != null || temp != null)
+			if(OnClickedInputWaiting != null || delayedInput != null)
 				return;
 
 			PressedMoving = true;
@@ -137,15 +137,15 @@ public class TouchController : MonoBehaviour
 			// this point once a stun ends.
 			clickedWolrdPos = point;
 
-			if(this.temp != null)
+			if(this.delayedInput != null)
 				return;
 			
 			// The pending handler is cleared before it runs, so each wait fires only once.
 			if(OnClickedInputWaiting != null)
 			{
-				System.Action tmp = OnClickedInputWaiting;
+				System.Action waiting = OnClickedInputWaiting;
 				OnClickedInputWaiting = null;
-				tmp();
+				waiting();
 				return;
 			}
 
@@ -177,14 +177,14 @@ public class TouchController : MonoBehaviour
                 // on whatever was under the pointer then.
                 if(MouseInteractable != null)
                 {
-                    Interactable temp = MouseInteractable;
-				    Debug.Log(temp.interactType);
+                    Interactable target = MouseInteractable;
+				    Debug.Log(target.interactType);
 
-                    if(temp.interactType == Interactable.InteractType.ClickAndInteract)
+                    if(target.interactType == Interactable.InteractType.ClickAndInteract)
                     {
-                        temp.Interact();
+                        target.Interact();
                     }
-                    else if(temp.interactType == Interactable.InteractType.ToPosition)
+                    else if(target.interactType == Interactable.InteractType.ToPosition)
                     {
                         // On failure, the interaction still runs if the character ended Blocked
                         // with this object as its own Interactable.
@@ -193,54 +193,54 @@ public class TouchController : MonoBehaviour
                             if(success)
                             {
                                 GameCore.instance.mainCharacterController.ForceIdle();
-                                temp.Interact();
+                                target.Interact();
                             }
-                            else if(GameCore.instance.mainCharacterController.Interactable == temp && GameCore.instance.mainCharacterController.CurrentState == MainCharacterController.MoveState.Blocked)
+                            else if(GameCore.instance.mainCharacterController.Interactable == target && GameCore.instance.mainCharacterController.CurrentState == MainCharacterController.MoveState.Blocked)
                             {
                                 GameCore.instance.mainCharacterController.ForceIdle();
-                                temp.Interact();
+                                target.Interact();
                             }
                         });
                     }
-                    else if(temp.interactType == Interactable.InteractType.ToObjectPosition)
+                    else if(target.interactType == Interactable.InteractType.ToObjectPosition)
                     {
-                        GameCore.instance.playerCommander.MoveToPosition(temp.transform.position, delegate(bool success) 
+                        GameCore.instance.playerCommander.MoveToPosition(target.transform.position, delegate(bool success) 
                         {
                             if(success)
                             {
                                 GameCore.instance.mainCharacterController.ForceIdle();
-                                temp.Interact();
+                                target.Interact();
                             }
-                            else if(GameCore.instance.mainCharacterController.Interactable == temp && GameCore.instance.mainCharacterController.CurrentState == MainCharacterController.MoveState.Blocked)
+                            else if(GameCore.instance.mainCharacterController.Interactable == target && GameCore.instance.mainCharacterController.CurrentState == MainCharacterController.MoveState.Blocked)
                             {
                                 GameCore.instance.mainCharacterController.ForceIdle();
-                                temp.Interact();
+                                target.Interact();
                             }
                         });
                     }
-                    else if(temp.interactType == Interactable.InteractType.ChaseObjectRange)
+                    else if(target.interactType == Interactable.InteractType.ChaseObjectRange)
                     {
-                        Debug.Log(temp.name + ":" + temp.DistanceRange);
-                        GameCore.instance.playerCommander.MoveToObject(temp.transform, temp.DistanceRange, delegate(bool success) 
+                        Debug.Log(target.name + ":" + target.DistanceRange);
+                        GameCore.instance.playerCommander.MoveToObject(target.transform, target.DistanceRange, delegate(bool success) 
                         {
                             if(success)
                             {
                                 GameCore.instance.mainCharacterController.ForceIdle();
-                                temp.Interact();
+                                target.Interact();
                             }
 					        else
 					        {
     					        // On a failed chase, the interaction still runs when the character
     					        // is Blocked and either already holds this object or is within
     					        // DistanceRange on x.
-    					        float _distance = Mathf.Abs(temp.transform.position.x - GameCore.instance.mainCharacterController.transform.position.x );
+    					        float _distance = Mathf.Abs(target.transform.position.x - GameCore.instance.mainCharacterController.transform.position.x );
 
-                                if(GameCore.instance.mainCharacterController.Interactable == temp || _distance < temp.DistanceRange)
+                                if(GameCore.instance.mainCharacterController.Interactable == target || _distance < target.DistanceRange)
                                 {
                                     if(GameCore.instance.mainCharacterController.CurrentState == MainCharacterController.MoveState.Blocked)
                                     {
                                         GameCore.instance.mainCharacterController.ForceIdle();
-                                        temp.Interact();
+                                        target.Interact();
                                     }
                                 }
 					        }
@@ -298,12 +298,12 @@ public class TouchController : MonoBehaviour
 		{
 			if(_mouseInteractable != value)
 			{
-				var temp = _mouseInteractable;
+				var previous = _mouseInteractable;
 
 				_mouseInteractable = value;
 
-				if(temp != null && DisInteractable != null)
-					DisInteractable.Invoke(temp);
+				if(previous != null && DisInteractable != null)
+					DisInteractable.Invoke(previous);
 
 				if(value != null)
 				{
@@ -384,27 +384,27 @@ public class TouchController : MonoBehaviour
 			// finger at 0.53, an idle character stays idle and a moving one heads right.
 			if(PressedMoving && !GameCore.instance.mainCharacterController.stunned)
 			{
-				var screenPos = GameCore.instance.mainCameraControl.camera.WorldToViewportPoint(GameCore.instance.mainCharacterController.transform.position);
+				var characterViewportPos = GameCore.instance.mainCameraControl.camera.WorldToViewportPoint(GameCore.instance.mainCharacterController.transform.position);
 				
-				float worldFingerPosition = Input.mousePosition.x / Screen.width;
-				float ws = worldFingerPosition - screenPos.x;
+				float fingerViewportX = Input.mousePosition.x / Screen.width;
+				float fingerOffset = fingerViewportX - characterViewportPos.x;
 
 				if(GameCore.instance.mainCharacterController.CurrentState != MainCharacterController.MoveState.MovingRight && GameCore.instance.mainCharacterController.CurrentState != MainCharacterController.MoveState.MovingLeft)
 				{
-					if(ws > 0.05f)
+					if(fingerOffset > 0.05f)
 					{
 						GameCore.instance.mainCharacterController.CurrentState = MainCharacterController.MoveState.MovingRight;
 					}
-					else if(ws < -0.05f)
+					else if(fingerOffset < -0.05f)
 					{
 						GameCore.instance.mainCharacterController.CurrentState = MainCharacterController.MoveState.MovingLeft;
 					}
 				}
-				else if(ws > 0.01f)
+				else if(fingerOffset > 0.01f)
 				{
 					GameCore.instance.mainCharacterController.CurrentState = MainCharacterController.MoveState.MovingRight;
 				}
-				else if(ws < -0.01f)
+				else if(fingerOffset < -0.01f)
 				{
 					GameCore.instance.mainCharacterController.CurrentState = MainCharacterController.MoveState.MovingLeft;
 				}
