@@ -321,7 +321,7 @@ public class GameCore : MonoBehaviour
     /// Fade-out length for the next FadeIn only; it resets to FadingTime after each fade so a
     /// custom time from ChangeToScene is used once.
     /// </summary>
-    private float tempFadeOutTime = 0.5f;
+    private float nextFadeOutTime = 0.5f;
     public void FadeIn()
     {
         if (OnLevelStarted != null)
@@ -332,9 +332,9 @@ public class GameCore : MonoBehaviour
 
         // Hides the LihueiCanvas image by zeroing its alpha before the cover lifts.
         LihueiCanvas.color = new Color(1, 1, 1, 0);
-        blackCoverManager.FadeOutBlackCover(tempFadeOutTime, () =>
+        blackCoverManager.FadeOutBlackCover(nextFadeOutTime, () =>
             {
-                tempFadeOutTime = FadingTime;
+                nextFadeOutTime = FadingTime;
                 // All completion work, including the changeLevelDone callback and the switch back
                 // to Playing, depends on OnLevelFadeOutDone being non-null.
                 if (OnLevelFadeOutDone != null)
@@ -408,7 +408,7 @@ public class GameCore : MonoBehaviour
         ParseManager.SetData("change level", _changeSceneData.levelName);
 
         changingLevel = true;
-        tempFadeOutTime = fadeOutTime;
+        nextFadeOutTime = fadeOutTime;
         if (OnLevelStartChange != null)
         {
             OnLevelStartChange.Invoke();
@@ -443,7 +443,7 @@ public class GameCore : MonoBehaviour
             instance = this;
 
             GameCoreInstance =
-                (Instantiate(GameCoreInstance.gameObject) as GameObject).GetComponent<GameCoreInstance>();
+                Instantiate(GameCoreInstance.gameObject).GetComponent<GameCoreInstance>();
             GameCoreInstance.transform.parent = transform;
             GameCoreInstance.transform.localPosition = new Vector3(0, 10, 0);
 
