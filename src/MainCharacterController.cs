@@ -51,9 +51,9 @@ public class MainCharacterController : MonoBehaviour
         else
         {
             BreathValue += Time.deltaTime * BreathRecover;
-            if (BreathValue > 100)
+            if (BreathValue > MaxBreathValue)
             {
-                BreathValue = 100f;
+                BreathValue = MaxBreathValue;
             }
 
             if (fongAudio != null)
@@ -552,10 +552,10 @@ public class MainCharacterController : MonoBehaviour
     /// </summary>
     public void FacingAndInteract(FacingDirection direction, System.Action callback = null)
     {
-        tempInteractCallback = callback;
+        pendingInteractCallback = callback;
         GameStateManager.CurrentState = GameStateManager.GameState.Animating;
         this.animator.SetBool("Animate", true);
-        interactionTempDirection = direction;
+        interactDirection = direction;
 
         switch (direction)
         {
@@ -572,8 +572,8 @@ public class MainCharacterController : MonoBehaviour
         Invoke("DoInteractCallback", 1f);
     }
 
-    System.Action tempInteractCallback;
-    FacingDirection interactionTempDirection;
+    System.Action pendingInteractCallback;
+    FacingDirection interactDirection;
 
     /// <summary>
     /// Brings the game back to Playing, turns to match the check direction, then runs and clears
@@ -583,7 +583,7 @@ public class MainCharacterController : MonoBehaviour
     {
         GameStateManager.CurrentState = GameStateManager.GameState.Playing;
         this.animator.SetBool("Animate", false);
-        switch (interactionTempDirection)
+        switch (interactDirection)
         {
             case FacingDirection.Left:
                 ForceAnimationState(MoveState.FaceLeft);
@@ -596,10 +596,10 @@ public class MainCharacterController : MonoBehaviour
                 break;
         }
 
-        if (tempInteractCallback != null)
+        if (pendingInteractCallback != null)
         {
-            tempInteractCallback();
-            tempInteractCallback = null;
+            pendingInteractCallback();
+            pendingInteractCallback = null;
         }
     }
 

@@ -17,7 +17,7 @@ public class PlayerCommander : MonoBehaviour
     /// <summary>
     /// This callback runs once, when AnimateDone fires after the animation's length plus _offset.
     /// </summary>
-    Action _animateDoneState = null;
+    Action _animateDoneCallback = null;
     bool _needToReturnState;
     // True from an animation's start until its AnimateDone.
     bool _animating;
@@ -92,7 +92,7 @@ public class PlayerCommander : MonoBehaviour
         _animating = true;
 
 		GameStateManager.CurrentState = GameStateManager.GameState.Animating;
-        _animateDoneState = animateDone;
+        _animateDoneCallback = animateDone;
         _needToReturnState = needToReturnState;
         GameCore.instance.mainCharacterController.enabled = false;
         GameCore.instance.mainCharacterController.animator.SetBool("Animate", true);
@@ -133,8 +133,8 @@ public class PlayerCommander : MonoBehaviour
         }
         // The callback is cleared before it runs, so a callback that starts another animation
         // keeps its own new callback.
-        Action done = _animateDoneState;
-        _animateDoneState = null;
+        Action done = _animateDoneCallback;
+        _animateDoneCallback = null;
         if(done != null)
         {
             done();
