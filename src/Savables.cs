@@ -163,8 +163,7 @@ public class SavableVec2 : Savable
 	Vector2 GetVec2()
 	{
 		JSONObject j = VariableManager.JsonRecord [ID];
-		Vector2 v = new Vector2 (j["x"].n, j["y"].n);
-		return v;
+		return new Vector2 (j["x"].n, j["y"].n);
 	}
 }
 
@@ -199,7 +198,6 @@ public class SavableVec3 : Savable
 	Vector3 GetVec3()
 	{
 		JSONObject j = VariableManager.JsonRecord [ID];
-		Vector3 v = new Vector3 (j["x"].n, j["y"].n, j["z"].n);
-		return v;
+		return new Vector3 (j["x"].n, j["y"].n, j["z"].n);
 	}
 }
