@@ -40,7 +40,7 @@ public class TranslationManager {
 	/// </summary>
 	public static string AutoFormat(string origin, int TextLength = 30){
 		char[] ss = origin.ToCharArray ();
-		StringBuilder sb = new StringBuilder((int)((float)origin.Length*1.5f));
+		StringBuilder sb = new StringBuilder((int)(origin.Length*1.5f));
 		int k = 0;
 		for (int i = 0; i < ss.Length; i++) {
 			if( ss[i] != '^' )
@@ -273,10 +273,10 @@ public class TranslationManager {
 		IRow row = null;
 		ICell cell = null;
 		for (int i = 0; i < sheet.LastRowNum + 1; i++) {
-			IRow tmp = sheet.GetRow (i);
-			cell = tmp.GetCell (0);
+			IRow candidate = sheet.GetRow (i);
+			cell = candidate.GetCell (0);
 			if (cell.ToString ().Equals (id)) {
-				row = tmp;
+				row = candidate;
 				break;
 			}
 		}
