@@ -9,13 +9,13 @@ public class CameraZoomInitializer : MonoBehaviour
 {
     public List<ProCamera2DTriggerZoom> triggerList =
                 new List<ProCamera2DTriggerZoom>();
-    List<float> smoothnessTemp = new List<float>();
+    List<float> savedSmoothness = new List<float>();
     // Start is called before the first frame update
     void Start()
     {
         for (int i = 0; i < triggerList.Count; i++)
         {
-            smoothnessTemp.Add(triggerList[i].ZoomSmoothness);
+            savedSmoothness.Add(triggerList[i].ZoomSmoothness);
             triggerList[i].ZoomSmoothness = 0;
         }
         // Zoom snaps with no easing for 0.3 seconds, then the saved smoothness returns; the string
@@ -28,7 +28,7 @@ public class CameraZoomInitializer : MonoBehaviour
         for (int i = 0; i < triggerList.Count; i++)
         {
             // Indexes match the save order in Start, so triggerList must not change in between.
-            triggerList[i].ZoomSmoothness = smoothnessTemp[i];
+            triggerList[i].ZoomSmoothness = savedSmoothness[i];
         }
     }
 
