@@ -28,42 +28,41 @@ public class Scene14_BoxLogic : MonoBehaviour
     /// </summary>
     private void Start()
     {
-        Scene14_BoxLogic self = this;
         GameCore.instance.OnLevelStarted.AddListener(delegate
         {
             // The box only appears once the key has been taken in the viewer puzzle; before that
             // it stays in whatever state the scene placed it.
-            if (self.savable.KeyGot.Value)
+            if (savable.KeyGot.Value)
             {
-                self.mysteryBox.SetActive(true);
+                mysteryBox.SetActive(true);
             }
 
-            if (self.savable.MysteryBoxOpen.Value)
+            if (savable.MysteryBoxOpen.Value)
             {
-                self.boxRenderer.sprite = self.boxOpenedSprite;
+                boxRenderer.sprite = boxOpenedSprite;
             }
         });
 
 
-        self.boxInteractable.interaction += delegate
+        boxInteractable.interaction += delegate
         {
-            if (!self.enabled)
+            if (!enabled)
             {
                 return;
             }
             // A closed box plays the search sound and closed-box lines; an open box gives the
             // opened-box lines instead. Both return control to Playing when dialogue ends.
-            if(!self.savable.MysteryBoxOpen.Value)
+            if(!savable.MysteryBoxOpen.Value)
             {
                 boxSound.Play();
                 GameStateManager.CurrentState = GameStateManager.GameState.Dialogue;
-                GameCore.instance.dialogueManager.StartBubbleDialogue(self.boxDialougeList, delegate
+                GameCore.instance.dialogueManager.StartBubbleDialogue(boxDialougeList, delegate
                 {
                     GameStateManager.CurrentState = GameStateManager.GameState.Playing;
                 }, null, true, 1f);
             }else{
                 GameStateManager.CurrentState = GameStateManager.GameState.Dialogue;
-                GameCore.instance.dialogueManager.StartBubbleDialogue(self.boxOpenedList, delegate
+                GameCore.instance.dialogueManager.StartBubbleDialogue(boxOpenedList, delegate
                 {
                     GameStateManager.CurrentState = GameStateManager.GameState.Playing;
                 }, null, true, 1f);
@@ -71,7 +70,7 @@ public class Scene14_BoxLogic : MonoBehaviour
         };
         boxInteractable.onItemInteraction += delegate (ItemInterface item)
         {
-            if (!self.enabled)
+            if (!enabled)
             {
                 return;
             }
@@ -79,13 +78,13 @@ public class Scene14_BoxLogic : MonoBehaviour
                 // Only the key item opens the box; any other item gets the default no-use bubble.
                 if(item == keyItem)
                 {
-                    if(!self.savable.MysteryBoxOpen.Value)
+                    if(!savable.MysteryBoxOpen.Value)
                     {
                         boxSound.Play();
                         openBox();
                     }else{
                         GameStateManager.CurrentState = GameStateManager.GameState.Dialogue;
-                        GameCore.instance.dialogueManager.StartBubbleDialogue(self.boxOpenedList, delegate
+                        GameCore.instance.dialogueManager.StartBubbleDialogue(boxOpenedList, delegate
                         {
                             GameStateManager.CurrentState = GameStateManager.GameState.Playing;
                         }, null, true, 1f);

@@ -27,19 +27,18 @@ public class Scene14_CabinetLogic : MonoBehaviour
     /// </summary>
     private void Start()
     {
-        Scene14_CabinetLogic self = this;
         GameCore.instance.OnLevelStarted.AddListener(delegate
         {
             // A cabinet opened in an earlier session starts with its door hidden.
             if (savable.CabinetOpened.Value)
             {
-                self.cabinetDoor.SetActive(false);
+                cabinetDoor.SetActive(false);
             }
         });
 
         interactable.interaction += delegate
         {
-            if (!self.enabled)
+            if (!enabled)
             {
                 return;
             }
@@ -72,7 +71,7 @@ public class Scene14_CabinetLogic : MonoBehaviour
         };
         interactable.onItemInteraction += delegate (ItemInterface item)
         {
-            if (!self.enabled)
+            if (!enabled)
             {
                 return;
             }

@@ -24,7 +24,6 @@ public class Scene14_CurtainLogic : MonoBehaviour
     /// </summary>
     private void Start()
     {
-        Scene14_CurtainLogic self = this;
         GameCore.instance.OnLevelStarted.AddListener(delegate
         {
             if (savable.CurtainOpen.Value)
@@ -43,7 +42,7 @@ public class Scene14_CurtainLogic : MonoBehaviour
 
         curtainInteractable.interaction += delegate
         {
-            if (!self.enabled)
+            if (!enabled)
             {
                 return;
             }

@@ -14,10 +14,9 @@ public class Scene14_GhostLogic : MonoBehaviour
     /// </summary>
     private void Start()
     {
-        Scene14_GhostLogic self = this;
         GameCore.instance.OnLevelStarted.AddListener(delegate
         {
-            self.ghostRenderer.material.color = new Color(1,1,1,0);
+            ghostRenderer.material.color = new Color(1,1,1,0);
         });
     }
 

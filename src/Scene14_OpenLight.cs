@@ -30,7 +30,6 @@ public class Scene14_OpenLight : MonoBehaviour
     /// </summary>
     private void Start()
     {
-        Scene14_OpenLight self = this;
         Debug.Log("lighton:"+savable.IsLightOn.Value);
         if (savable.IsLightOn.Value)
         {
@@ -41,9 +40,9 @@ public class Scene14_OpenLight : MonoBehaviour
 
             // cabinetInteractable is null-checked here but not in the other branch or the
             // handlers.
-            if (self.cabinetInteractable != null)
+            if (cabinetInteractable != null)
             {
-                self.cabinetInteractable.SetActive(true);
+                cabinetInteractable.SetActive(true);
             }
 
             curtainCollider.enabled = true;
@@ -62,7 +61,7 @@ public class Scene14_OpenLight : MonoBehaviour
 
         darkRoomInteractable.interaction += delegate
         {
-            if (!self.enabled)
+            if (!enabled)
             {
                 return;
             }
@@ -78,7 +77,7 @@ public class Scene14_OpenLight : MonoBehaviour
 
         interactable.interaction += delegate
         {
-            if (!self.enabled)
+            if (!enabled)
             {
                 return;
             }
@@ -104,9 +103,9 @@ public class Scene14_OpenLight : MonoBehaviour
                     Invoke("returnControl",2.5f);
                     switchRenderer.sprite = openSprite;
                     savable.IsLightOn.Value = true;
-                    self.cabinetInteractable.SetActive(true);
-                    self.curtainCollider.enabled = true;
-                    self.darkRoomCollider.enabled = false;
+                    cabinetInteractable.SetActive(true);
+                    curtainCollider.enabled = true;
+                    darkRoomCollider.enabled = false;
                     
                 }
                 else
@@ -116,8 +115,8 @@ public class Scene14_OpenLight : MonoBehaviour
                     Invoke("returnControl",2.2f);
                     switchRenderer.sprite = closeSprite;
                     savable.IsLightOn.Value = false;
-                    self.curtainCollider.enabled = false;
-                    self.darkRoomCollider.enabled = true;
+                    curtainCollider.enabled = false;
+                    darkRoomCollider.enabled = true;
                 }
             }
 

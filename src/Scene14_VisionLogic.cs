@@ -68,10 +68,9 @@ public class Scene14_VisionLogic : MonoBehaviour
     /// </summary>
     private void Start()
     {
-        Scene14_VisionLogic self = this;
         visionInteractable.interaction += delegate
         {
-            if (!self.enabled)
+            if (!enabled)
             {
                 return;
             }
@@ -102,25 +101,25 @@ public class Scene14_VisionLogic : MonoBehaviour
             }
             else
             {
-                if (!self.savable.VisionCoverUp.Value)
+                if (!savable.VisionCoverUp.Value)
                 {
                     turnOnLight();
                     coverCollider.enabled = false;
                 }
-                if (self.savable.KeyChecked.Value)
+                if (savable.KeyChecked.Value)
                 {
                     visionCoverInteractable.cursorType = CursorManager.CursorType.Grab;
                     keyInteractable.cursorType = CursorManager.CursorType.Grab;
                     switchCollider.enabled = false;
                     visionCollider.enabled = true;
                 }
-                if (self.savable.VisionCoverUp.Value)
+                if (savable.VisionCoverUp.Value)
                 {
                     turnOnLight();
                     setCoverUp();
                 }
             }
-            if (self.savable.KeyGot.Value)
+            if (savable.KeyGot.Value)
             {
                 removeKey();
             }
@@ -129,15 +128,15 @@ public class Scene14_VisionLogic : MonoBehaviour
 
         switchInteractable.OnClickInteraction += delegate
         {
-            if (!self.enabled)
+            if (!enabled)
             {
                 return;
             }else
             {
                 // The switch is locked once the cover is up.
-                if (!self.savable.VisionCoverUp.Value)
+                if (!savable.VisionCoverUp.Value)
                 {
-                    if(!self.savable.VisionLightOn.Value)
+                    if(!savable.VisionLightOn.Value)
                     {
                         GameCore.instance.GameAudio.playOneShot(lightsOnSound, 0.0f, 1f, true);
                         turnOnLight();
@@ -153,14 +152,14 @@ public class Scene14_VisionLogic : MonoBehaviour
 
         keyInteractable.OnClickInteraction += delegate
         {
-            if (!self.enabled)
+            if (!enabled)
             {
                 return;
             }else
             {
                 // With the cover up, clicking takes the key; otherwise the first click only
                 // inspects it, and the second lifts the cover.
-                if (self.savable.VisionCoverUp.Value)
+                if (savable.VisionCoverUp.Value)
                 {
                     GameStateManager.CurrentState = GameStateManager.GameState.PuzzleAnimating;
                     visionFarSpriteRenderer.sprite = visionNoKeySprite;
@@ -184,7 +183,7 @@ public class Scene14_VisionLogic : MonoBehaviour
                     {
 
                     GameStateManager.CurrentState = GameStateManager.GameState.PuzzleAnimating;
-                    self.savable.VisionCoverUp.Value = true;
+                    savable.VisionCoverUp.Value = true;
                     keyInteractable.cursorType = CursorManager.CursorType.Grab;
                     coverCollider.enabled = false;
                     switchCollider.enabled = false;
@@ -196,7 +195,7 @@ public class Scene14_VisionLogic : MonoBehaviour
 
         visionCoverInteractable.OnClickInteraction += delegate
         {
-            if (!self.enabled)
+            if (!enabled)
             {
                 return;
             }else
@@ -204,10 +203,10 @@ public class Scene14_VisionLogic : MonoBehaviour
                 // The cover lifts only when lit, after key inspection, and while still down;
                 // otherwise it gives one of two hint texts, the first shown once via the shared
                 // flag.
-                if (!self.savable.VisionCoverUp.Value && self.savable.VisionLightOn.Value && self.savable.KeyChecked.Value)
+                if (!savable.VisionCoverUp.Value && savable.VisionLightOn.Value && savable.KeyChecked.Value)
                 {
                     GameStateManager.CurrentState = GameStateManager.GameState.PuzzleAnimating;
-                    self.savable.VisionCoverUp.Value = true;
+                    savable.VisionCoverUp.Value = true;
                     keyInteractable.cursorType = CursorManager.CursorType.Grab;
                     coverCollider.enabled = false;
                     switchCollider.enabled = false;
