@@ -42,8 +42,8 @@ public class NotePageInterface : MonoBehaviour {
 			r.material.color = new Color(r.material.color.r, r.material.color.g, r.material.color.b, a);
 		}
 		if(HorizontalLayout != null && HorizontalLayout.TitleMesh != null){
-			var temp = HorizontalLayout.TitleMesh;
-			temp.color = new Color(temp.color.r, temp.color.g, temp.color.b, a);
+			var title = HorizontalLayout.TitleMesh;
+			title.color = new Color(title.color.r, title.color.g, title.color.b, a);
 		}
 		if(a == 0){
 			_showed = false;
@@ -129,12 +129,12 @@ public class NotePageInterface : MonoBehaviour {
 					}else{
 						// Meshes with this controller get the text through it, via KeyIn, instead
 						// of having their text set directly.
-						LiHeuiTextController temp = allTextMeshes[i].GetComponent<LiHeuiTextController>();
-						if(temp == null){
+						LiHeuiTextController controller = allTextMeshes[i].GetComponent<LiHeuiTextController>();
+						if(controller == null){
 							allTextMeshes[i].text = list[i];
 						}else{
-							temp.inputString = list[i];
-							temp.KeyIn();
+							controller.inputString = list[i];
+							controller.KeyIn();
 						}
 					}
 				}
@@ -170,28 +170,28 @@ public class NotePageInterface : MonoBehaviour {
 		
 		var list = new List<string>();
 		if(TranslationManager.Instance.Layout == TranslationManager.LayoutType.vertical){
-			foreach(TextMesh temp in allTextMeshes){
-				var temp2 = temp.GetComponent<LiHeuiTextController>();
-				if(temp2 != null){
-					list.Add(temp2.inputString);
+			foreach(TextMesh mesh in allTextMeshes){
+				var controller = mesh.GetComponent<LiHeuiTextController>();
+				if(controller != null){
+					list.Add(controller.inputString);
 				}else{
-					list.Add(temp.text);
+					list.Add(mesh.text);
 				}
 			}
 		}else{
 			// Horizontal pages read the layout's meshes; pages without a horizontal layout fall
 			// back to allTextMeshes.
 			if(HorizontalLayout != null){
-				foreach(TextMesh temp in HorizontalLayout.allMeshes){
-					list.Add(temp.text);
+				foreach(TextMesh mesh in HorizontalLayout.allMeshes){
+					list.Add(mesh.text);
 				}
 			}else{
-				foreach(TextMesh temp in allTextMeshes){
-					var temp2 = temp.GetComponent<LiHeuiTextController>();
-					if(temp2 != null){
-						list.Add(temp2.inputString);
+				foreach(TextMesh mesh in allTextMeshes){
+					var controller = mesh.GetComponent<LiHeuiTextController>();
+					if(controller != null){
+						list.Add(controller.inputString);
 					}else{
-						list.Add(temp.text);
+						list.Add(mesh.text);
 					}
 				}
 			}
