@@ -70,17 +70,17 @@ public class ItemDescription : MonoBehaviour
         ItemPic.sprite = item.BigPic;
         TitleText.Text = item.DisplayName;
 
-        var tempContent = "";
+        var content = "";
         if (TranslationManager.Instance.Layout == TranslationManager.LayoutType.horizontal)
         {
             // The horizontal layout wraps the description with AutoFormat at 40.
-            tempContent = TranslationManager.AutoFormat(item.Description, 40);
+            content = TranslationManager.AutoFormat(item.Description, 40);
         }
         else
         {
-            tempContent = item.Description;
+            content = item.Description;
         }
-        ContentText.Text = tempContent;
+        ContentText.Text = content;
 
         if (ItemPic.sprite != null)
         {
@@ -88,8 +88,8 @@ public class ItemDescription : MonoBehaviour
             // PicScaler. A 200x100 texture at 100 pixels per unit averages 1.5 units; with picSize
             // 3 and PicScaler 1 the scale is 2. The side sum is divided as integers, so odd sums
             // lose half a pixel.
-            float p = picSize / ((ItemPic.sprite.texture.width + ItemPic.sprite.texture.height) / 2 / (ItemPic.sprite.pixelsPerUnit)) * item.PicScaler;
-            ItemPic.transform.localScale = new Vector3(p, p, p);
+            float scale = picSize / ((ItemPic.sprite.texture.width + ItemPic.sprite.texture.height) / 2 / (ItemPic.sprite.pixelsPerUnit)) * item.PicScaler;
+            ItemPic.transform.localScale = new Vector3(scale, scale, scale);
         }
         
         // Every part starts fully transparent so the fade-in begins from invisible.

@@ -382,26 +382,26 @@ public class ItemManager : MonoBehaviour
 
         //---------------------------------------------------
         //irate index 
-        int iIndex = 0;
+        int firstSlot = 0;
         // Slot 0 is kept for the notebook; when the first item is something else it is hidden and
         // items start from slot 1.
         if (myItems.Count > 0 && myItems[0] != notebook)
         {
-            iIndex = 1;
+            firstSlot = 1;
             nodes[0].Sprite.enabled = false;
             nodes[0].collider.enabled = false;
         }
 
-        for (int i = iIndex; i < nodes.Count; ++i)
+        for (int i = firstSlot; i < nodes.Count; ++i)
         {
             // Only as many items as there are slots are shown; extra items are not displayed.
-            if ((i - iIndex) < myItems.Count)
+            if ((i - firstSlot) < myItems.Count)
             {
                 nodes[i].Sprite.enabled = true;
-                nodes[i].Sprite.sprite = myItems[(i - iIndex)].pic;
-                nodes[i].Sprite.transform.localScale = new Vector3(myItems[(i - iIndex)].onDeckScale, myItems[(i - iIndex)].onDeckScale, 1f);
-                nodes[i].MaintainColliderSizeByScale(myItems[(i - iIndex)].onDeckScale);
-                nodes[i].itemInterface = myItems[(i - iIndex)];
+                nodes[i].Sprite.sprite = myItems[(i - firstSlot)].pic;
+                nodes[i].Sprite.transform.localScale = new Vector3(myItems[(i - firstSlot)].onDeckScale, myItems[(i - firstSlot)].onDeckScale, 1f);
+                nodes[i].MaintainColliderSizeByScale(myItems[(i - firstSlot)].onDeckScale);
+                nodes[i].itemInterface = myItems[(i - firstSlot)];
             }
             else
             {
@@ -419,15 +419,15 @@ public class ItemManager : MonoBehaviour
     /// </summary>
     public JSONObject ToJSON()
     {
-        var a = new JSONObject();
+        var json = new JSONObject();
 
         //Record all items.
         for (int i = 0; i < myItems.Count; i++)
         {
-            a.Add(myItems[i].name);
+            json.Add(myItems[i].name);
         }
 
-        return a;
+        return json;
     }
 
     /// <summary>

@@ -527,11 +527,11 @@ public class NotebookManager : MonoBehaviour {
 		JSONObject json = new JSONObject ();
 
 		for (int i = 0; i < labels.Count; i++) {
-			JSONObject temp = new JSONObject ();
-			json.Add (temp);
+			JSONObject labelPages = new JSONObject ();
+			json.Add (labelPages);
 
 			for (int j = 0; j < labels [i].pages.Count; j++) {
-				temp.Add (labels [i].pages [j].name);
+				labelPages.Add (labels [i].pages [j].name);
 			}
 		}
 
