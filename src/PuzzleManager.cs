@@ -131,10 +131,10 @@ public class PuzzleManager : MonoBehaviour
             }
         }
 
-        var screenPos = currentPuzzle.puzzleCamera.ScreenToWorldPoint(Input.mousePosition);
+        var worldPos = currentPuzzle.puzzleCamera.ScreenToWorldPoint(Input.mousePosition);
         // A zero-length ray picks the 2D collider under the cursor point, limited to the mask
         // layers.
-        RaycastHit2D hit = Physics2D.Raycast(new Vector2(screenPos.x, screenPos.y), Vector2.zero, 0f, mask);
+        RaycastHit2D hit = Physics2D.Raycast(new Vector2(worldPos.x, worldPos.y), Vector2.zero, 0f, mask);
         var collider2D = hit.collider;
 
         // Hovering an inventory UI element blocks any puzzle object under it (a dragged item is not a hover).
@@ -189,7 +189,7 @@ public class PuzzleManager : MonoBehaviour
         float mousePositionInScreenSpaceX = Input.mousePosition.x / Screen.width;
         float mousePositionInScreenSpaceY = Input.mousePosition.y / Screen.height;
 
-        bool isPuzzleCoverClicked = false;
+        bool overLeaveZone = false;
 
         if (MouseInteractable != null)
         {
@@ -198,27 +198,27 @@ public class PuzzleManager : MonoBehaviour
         else if (mousePositionInScreenSpaceX < LeavePadding)
         {
             GameCore.instance.cursorManager.SetCursor(CursorManager.CursorType.Leave);
-            isPuzzleCoverClicked = true;
+            overLeaveZone = true;
         }
         else if (mousePositionInScreenSpaceX > 1 - LeavePadding)
         {
             GameCore.instance.cursorManager.SetCursor(CursorManager.CursorType.Leave);
-            isPuzzleCoverClicked = true;
+            overLeaveZone = true;
         }
         else if (mousePositionInScreenSpaceY > 1 - LeavePadding)
         {
             GameCore.instance.cursorManager.SetCursor(CursorManager.CursorType.Leave);
-            isPuzzleCoverClicked = true;
+            overLeaveZone = true;
         }
         else
         {
             GameCore.instance.cursorManager.SetCursor(CursorManager.CursorType.Normal);
-            isPuzzleCoverClicked = false;
+            overLeaveZone = false;
         }
 
         if (currentPuzzle.Exitable)
         {
-            if (Input.GetMouseButtonDown(0) && isPuzzleCoverClicked)
+            if (Input.GetMouseButtonDown(0) && overLeaveZone)
             {
                 ClosePuzzle();
             }
