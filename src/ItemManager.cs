@@ -321,8 +321,7 @@ public class ItemManager : MonoBehaviour
 
         if (Showed && !Dragging)
         {
-            var mousePosV3 = Input.mousePosition;
-            Vector3 worldMouseV3 = uicamera.ScreenToWorldPoint(mousePosV3);
+            Vector3 worldMouseV3 = uicamera.ScreenToWorldPoint(Input.mousePosition);
             // A zero-length ray tests only the point under the mouse, on the UI mask.
             var hit = Physics2D.Raycast(new Vector2(worldMouseV3.x, worldMouseV3.y), Vector2.zero, 0, uiMask);
             // Colliders whose name contains "Touch" count as nothing hovered.
