@@ -30,7 +30,7 @@ public class CameraFilterPack_Antialiasing_FXAA : MonoBehaviour {
 	void Start () 
 	{ 
 		// Shader.Find replaces any shader assigned in the inspector.
-		SCShader = Shader.Find("CameraFilterPack/Antialiasing_FXAAFXAA"); 
+		SCShader = Shader.Find("CameraFilterPack/Antialiasing_FXAA"); 
 		
 		if (!SystemInfo.supportsImageEffects)
 		{
