@@ -337,9 +337,9 @@ public class NotebookManager : MonoBehaviour {
 							cursorManager.SetCursor(CursorManager.CursorType.Normal);
 
 							if (_callback != null) {
-								Action tempCallback = _callback;
+								Action callback = _callback;
 								_callback = null;
-								tempCallback ();
+								callback ();
 							}
 						}
 					);

@@ -153,13 +153,13 @@ namespace BlendModes
 		public void OnDisable ()
 		{
 			// Saved before the swap because the default material may not carry this texture.
-			Texture2D tempTexture = Texture;
+			Texture2D originalTexture = Texture;
 			
 			// Reset the material to the default one
 			Material = BlendMaterials.GetMaterial (ObjectType, RenderMode.Grab, BlendMode.Normal);
 
 			// Assign the original texture so it's not destroyed
-			if (Material && tempTexture) Material.mainTexture = tempTexture;
+			if (Material && originalTexture) Material.mainTexture = originalTexture;
 		}
 		#endregion
 	}
