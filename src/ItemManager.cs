@@ -321,8 +321,7 @@ public class ItemManager : MonoBehaviour
 
         if (Showed && !Dragging)
         {
-            var mousePosV3 = Input.mousePosition;
-            Vector3 worldMouseV3 = uicamera.ScreenToWorldPoint(mousePosV3);
+            Vector3 worldMouseV3 = uicamera.ScreenToWorldPoint(Input.mousePosition);
             // A zero-length ray tests only the point under the mouse, on the UI mask.
             var hit = Physics2D.Raycast(new Vector2(worldMouseV3.x, worldMouseV3.y), Vector2.zero, 0, uiMask);
             // Colliders whose name contains "Touch" count as nothing hovered.
@@ -382,26 +381,26 @@ public class ItemManager : MonoBehaviour
 
         //---------------------------------------------------
         //irate index 
-        int iIndex = 0;
+        int firstSlot = 0;
         // Slot 0 is kept for the notebook; when the first item is something else it is hidden and
         // items start from slot 1.
         if (myItems.Count > 0 && myItems[0] != notebook)
         {
-            iIndex = 1;
+            firstSlot = 1;
             nodes[0].Sprite.enabled = false;
             nodes[0].collider.enabled = false;
         }
 
-        for (int i = iIndex; i < nodes.Count; ++i)
+        for (int i = firstSlot; i < nodes.Count; ++i)
         {
             // Only as many items as there are slots are shown; extra items are not displayed.
-            if ((i - iIndex) < myItems.Count)
+            if ((i - firstSlot) < myItems.Count)
             {
                 nodes[i].Sprite.enabled = true;
-                nodes[i].Sprite.sprite = myItems[(i - iIndex)].pic;
-                nodes[i].Sprite.transform.localScale = new Vector3(myItems[(i - iIndex)].onDeckScale, myItems[(i - iIndex)].onDeckScale, 1f);
-                nodes[i].MaintainColliderSizeByScale(myItems[(i - iIndex)].onDeckScale);
-                nodes[i].itemInterface = myItems[(i - iIndex)];
+                nodes[i].Sprite.sprite = myItems[(i - firstSlot)].pic;
+                nodes[i].Sprite.transform.localScale = new Vector3(myItems[(i - firstSlot)].onDeckScale, myItems[(i - firstSlot)].onDeckScale, 1f);
+                nodes[i].MaintainColliderSizeByScale(myItems[(i - firstSlot)].onDeckScale);
+                nodes[i].itemInterface = myItems[(i - firstSlot)];
             }
             else
             {
@@ -419,15 +418,15 @@ public class ItemManager : MonoBehaviour
     /// </summary>
     public JSONObject ToJSON()
     {
-        var a = new JSONObject();
+        var json = new JSONObject();
 
         //Record all items.
         for (int i = 0; i < myItems.Count; i++)
         {
-            a.Add(myItems[i].name);
+            json.Add(myItems[i].name);
         }
 
-        return a;
+        return json;
     }
 
     /// <summary>
