@@ -376,8 +376,6 @@ public class NotebookManager : MonoBehaviour {
 		else 
 			HoverInteractable = hit.collider.GetComponent<NoteBookInteractable> ();
 
-		Vector2 mousePercentagePos = new Vector2(mousePos.x / Screen.width, mousePos.y / Screen.height);
-
 		if (currentPageIndex < pages.Count - 1)
 			leftArrowSprite.color = Color.white;
 		else

@@ -22,7 +22,6 @@ public class PuzzleManager : MonoBehaviour
         {
             if (_mouseInteractable != value)
             {
-                var lastInteractable = _mouseInteractable;
                 _mouseInteractable = value;
             }
         }
