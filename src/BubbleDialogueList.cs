@@ -63,8 +63,7 @@ public class BubbleDialogueList : MonoBehaviour {
 		// index, so the translation must not have more sentences than there are nodes.
 		if(BubbleID != null && BubbleID.StartsWith("@"))
 		{
-			var sentences = new List<string>();
-			sentences = TranslationManager.Instance.TranslateSequence(BubbleID);
+			var sentences = TranslationManager.Instance.TranslateSequence(BubbleID);
 
 			for(int x = 0; x < sentences.Count; x++)
 			{

@@ -34,8 +34,7 @@ public class LiHeuiDialogueList : MonoBehaviour {
 		// Only IDs starting with "@" are treated as translation keys.
 		if (LiheuiID != null && LiheuiID.StartsWith ("@")) {
 			
-			List<string> list = new List<string> ();
-			list = TranslationManager.Instance.TranslateSequence (LiheuiID);
+			List<string> list = TranslationManager.Instance.TranslateSequence (LiheuiID);
 			// Translated lines overwrite content by index, so Dialogues needs at least as many
 			// entries as the translated sequence.
 			for (int i = 0; i < list.Count; i++) {
