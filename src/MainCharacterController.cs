@@ -692,7 +692,7 @@ public class MainCharacterController : MonoBehaviour
                     CurrentProgress += (this.WalkSpeed * Time.deltaTime / (splinePathMove.tween).PathLength()) * SpeedFix / 0.35f;
                 }
 
-                this.transform.transform.localScale = new Vector3(1f, 1f, 1f);
+                this.transform.localScale = new Vector3(1f, 1f, 1f);
 
                 // Reaching either end of the path switches to Blocked.
                 if (CurrentProgress >= FullDuration)
